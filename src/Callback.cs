@@ -1,0 +1,12 @@
+///
+/// 无参单播事件
+/// 有参单播事件
+
+public delegate void Callback();
+/// <summary>
+/// Overloads by arity share the name Callback, from one to four arguments.
+/// </summary>
+public delegate void Callback<T>(T arg1);
+public delegate void Callback<T, U>(T arg1, U arg2);
+public delegate void Callback<T, U, V>(T arg1, U arg2, V arg3);
+public delegate void Callback<T, U, V, X>(T arg1, U arg2, V arg3, X arg4);

@@ -1,0 +1,80 @@
+using UnityEngine;
+
+public class TimeManager : MonoBehaviour {
+    static TimeManager instance = null;
+    public static TimeManager Instance {
+        get {
+            if (instance == null) {   //instance值为null，说明当前TimeManager没有实例
+                // Reuses a TimeManager already in the scene before creating a hidden one that is
+                // not saved with the scene.
+                instance = FindObjectOfType(typeof(TimeManager)) as TimeManager; //查找场景里是否有TimeManager的实例
+                if (instance == null) {
+                    var go = new GameObject();
+                    go.name = "TimeManager";
+                    go.hideFlags = HideFlags.HideAndDontSave;
+                    instance = go.AddComponent(typeof(TimeManager)) as TimeManager;
+                }
+            }
+            return instance;
+        }
+    }
+
+    int second;
+    public int mSecond {
+        get {
+            return second;
+        }
+    }
+
+    bool IsBegin;
+
+    public void InitTiming() {
+        // Starts at -1 because the first OnBeginTime call increments before showing, so the
+        // display starts at 00:00.
+        second = -1;
+        IsBegin = true;
+    }
+
+    public void OnBeginTime() {
+        if (!IsBegin) return;
+        second++;
+        // Re-schedules itself every second. The IsBegin check is what ends the chain.
+        Invoke("OnBeginTime", 1f);
+        Debug.Log(mTimeShow);
+    }
+
+    public void OnEndTime() {
+        StopCoroutine("OnBeginTime");
+        IsBegin = false;
+    }
+
+    public string mTimeShow {
+        get {
+            // 小时
+            int nMinute = second % (24 * 3600) / 3600;
+            // 分
+            int nSecond = second % 3600 / 60;
+            int fen = (second % 60);
+
+            // 小时
+            string shour;
+            if (nMinute < 10) shour = "0" + nMinute.ToString();
+            else shour = nMinute.ToString();
+
+            // 如果 小时 等于0 不显示小时 否则显示
+            if (nMinute == 0) shour = string.Empty; else shour = shour + ":";
+
+            // 分
+            string sminite;
+            if (nSecond < 10) sminite = "0" + nSecond.ToString();
+            else sminite = nSecond.ToString();
+
+            // 秒
+            string sse;
+            if (fen < 10) sse = "0" + fen.ToString();
+            else sse = fen.ToString();
+
+            return shour + sminite + ":" + sse;
+        }
+    }
+}
