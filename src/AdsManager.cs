@@ -27,7 +27,7 @@ public class AdsManager
             {
                 strAppKey = "YOUR_ANDROID_APP_KEY";
             }
-            else if (UserData.Instance.mEPlatform == EPlatform.eIOS)
+            else if (UserData.Instance.mEPlatform == EPlatform.eIos)
             {
                 strAppKey = "YOUR_IOS_APP_KEY";
             }

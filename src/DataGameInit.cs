@@ -169,7 +169,7 @@ public class DataGameInit : MivoVik.Singleton<DataGameInit> {
 
 
         foreach (var VARIABLE in GameData.Instance.mBeginMaterial) {
-            MivoVik.Singleton<ItemFeatures>.Instance.SetMaterialRenderingMode(VARIABLE, ItemFeatures.MaterialRenderingMode.Opaque);
+            MivoVik.Singleton<ItemFeatures>.Instance.SetMaterialRenderingMode(VARIABLE, (int)ItemFeatures.MaterialRenderingMode.Opaque);
         }
 
         if (GameData.Instance.mDicGoGameItem != null) {

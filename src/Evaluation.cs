@@ -27,8 +27,9 @@ public class Evaluation : MonoBehaviour
 
     public void onStoreReview()
     {
-        if (UserData.Instance.mEPlatform == EPlatform.eIOS)
+        if (UserData.Instance.mEPlatform == EPlatform.eIos)
         {
+            UnityEngine.iOS.Device.RequestStoreReview();
         }
     }
 }

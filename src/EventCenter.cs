@@ -2,16 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-internal delegate void Callback();
-
-internal delegate void Callback<T>(T arg1);
-
-internal delegate void Callback<T, U>(T arg1, U arg2);
-
-internal delegate void Callback<T, U, V>(T arg1, U arg2, V arg3);
-
-internal delegate void Callback<T, U, V, X>(T arg1, U arg2, V arg3, X arg4);
-
 /// <summary>
 /// Each event maps to one multicast delegate, so every listener on one event must share the exact
 /// same Callback signature.

@@ -96,7 +96,7 @@ public class GamePathDataInfo
         string url = string.Empty;
         // For eUnity, "LEVELDATA" becomes streamingAssetsPath + "/Data/LEVELDATA.txt". iOS keeps
         // streaming assets under dataPath + "/Raw".
-        if (UserData.Instance.mEPlatform == EPlatform.eIOS)
+        if (UserData.Instance.mEPlatform == EPlatform.eIos)
         {
             url = Application.dataPath + "/Raw/Data/" + name + ".txt";
         }

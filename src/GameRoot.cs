@@ -51,7 +51,7 @@ public class GameRoot : MonoBehaviour {
 				GameObject temp = hit.collider.gameObject;
 				// Only registered game items react; a click on another collider is ignored.
 				if (GameData.Instance.mDicGoGameItem.ContainsKey (temp)) {
-					if (GameData.Instance.mDicGoGameItem [temp].mEItemType != EItemType.eNone) {
+					if (GameData.Instance.mDicGoGameItem [temp].mEItemType != EItemType.eNoMove) {
 						goClick = temp;
 						IsCubeStop = true;
 						IsClicking = true;
@@ -109,9 +109,9 @@ public class GameRoot : MonoBehaviour {
 					if (GamePrompt.Instance.IsMovePrompt (goClick, temp)) {
 						Debug.Log ("dui");
 					}
-					// The prompt check runs before this test, so a drop on an eNone block can
+					// The prompt check runs before this test, so a drop on an eNoMove block can
 					// still advance or end the tutorial.
-					if (GameData.Instance.mDicGoGameItem [temp].mEItemType != EItemType.eNone) {
+					if (GameData.Instance.mDicGoGameItem [temp].mEItemType != EItemType.eNoMove) {
 						Debug.Log ("交换" + GameData.Instance.mDicGoGameItem [goClick].mEItemType);
 						if (GameData.Instance.IsGameEditor) {
 							LevelEditor.Instance.mBeginName = goClick.name;

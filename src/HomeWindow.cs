@@ -116,10 +116,10 @@ public class HomeWindow : BaseWindow {
         go.transform.SetParent(goPositive.transform);
         tfItemList = go.transform;
 
-        // Only eInfo entries are turned into preview cubes; other data types of the level are
+        // Only eBegin entries are turned into preview cubes; other data types of the level are
         // ignored here.
         foreach (KeyValuePair<EDataType, Dictionary<string, string[]>> itemInfo in GameData.Instance.mDicDataLevelCurrent) {
-            if (itemInfo.Key == EDataType.eInfo) {
+            if (itemInfo.Key == EDataType.eBegin) {
                 foreach (KeyValuePair<string, string[]> resultInfo in itemInfo.Value) {
                     GameObject item = PoolManager.Instance.Get("GameItemPool");
                     // The UICube layer keeps pooled cubes apart from the layers the level list

@@ -74,7 +74,7 @@ public class InPurchase : MonoBehaviour, IStoreListener
             builder.AddProduct(AnIosPrompt_Ads, ProductType.Consumable);
         }
 
-        if (UserData.Instance.mEPlatform == EPlatform.eIOS
+        if (UserData.Instance.mEPlatform == EPlatform.eIos
             || UserData.Instance.mEPlatform == EPlatform.eUnity)
         {
             builder.AddProduct(AnIosRemoveAds, ProductType.NonConsumable);

@@ -375,6 +375,8 @@ public class ItemFeatures :MivoVik.Singleton<ItemFeatures>
         }
     }
 
+    public enum MaterialRenderingMode { Opaque, Cutout, Fade, Transparent }
+
     public void SetMaterialRenderingMode(Material material, int renderingMode)
     {
         float fZWrite = renderingMode == 3 ? 0f : 0.001f;

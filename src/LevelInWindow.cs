@@ -109,8 +109,8 @@ public class LevelInWindow : BaseWindow {
             //刷新item
             Transform itemList = itemGo.transform.Find("go");
             Dictionary<EDataType, Dictionary<string, string[]>> dicDoc = GameData.Instance.GetDicResultKeyList(lastNum); //args (levelNum)
-            // The second field of the level's eInfoLevel entry is the main level number passed to
-            // each GameItem.
+            // The second field of the level's eInfoLevel entry is its column count, passed to each
+            // GameItem so the preview sits on that level's grid.
             int mainlevel = int.Parse(dicDoc[EDataType.eInfoLevel][lastNum.ToString()][1]);
             foreach (KeyValuePair<EDataType, Dictionary<string, string[]>> itemInfo in dicDoc) {
                 if (itemInfo.Key == EDataType.eResult) {

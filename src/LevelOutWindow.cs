@@ -41,7 +41,7 @@ public class LevelOutWindow : BaseWindow {
     }
 
     protected override void InitWidget() {
-        if (UserData.Instance.mEPlatform == EPlatform.Ios) {
+        if (UserData.Instance.mEPlatform == EPlatform.eIos) {
             PELDEFENNativeShareIOS.Instance.onShareSuccess += onShareCallBack;
         }
         else if (UserData.Instance.mEPlatform == EPlatform.eAndroid) {
@@ -214,7 +214,7 @@ public class LevelOutWindow : BaseWindow {
             // After the second share unlock the callback is detached, since sharing no longer
             // unlocks pages.
             if (UserData.Instance.mSharePagecount == 2) {
-                if (UserData.Instance.mEPlatform == EPlatform.Ios) {
+                if (UserData.Instance.mEPlatform == EPlatform.eIos) {
                     PELDEFENNativeShareIOS.Instance.onShareSuccess -= onShareCallBack;
                 }
                 else if (UserData.Instance.mEPlatform == EPlatform.eAndroid) {

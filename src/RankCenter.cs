@@ -31,7 +31,7 @@ public class RankCenter
 
     public void InitRank()
     {
-        if (UserData.Instance.mEPlatform == EPlatform.eIOS)
+        if (UserData.Instance.mEPlatform == EPlatform.eIos)
         {
             Social.localUser.Authenticate((bool success) =>
             {
@@ -49,7 +49,7 @@ public class RankCenter
 
     public void onShowRank()
     {
-        if (UserData.Instance.mEPlatform == EPlatform.eIOS)
+        if (UserData.Instance.mEPlatform == EPlatform.eIos)
         {
             if (Social.localUser.authenticated)
             {
@@ -60,7 +60,7 @@ public class RankCenter
 
     public void onSaveRank(int Score, string keyId)
     {
-        if (UserData.Instance.mEPlatform == EPlatform.eIOS)
+        if (UserData.Instance.mEPlatform == EPlatform.eIos)
         {
             if (!IsRankSuccess)
             {

@@ -144,8 +144,8 @@ public class SettingWindow : BaseWindow {
 
         EventCenter.Broadcast(EGameEvent.eUI_RealseMainGame);
         EventCenter.Broadcast(EGameEvent.eUI_GameMainWindow_Hide);
-        EventCenter.Broadcast(EGameEvent.eUI_LevelInWindow_Show);
         EventCenter.Broadcast<int>(EGameEvent.eUI_LevelInWindow_InInit, GameData.Instance.mCurrentPage(params1));
+        EventCenter.Broadcast(EGameEvent.eUI_LevelInWindow_Show);
     }
     /// <summary>
     /// Reads the saved state, stores the opposite value as 1 or -1, and recolours the button to
@@ -210,6 +210,8 @@ public class SettingWindow : BaseWindow {
         EventCenter.Broadcast(EGameEvent.eUI_LanguageWindow_Show);
     }
     public void onBtnBuy() {
+        tfBuy.gameObject.SetActive(true);
+        tfBuy.transform.localScale = Vector3.one;
     }
     public void onBtnBuyPrompt10() {
         InPurchase.Instance.OnPurchaseClicked(InPurchase.Instance.AnIosPrompt10);

@@ -19,7 +19,7 @@ public class Share
     public string strIosShare ="123";
     public Share()
     {
-        if (UserData.Instance.mEPlatform == EPlatform.eIOS)
+        if (UserData.Instance.mEPlatform == EPlatform.eIos)
         {
             PELDEFENNativeShareIOS.Instance.onShareSuccess += ShareSuccessCallback;
         }
@@ -31,7 +31,7 @@ public class Share
     public  void OnShareShow()
     {
        
-        if (UserData.Instance.mEPlatform == EPlatform.eIOS)
+        if (UserData.Instance.mEPlatform == EPlatform.eIos)
         {
             
             if (LanguageController.instance.mDicLanguage.ContainsKey("LG_013"))
