@@ -32,7 +32,8 @@ public static class HostProgram
             Engine.Reset();
             Scene.ResetGameStatics();
             bool editor = ApplyOptions(args ?? new string[0]);
-            Scene.Build(editor);
+            try { Scene.Build(editor); }
+            catch (Exception e) { Fail("the scene could not be built: " + e.GetType().Name + ": " + e.Message); }
             Engine.Step();
 
             string line;
@@ -171,7 +172,7 @@ public static class HostProgram
     // An exception thrown into the host by game code, printed as the engine prints one from a message.
     internal static void PrintException(Exception e)
     {
-        while (e is TargetInvocationException && e.InnerException != null) e = e.InnerException;
+        while ((e is TargetInvocationException || e is TypeInitializationException) && e.InnerException != null) e = e.InnerException;
         string where = "";
         if (e.StackTrace != null)
         {

@@ -11,7 +11,9 @@ using UnityStandardAssets.ImageEffects;
 public static class Scene
 {
     // A fresh process in Unity starts with fresh statics; tests run several games in one process, so the
-    // game's static fields (singletons, EventCenter's tables) are set back to their initial values.
+    // game's static fields are set back to what their initializers made: singletons null, tables (the
+    // EventCenter's, the loaded-window cache, a lock object) new and empty. (.NET runs a type
+    // initializer only once, so it can't simply be run again.)
     public static void ResetGameStatics()
     {
         Assembly game = typeof(GameRoot).Assembly;
@@ -23,17 +25,22 @@ public static class Scene
             for (Type b = t.BaseType; b != null; b = b.BaseType)
                 if (b.IsGenericType && b.Assembly == game && !types.Contains(b)) types.Add(b);
         }
+        const BindingFlags F = BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
         foreach (Type t in types)
-        {
-            const BindingFlags F = BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
-            FieldInfo[] fields = t.GetFields(F);
-            bool any = false;
-            foreach (FieldInfo f in fields) if (!f.IsLiteral && !f.IsInitOnly) any = true;
-            if (!any) continue;
-            foreach (FieldInfo f in fields)
-                if (!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
-            if (t.TypeInitializer != null) t.TypeInitializer.Invoke(null, null);
-        }
+            foreach (FieldInfo f in t.GetFields(F))
+            {
+                if (f.IsLiteral || f.IsInitOnly) continue;
+                object fresh = null;
+                if (f.FieldType.IsValueType) fresh = Activator.CreateInstance(f.FieldType);
+                else
+                {
+                    object v = f.GetValue(null);
+                    Type rt = v == null ? null : v.GetType();
+                    if (rt != null && rt.Namespace != null && rt.Namespace.StartsWith("System") && rt.GetConstructor(Type.EmptyTypes) != null)
+                        fresh = Activator.CreateInstance(rt);
+                }
+                f.SetValue(null, fresh);
+            }
     }
 
     static GameObject Obj(string name, Transform parent, Vector3 localPos, params Type[] comps)

@@ -133,6 +133,7 @@ public static class Show
     {
         PrintCamera();
         PrintUI();
+        PrintTurned();
         PrintCubes();
         PrintPuzzle();
         PrintTarget();
@@ -173,18 +174,45 @@ public static class Show
             Text text = go.GetComponent<Text>();
             Button button = go.GetComponent<Button>();
             Image image = go.GetComponent<Image>();
+            InputField input = go.GetComponent<InputField>();
             bool hasText = text != null && text.enabled;
             bool hasButton = button != null && button.enabled;
-            if (!hasText && !hasButton && (image == null || !image.enabled)) continue;
+            bool hasInput = input != null && input.enabled;
+            bool hasImage = image != null && image.enabled && image.color.a > 0.01f;
+            if (!hasText && !hasButton && !hasInput && !hasImage) continue;
             if (Faded(go)) continue;
             string path = PathOf(go);
+            if (hasInput)
+                Out.WriteLine("input " + path + " \"" + input.text + "\"");
             if (hasText && !string.IsNullOrEmpty(text.text))
                 Out.WriteLine("text " + path + " \"" + text.text.Replace("\n", "\\n") + "\"" + ColorNote(text.color));
             if (hasButton)
                 Out.WriteLine("button " + path + (image != null ? ColorNote(image.color) : "") + (button.interactable ? "" : " (not interactable)"));
-            else if (!hasText && image != null && image.enabled && image.color.a > 0.01f)
+            else if (!hasText && !hasInput && hasImage)
                 Out.WriteLine("image " + path + ColorNote(image.color) + (image.fillAmount < 1f ? " fill " + image.fillAmount.ToString("0.##", CultureInfo.InvariantCulture) : ""));
         }
+    }
+
+    // UI objects turned on screen (spinning icons, the settings menu), in world angles; children turned
+    // with their parent are not repeated.
+    static void PrintTurned()
+    {
+        foreach (GameObject go in Objects(false))
+        {
+            string path = PathOf(go);
+            if (!path.Split('/')[0].EndsWith("Canvas") || Faded(go)) continue;
+            Vector3 e = go.transform.eulerAngles;
+            if (Angle(e.x) == 0 && Angle(e.y) == 0 && Angle(e.z) == 0) continue;
+            Transform parent = go.transform.parent;
+            if (parent != null && Quaternion.Angle(parent.rotation, go.transform.rotation) < 0.5f) continue;
+            Out.WriteLine("turned " + path + " (" + Angle(e.x) + ", " + Angle(e.y) + ", " + Angle(e.z) + ")");
+        }
+    }
+
+    static int Angle(float a)
+    {
+        int d = (int)Math.Round(a) % 360;
+        return d < 0 ? d + 360 : d;
     }
 
     // Groups of 3D blocks outside the puzzle and the target (the Home preview, the level previews).
@@ -207,7 +235,9 @@ public static class Show
             }
             if (count == 0) continue;
             colors.Sort(StringComparer.Ordinal);
-            Out.WriteLine("cubes " + path + ": " + count + " (" + string.Join(" ", colors) + ")");
+            Vector3 e = go.transform.eulerAngles;
+            string turned = Angle(e.x) == 0 && Angle(e.y) == 0 && Angle(e.z) == 0 ? "" : " turned (" + Angle(e.x) + ", " + Angle(e.y) + ", " + Angle(e.z) + ")";
+            Out.WriteLine("cubes " + path + ": " + count + " (" + string.Join(" ", colors) + ")" + turned);
         }
     }
 
@@ -253,8 +283,14 @@ public static class Show
                 GameObject arrow = PrivateField(prompt, "goCurrentPosPrompt") as GameObject;
                 if (arrow != null) hintLine += ", arrow " + arrow.name.Replace("Prompt", "");
             }
-            Mark(marks, PrivateField(prompt, "mBeginPrompt") as GameObject, "*");
+            GameObject from = PrivateField(prompt, "mBeginPrompt") as GameObject;
+            Mark(marks, from, "*");
             Mark(marks, PrivateField(prompt, "mEndPrompt") as GameObject, "+");
+            // GameRoot takes the move when the finger reaches the object named mEndName.
+            string endName = PrivateField(prompt, "mEndName") as string;
+            string fromCell = from != null ? FrontCell(from.transform.position) : null;
+            string toCell = string.IsNullOrEmpty(endName) ? null : FrontCellOfName(endName);
+            if (hintLine != null && fromCell != null && toCell != null) hintLine += " (drag " + fromCell + " to " + toCell + ")";
         }
 
         string[,] grid = new string[n + 1, n + 1];
@@ -277,29 +313,49 @@ public static class Show
                 if (marks.TryGetValue(key, out mark)) token += mark;
                 grid[x, y] = token;
             }
-        Out.WriteLine("puzzle " + n + "x" + n + " front (colour:type; N no-move, S swap, C can-move, D side-move, G gravity, O oblique; * hint from, + hint to):");
+        Vector3 low, high;
+        string why, at = "";
+        if (CellScreenPoint("1_1", out low, out why) && CellScreenPoint(n + "_" + n, out high, out why))
+            at = ", cell 1_1 at screen (" + (int)Math.Round(low.x) + ", " + (int)Math.Round(low.y) + "), " + n + "_" + n + " at (" + (int)Math.Round(high.x) + ", " + (int)Math.Round(high.y) + ")";
+        Out.WriteLine("puzzle " + n + "x" + n + " front" + at + " (colour:type; N no-move, S swap, C can-move, D side-move, G gravity, O oblique; * hint from, + hint to):");
         PrintGrid(grid, n);
         if (hintLine != null) Out.WriteLine(hintLine);
+    }
+
+    // The front cell (x_y) of the blank marker nearest to a world point, within half a cell.
+    static string FrontCell(Vector3 world)
+    {
+        int n;
+        Transform blanks = RayRoot("GameRay/GameBegin/tfBlank");
+        Dictionary<string, Transform> cells = Cells(blanks, out n);
+        if (n == 0) return null;
+        string best = null;
+        float bestD = float.MaxValue;
+        foreach (KeyValuePair<string, Transform> kv in cells)
+        {
+            float d = (kv.Value.position - world).magnitude;
+            if (d < bestD) { bestD = d; best = kv.Key; }
+        }
+        return bestD < Mathf.Abs(blanks.localScale.x) * 0.5f ? best : null;
+    }
+
+    // The front cell of a blank marker or a block known by its name.
+    static string FrontCellOfName(string name)
+    {
+        Transform blank = RayRoot("GameRay/GameBegin/tfBlank/" + name);
+        if (blank != null && blank.gameObject.activeSelf) return FrontCell(blank.position);
+        if (GameData.Instance.mDicGoGameItem != null)
+            foreach (GameObject g in GameData.Instance.mDicGoGameItem.Keys)
+                if (g != null && g.name == name) return FrontCell(g.transform.position);
+        return null;
     }
 
     // A hint marker sits on the front cell whose blank marker it is nearest to, within half a cell.
     static void Mark(Dictionary<string, string> marks, GameObject marker, string sign)
     {
         if (marker == null) return;
-        int n;
-        Transform blanks = RayRoot("GameRay/GameBegin/tfBlank");
-        Dictionary<string, Transform> cells = Cells(blanks, out n);
-        if (n == 0) return;
-        float cell = Mathf.Abs(blanks.localScale.x);
-        string best = null;
-        float bestD = float.MaxValue;
-        foreach (KeyValuePair<string, Transform> kv in cells)
-        {
-            float d = (kv.Value.position - marker.transform.position).magnitude;
-            if (d < bestD) { bestD = d; best = kv.Key; }
-        }
-        if (best != null && bestD < cell * 0.5f)
-            marks[best] = marks.ContainsKey(best) ? marks[best] + sign : sign;
+        string cell = FrontCell(marker.transform.position);
+        if (cell != null) marks[cell] = marks.ContainsKey(cell) ? marks[cell] + sign : sign;
     }
 
     static void PrintTarget()

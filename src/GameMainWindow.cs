@@ -102,6 +102,7 @@ public class GameMainWindow : BaseWindow
         IsPlaySetBtn = true;
         TouchBack.Instance.onWaitTouchBack(()=> {
             mGameBegin.transform.localRotation = Quaternion.identity;
+            mGameBegin.transform.localPosition = Vector3.zero;
             // Novice players get a hint automatically once the first touch-back finishes.
             if(UserData.Instance.NoviceGuide)PromptPlay();
         });

@@ -471,7 +471,7 @@ public class LevelEditor : MonoBehaviour
             StreamWriter srreader = File.CreateText(url);
             foreach (var item in dicTemp)
             {
-                srreader.WriteLine(item.Value);
+                srreader.WriteLine(item.Value.TrimEnd('@') + "@");
             }
             srreader.Close();
             srreader.Dispose();

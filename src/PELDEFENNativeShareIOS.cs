@@ -30,6 +30,7 @@ public class PELDEFENNativeShareIOS : MonoBehaviour
     public void NativeShare(string text,Texture2D texture =null)
     {
         Debug.Log("NativeShare");
+        NativeShareIOSPlugin.Share(text);
     }
 
 

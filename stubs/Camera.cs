@@ -7,9 +7,10 @@ namespace UnityEngine
 
         public float fieldOfView = 60f;
         public bool orthographic;
-        public float orthographicSize = 5f;
-        public float nearClipPlane = 0.3f;
-        public float farClipPlane = 1000f;
+        // Unity's defaults.
+        internal float orthographicSize = 5f;
+        internal float nearClipPlane = 0.3f;
+        internal float farClipPlane = 1000f;
         [System.NonSerialized] private bool customProjection;
         [System.NonSerialized] private Matrix4x4 custom;
 
@@ -18,13 +19,13 @@ namespace UnityEngine
         {
             get
             {
-                if (cachedMain != null && cachedMain.enabledFlag && cachedMain.go.LiveAndActive && cachedMain.go.CompareTag("MainCamera"))
+                if (cachedMain != null && cachedMain.enabledFlag && cachedMain.go.LiveAndActive && cachedMain.go.tag == "MainCamera")
                     return cachedMain;
                 cachedMain = null;
                 foreach (Component c in Engine.SceneComponents(typeof(Camera), false))
                 {
                     Camera cam = (Camera)c;
-                    if (cam.enabledFlag && cam.go.CompareTag("MainCamera")) { cachedMain = cam; break; }
+                    if (cam.enabledFlag && cam.go.tag == "MainCamera") { cachedMain = cam; break; }
                 }
                 return cachedMain;
             }
@@ -32,7 +33,7 @@ namespace UnityEngine
 
         internal static void ResetStatics() { cachedMain = null; }
 
-        public float aspect { get { return Screen.height == 0 ? 1f : (float)Screen.width / Screen.height; } }
+        internal float aspect { get { return Screen.height == 0 ? 1f : (float)Screen.width / Screen.height; } }
 
         public Matrix4x4 projectionMatrix
         {
@@ -56,12 +57,12 @@ namespace UnityEngine
         public void ResetProjectionMatrix() { customProjection = false; }
 
         // View space is right-handed: the camera looks down its -z.
-        public Matrix4x4 worldToCameraMatrix
+        internal Matrix4x4 worldToCameraMatrix
         {
             get
             {
                 Transform t = transform;
-                return Matrix4x4.Scale(new Vector3(1f, 1f, -1f)) * Matrix4x4.TRS(t.position, t.rotation, Vector3.one).inverse;
+                return Matrix4x4.Multiply(Matrix4x4.Scale(new Vector3(1f, 1f, -1f)), Matrix4x4.Inverse(Matrix4x4.TRS(t.position, t.rotation, Vector3.one)));
             }
         }
 
@@ -69,7 +70,7 @@ namespace UnityEngine
         public Vector3 WorldToScreenPoint(Vector3 p)
         {
             Vector3 view = worldToCameraMatrix.MultiplyPoint3x4(p);
-            Vector4 clip = projectionMatrix * new Vector4(view.x, view.y, view.z, 1f);
+            Vector4 clip = Matrix4x4.Multiply(projectionMatrix, new Vector4(view.x, view.y, view.z, 1f));
             float w = clip.w == 0f ? 1f : clip.w;
             return new Vector3((clip.x / w + 1f) * 0.5f * Screen.width, (clip.y / w + 1f) * 0.5f * Screen.height, -view.z);
         }
@@ -79,7 +80,7 @@ namespace UnityEngine
         {
             float nx = Screen.width == 0 ? 0f : pos.x / Screen.width * 2f - 1f;
             float ny = Screen.height == 0 ? 0f : pos.y / Screen.height * 2f - 1f;
-            Matrix4x4 inv = (projectionMatrix * worldToCameraMatrix).inverse;
+            Matrix4x4 inv = Matrix4x4.Inverse(Matrix4x4.Multiply(projectionMatrix, worldToCameraMatrix));
             Vector3 a = inv.MultiplyPoint(new Vector3(nx, ny, -1f));
             Vector3 b = inv.MultiplyPoint(new Vector3(nx, ny, 1f));
             return new Ray(a, b - a);

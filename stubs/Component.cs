@@ -1,4 +1,4 @@
-// Stand-in for Unity's Component and Behaviour (UnityEngine): owner object, tag, GetComponent, SendMessage, enabled.
+// Stand-in for Unity's Component and Behaviour (UnityEngine): owner object, name, tag, GetComponent, enabled.
 using System;
 
 namespace UnityEngine
@@ -14,27 +14,16 @@ namespace UnityEngine
         internal override void SetObjectName(string value) { if (go != null) go.name = value; else objectName = value; }
 
         public string tag { get { return go.tag; } set { go.tag = value; } }
-        public bool CompareTag(string t) { return go.CompareTag(t); }
 
         public Component GetComponent(Type type) { return go.GetComponent(type); }
         public T GetComponent<T>() { return go.GetComponent<T>(); }
-        public Component GetComponent(string type) { return go.GetComponent(type); }
-        public T[] GetComponents<T>() { return go.GetComponents<T>(); }
-        public T GetComponentInChildren<T>() { return go.GetComponentInChildren<T>(false); }
-        public T GetComponentInChildren<T>(bool includeInactive) { return go.GetComponentInChildren<T>(includeInactive); }
-        public T[] GetComponentsInChildren<T>() { return go.GetComponentsInChildren<T>(false); }
-        public T[] GetComponentsInChildren<T>(bool includeInactive) { return go.GetComponentsInChildren<T>(includeInactive); }
-        public T GetComponentInParent<T>() { return go.GetComponentInParent<T>(); }
-
-        public void SendMessage(string methodName) { go.SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-        public void SendMessage(string methodName, object value) { go.SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
-        public void SendMessage(string methodName, object value, SendMessageOptions options) { go.SendMessage(methodName, value, options); }
     }
 
     public class Behaviour : Component
     {
         internal bool enabledFlag = true;
 
+        // Disabling a behaviour stops its Update and sends OnDisable; its coroutines go on, as in Unity.
         public bool enabled
         {
             get { return enabledFlag; }
@@ -49,6 +38,6 @@ namespace UnityEngine
             }
         }
 
-        public bool isActiveAndEnabled { get { return enabledFlag && go != null && go.LiveAndActive; } }
+        internal bool isActiveAndEnabled { get { return enabledFlag && go != null && go.LiveAndActive; } }
     }
 }

@@ -13,32 +13,21 @@ namespace UnityEngine
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
 
-    public abstract class CustomYieldInstruction : IEnumerator
+    public sealed class WaitUntil : YieldInstruction
     {
-        public abstract bool keepWaiting { get; }
-        public object Current { get { return null; } }
-        public bool MoveNext() { return keepWaiting; }
-        public void Reset() { }
-    }
-
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        private readonly Func<bool> predicate;
+        internal readonly Func<bool> predicate;
         public WaitUntil(Func<bool> predicate) { this.predicate = predicate; }
-        public override bool keepWaiting { get { return !predicate(); } }
     }
 
     public sealed class Coroutine : YieldInstruction
     {
         internal MonoBehaviour owner;
         internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
-        internal IEnumerator routine;
-        internal string methodName;
         internal bool done;
-        // What the routine waits for: frame issued, a time, a custom instruction or another coroutine.
+        // What the routine waits for: the frame it yielded in, a time, a condition or another coroutine.
         internal int waitFrame;
         internal double waitUntil;
-        internal CustomYieldInstruction waitCustom;
+        internal Func<bool> waitCondition;
         internal Coroutine waitCoroutine;
         internal Coroutine() { }
     }
@@ -47,7 +36,7 @@ namespace UnityEngine
     {
         internal static readonly List<Coroutine> running = new List<Coroutine>();
 
-        internal static Coroutine Start(MonoBehaviour mb, IEnumerator routine, string methodName)
+        internal static Coroutine Start(MonoBehaviour mb, IEnumerator routine)
         {
             if (mb == null || !mb.gameObject.LiveAndActive)
             {
@@ -56,8 +45,6 @@ namespace UnityEngine
             }
             Coroutine co = new Coroutine();
             co.owner = mb;
-            co.routine = routine;
-            co.methodName = methodName;
             co.stack.Push(routine);
             running.Add(co);
             Advance(co);
@@ -67,7 +54,7 @@ namespace UnityEngine
         // Runs the routine to its next yield and records what it waits for.
         private static void Advance(Coroutine co)
         {
-            co.waitCustom = null;
+            co.waitCondition = null;
             co.waitCoroutine = null;
             co.waitUntil = 0;
             co.waitFrame = Time.frameCount;
@@ -93,9 +80,9 @@ namespace UnityEngine
                 {
                     co.waitUntil = Time.timeExact + ((WaitForSeconds)cur).seconds;
                 }
-                else if (cur is CustomYieldInstruction)
+                else if (cur is WaitUntil)
                 {
-                    co.waitCustom = (CustomYieldInstruction)cur;
+                    co.waitCondition = ((WaitUntil)cur).predicate;
                 }
                 else if (cur is Coroutine)
                 {
@@ -120,9 +107,9 @@ namespace UnityEngine
         private static bool Ready(Coroutine co)
         {
             if (Time.frameCount <= co.waitFrame) return false;
-            if (co.waitCustom != null)
+            if (co.waitCondition != null)
             {
-                try { return !co.waitCustom.keepWaiting; }
+                try { return co.waitCondition(); }
                 catch (Exception e)
                 {
                     Messages.PrintException(e);
@@ -147,23 +134,6 @@ namespace UnityEngine
                 }
                 if (Ready(co)) Advance(co);
             }
-        }
-
-        internal static void Stop(MonoBehaviour mb, Coroutine co)
-        {
-            if (co != null && co.owner == mb && !co.done) Finish(co);
-        }
-
-        internal static void Stop(MonoBehaviour mb, IEnumerator routine)
-        {
-            foreach (Coroutine co in running.ToArray())
-                if (co.owner == mb && co.routine == routine) Finish(co);
-        }
-
-        internal static void Stop(MonoBehaviour mb, string methodName)
-        {
-            foreach (Coroutine co in running.ToArray())
-                if (co.owner == mb && co.methodName != null && co.methodName == methodName) Finish(co);
         }
 
         internal static void StopAll(MonoBehaviour mb)
@@ -206,13 +176,6 @@ namespace UnityEngine
                     c.cancelled = true;
                     calls.Remove(c);
                 }
-        }
-
-        internal static bool Has(MonoBehaviour mb, string method)
-        {
-            foreach (Call c in calls)
-                if (ReferenceEquals(c.owner, mb) && (method == null || c.method == method)) return true;
-            return false;
         }
 
         // Fires every call that is due, earliest first; a repeating call is rescheduled by its rate.

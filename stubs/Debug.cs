@@ -1,4 +1,4 @@
-// Stand-in for Unity's Debug (UnityEngine): log lines on standard output as [log], [warning], [error]; drawing calls do nothing visible.
+// Stand-in for Unity's Debug (UnityEngine): log lines on standard output as [log], [warning], [error]; DrawLine draws nothing.
 using System;
 
 namespace UnityEngine
@@ -9,10 +9,8 @@ namespace UnityEngine
         public static void LogWarning(object message) { Console.Out.WriteLine("[warning] " + Text(message)); }
         public static void LogError(object message) { Console.Out.WriteLine("[error] " + Text(message)); }
 
-        // Gizmo lines are only seen in the editor's scene view; nothing is drawn here.
-        public static void DrawLine(Vector3 start, Vector3 end) { }
+        // A gizmo line is only seen in the editor's scene view; there is none here.
         public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
 
         private static string Text(object message) { return message == null ? "Null" : message.ToString(); }
     }

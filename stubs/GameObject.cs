@@ -1,25 +1,24 @@
-// Stand-in for Unity's GameObject (UnityEngine): name, tag, layer, activation, components, Find.
+// Stand-in for Unity's GameObject (UnityEngine): name, tag, layer, activation, components, SendMessage, Find.
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 
 namespace UnityEngine
 {
-    public enum SendMessageOptions { RequireReceiver = 0, DontRequireReceiver = 1 }
-
     public sealed class GameObject : Object
     {
         internal readonly List<Component> components = new List<Component>();
         internal Transform transformComp;
         internal bool activeSelfFlag = true;
+        // Made by the prefab loader: not in the scene, no lifecycle.
         internal bool isAsset;
-        internal bool dontDestroyOnLoad;
         private string tagValue = "Untagged";
 
         public GameObject() : this("New Game Object") { }
 
         public GameObject(string name) : this(name, Engine.CreatingAssets, false) { }
 
-        public GameObject(string name, params Type[] components) : this(name, Engine.CreatingAssets, HasRect(components))
+        public GameObject(string name, params Type[] components) : this(name, Engine.CreatingAssets, Array.IndexOf(components, typeof(RectTransform)) >= 0)
         {
             foreach (Type t in components)
                 if (t != typeof(Transform) && t != typeof(RectTransform)) AddComponent(t);
@@ -35,12 +34,6 @@ namespace UnityEngine
             if (!isAsset) Engine.AddRoot(transformComp);
         }
 
-        private static bool HasRect(Type[] types)
-        {
-            foreach (Type t in types) if (t == typeof(RectTransform)) return true;
-            return false;
-        }
-
         public Transform transform { get { return transformComp; } }
         public GameObject gameObject { get { return this; } }
 
@@ -49,7 +42,6 @@ namespace UnityEngine
             get { return tagValue; }
             set { tagValue = string.IsNullOrEmpty(value) ? "Untagged" : value; }
         }
-        public bool CompareTag(string t) { return tagValue == t; }
 
         public int layer { get; set; }
 
@@ -68,6 +60,7 @@ namespace UnityEngine
         // In the scene (not an asset), active in the hierarchy and not destroyed.
         internal bool LiveAndActive { get { return !isAsset && !destroyed && activeInHierarchy; } }
 
+        // Activating runs Awake/OnEnable of the newly active tree; deactivating runs OnDisable and ends its coroutines.
         public void SetActive(bool value)
         {
             if (destroyed || activeSelfFlag == value) return;
@@ -85,6 +78,7 @@ namespace UnityEngine
             }
         }
 
+        // On an active scene object the new behaviour's Awake and OnEnable run at once.
         public Component AddComponent(Type type)
         {
             if (type == null) return null;
@@ -116,20 +110,6 @@ namespace UnityEngine
         }
         public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
 
-        public Component GetComponent(string type)
-        {
-            foreach (Component c in components)
-                if (!c.destroyed && c.GetType().Name == type) return c;
-            return null;
-        }
-
-        public Component[] GetComponents(Type type)
-        {
-            List<Component> list = new List<Component>();
-            foreach (Component c in components)
-                if (!c.destroyed && type.IsInstanceOfType(c)) list.Add(c);
-            return list.ToArray();
-        }
         public T[] GetComponents<T>()
         {
             List<T> list = new List<T>();
@@ -138,77 +118,26 @@ namespace UnityEngine
             return list.ToArray();
         }
 
-        public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
-        public T GetComponentInChildren<T>(bool includeInactive)
-        {
-            T[] all = GetComponentsInChildren<T>(includeInactive);
-            return all.Length > 0 ? all[0] : default(T);
-        }
+        public void SendMessage(string methodName) { SendMessage(methodName, null); }
 
-        public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
-        public T[] GetComponentsInChildren<T>(bool includeInactive)
-        {
-            List<T> list = new List<T>();
-            CollectInChildren(transformComp, includeInactive, list);
-            return list.ToArray();
-        }
-
-        private static void CollectInChildren<T>(Transform t, bool includeInactive, List<T> list)
-        {
-            if (t.go.destroyed || (!includeInactive && !t.go.activeInHierarchy)) return;
-            foreach (Component c in t.go.components)
-                if (!c.destroyed && c is T) list.Add((T)(object)c);
-            foreach (Transform ch in t.children) CollectInChildren(ch, includeInactive, list);
-        }
-
-        public T GetComponentInParent<T>()
-        {
-            for (Transform t = transformComp; t != null; t = t.parentT)
-            {
-                if (!t.go.activeInHierarchy) continue;
-                foreach (Component c in t.go.components)
-                    if (!c.destroyed && c is T) return (T)(object)c;
-            }
-            return default(T);
-        }
-
-        public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-        public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
-        public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
-
-        // Calls the method (private too) on every MonoBehaviour of this object that has it.
-        public void SendMessage(string methodName, object value, SendMessageOptions options)
+        // Calls the method (private too) on every MonoBehaviour of this object that has it; an error if none has.
+        public void SendMessage(string methodName, object value)
         {
             bool received = false;
+            object[] args = value == null ? new object[0] : new object[] { value };
             foreach (Component c in components.ToArray())
             {
                 if (c.destroyed || !(c is MonoBehaviour)) continue;
-                object[] args = value == null ? new object[0] : new object[] { value };
-                System.Reflection.MethodInfo m = Messages.Find(c.GetType(), methodName, args);
+                MethodInfo m = Messages.Find(c.GetType(), methodName, args);
                 if (m == null && value == null) m = Messages.Find(c.GetType(), methodName, new object[] { null });
                 if (m == null) continue;
                 received = true;
-                Messages.Call(c, m, m.GetParameters().Length == 0 ? new object[0] : (args.Length == 0 ? new object[] { null } : args));
+                Messages.Call(c, m, m.GetParameters().Length == args.Length ? args : new object[] { null });
             }
-            if (!received && options == SendMessageOptions.RequireReceiver)
-                Debug.LogError("SendMessage " + methodName + " has no receiver!");
+            if (!received) Debug.LogError("SendMessage " + methodName + " has no receiver!");
         }
 
+        // By name, or by path "a/b/c" ("/a/b" from a root); active scene objects only.
         public static GameObject Find(string name) { return Engine.FindActive(name); }
-
-        public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
-        public static GameObject FindGameObjectWithTag(string tag)
-        {
-            foreach (Transform t in Engine.SceneTransforms(false))
-                if (t.go.tag == tag) return t.go;
-            return null;
-        }
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            List<GameObject> list = new List<GameObject>();
-            foreach (Transform t in Engine.SceneTransforms(false))
-                if (t.go.tag == tag) list.Add(t.go);
-            return list.ToArray();
-        }
     }
 }

@@ -10,19 +10,12 @@ namespace UnityEngine
         static LayerMask()
         {
             layers["Default"] = 0;
-            layers["TransparentFX"] = 1;
-            layers["Ignore Raycast"] = 2;
-            layers["Water"] = 4;
             layers["UI"] = 5;
         }
 
-        public int value;
-
-        public static implicit operator int(LayerMask m) { return m.value; }
-        public static implicit operator LayerMask(int v) { LayerMask m; m.value = v; return m; }
-
         public static void Register(string name, int layer) { layers[name] = layer; }
 
+        // The layer's number, or -1 for an unknown name.
         public static int NameToLayer(string name)
         {
             int l;

@@ -74,14 +74,20 @@ namespace UnityEngine
         {
             while ((e is TargetInvocationException || e is TypeInitializationException) && e.InnerException != null)
                 e = e.InnerException;
+            // Where it was thrown: the innermost frame outside the runtime's own code.
             string where = "";
             if (e.StackTrace != null)
             {
-                string first = e.StackTrace.Split('\n')[0].Trim();
-                if (first.StartsWith("at ")) first = first.Substring(3);
-                int paren = first.IndexOf(" in ");
-                if (paren > 0) first = first.Substring(0, paren);
-                where = " (at " + first + ")";
+                foreach (string line in e.StackTrace.Split('\n'))
+                {
+                    string f = line.Trim();
+                    if (f.StartsWith("at ")) f = f.Substring(3);
+                    int pos = f.IndexOf(" in ");
+                    if (pos > 0) f = f.Substring(0, pos);
+                    if (f.Length == 0 || f.StartsWith("System.") || f.StartsWith("Microsoft.")) continue;
+                    where = " (at " + f + ")";
+                    break;
+                }
             }
             Console.Out.WriteLine("[exception] " + e.GetType().Name + ": " + e.Message + where);
         }

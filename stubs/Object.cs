@@ -1,6 +1,5 @@
 // Stand-in for Unity's Object (UnityEngine): destroyed-is-null, Destroy, Instantiate, FindObjectOfType, HideFlags.
 using System;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -8,13 +7,6 @@ namespace UnityEngine
     public enum HideFlags
     {
         None = 0,
-        HideInHierarchy = 1,
-        HideInInspector = 2,
-        DontSaveInEditor = 4,
-        NotEditable = 8,
-        DontSaveInBuild = 16,
-        DontUnloadUnusedAsset = 32,
-        DontSave = 52,
         HideAndDontSave = 61
     }
 
@@ -22,7 +14,6 @@ namespace UnityEngine
     {
         internal string objectName = "";
         internal bool destroyed;
-        internal bool destroyQueued;
         private static int nextId = 1;
         private readonly int instanceId = nextId++;
 
@@ -36,8 +27,6 @@ namespace UnityEngine
 
         internal virtual string GetObjectName() { return objectName; }
         internal virtual void SetObjectName(string value) { objectName = value ?? ""; }
-
-        public int GetInstanceID() { return instanceId; }
 
         private static bool IsNull(Object o) { return ReferenceEquals(o, null) || o.destroyed; }
 
@@ -59,83 +48,36 @@ namespace UnityEngine
         public override int GetHashCode() { return instanceId; }
         public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 
+        // Takes effect at the end of the frame (or t seconds later); until then the object is still there.
         public static void Destroy(Object obj) { Engine.QueueDestroy(obj, 0f); }
         public static void Destroy(Object obj, float t) { Engine.QueueDestroy(obj, t); }
-        public static void DestroyImmediate(Object obj) { Engine.DestroyNow(obj); }
 
-        public static void DontDestroyOnLoad(Object target)
-        {
-            GameObject go = target as GameObject;
-            if (go == null && target is Component) go = ((Component)target).gameObject;
-            if (go != null) go.transform.root.gameObject.dontDestroyOnLoad = true;
-        }
+        // The host's one scene is never unloaded, so every object already survives.
+        public static void DontDestroyOnLoad(Object target) { }
 
-        // A copy of an asset (Material, TextAsset...). GameObject and Component copy their hierarchy instead.
+        // A copy of an asset (Material...). GameObject and Component copy their hierarchy instead.
         internal virtual Object CloneObject() { return (Object)MemberwiseClone(); }
 
-        public static Object Instantiate(Object original) { return Instantiate(original, null, false); }
-
-        public static Object Instantiate(Object original, Transform parent) { return Instantiate(original, parent, false); }
-
-        public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace)
+        // A deep copy of the object's hierarchy as a new scene root at the original's world place.
+        public static Object Instantiate(Object original)
         {
             if (IsNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");
-            GameObject srcGo = original as GameObject ?? (original is Component ? ((Component)original).gameObject : null);
-            if (srcGo == null)
+            GameObject src = original as GameObject ?? (original is Component ? ((Component)original).gameObject : null);
+            if (src == null)
             {
                 Object copy = original.CloneObject();
                 copy.destroyed = false;
-                copy.destroyQueued = false;
                 copy.name = original.name + "(Clone)";
                 return copy;
             }
-            Vector3 pos = srcGo.transform.localPosition;
-            Quaternion rot = srcGo.transform.localRotation;
-            if (parent == null || instantiateInWorldSpace)
-            {
-                pos = srcGo.transform.position;
-                rot = srcGo.transform.rotation;
-            }
-            return Cloner.Clone(original, parent, instantiateInWorldSpace, pos, rot);
+            return Cloner.Clone(original, src.transform.position, src.transform.rotation);
         }
 
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-        {
-            return Instantiate(original, position, rotation, null);
-        }
-
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent)
-        {
-            if (IsNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");
-            if (!(original is GameObject) && !(original is Component)) return Instantiate(original);
-            return Cloner.Clone(original, parent, true, position, rotation);
-        }
-
-        public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
-        public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Instantiate((Object)original, parent, false); }
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object { return (T)Instantiate((Object)original, parent, worldPositionStays); }
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Instantiate((Object)original, position, rotation, null); }
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object { return (T)Instantiate((Object)original, position, rotation, parent); }
-
-        // Components of active scene objects, in hierarchy order.
+        // The first component of the type on an active scene object, in hierarchy order.
         public static Object FindObjectOfType(Type type)
         {
             foreach (Component c in Engine.SceneComponents(type, false)) return c;
             return null;
-        }
-        public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
-
-        public static Object[] FindObjectsOfType(Type type)
-        {
-            List<Object> list = new List<Object>();
-            foreach (Component c in Engine.SceneComponents(type, false)) list.Add(c);
-            return list.ToArray();
-        }
-        public static T[] FindObjectsOfType<T>() where T : Object
-        {
-            List<T> list = new List<T>();
-            foreach (Component c in Engine.SceneComponents(typeof(T), false)) list.Add((T)(Object)c);
-            return list.ToArray();
         }
     }
 }

@@ -7,32 +7,26 @@ namespace UnityEngine
     {
         private Vector3 o, d;
         public Ray(Vector3 origin, Vector3 direction) { o = origin; d = direction.normalized; }
-        public Vector3 origin { get { return o; } set { o = value; } }
-        public Vector3 direction { get { return d; } set { d = value.normalized; } }
-        public Vector3 GetPoint(float distance) { return o + d * distance; }
+        public Vector3 origin { get { return o; } }
+        public Vector3 direction { get { return d; } }
+        internal Vector3 GetPoint(float distance) { return o + d * distance; }
         public override string ToString() { return "Origin: " + o + ", Dir: " + d; }
     }
 
     public struct RaycastHit
     {
         internal Collider hitCollider;
+        internal float distance;
         public Collider collider { get { return hitCollider; } }
-        public Transform transform { get { return hitCollider == null ? null : hitCollider.transform; } }
-        public Vector3 point { get; set; }
-        public Vector3 normal { get; set; }
-        public float distance { get; set; }
+        public Vector3 point { get; internal set; }
     }
 
     public class Collider : Component
     {
-        [NonSerialized] private bool enabledValue = true;
-        public bool enabled { get { return enabledValue; } set { enabledValue = value; } }
-
         // Distance along the (unit) ray to where it enters this collider, or false.
-        internal virtual bool Intersect(Ray ray, float maxDistance, out float distance, out Vector3 normal)
+        internal virtual bool Intersect(Ray ray, float maxDistance, out float distance)
         {
             distance = 0f;
-            normal = Vector3.zero;
             return false;
         }
     }
@@ -43,16 +37,14 @@ namespace UnityEngine
         public Vector3 size = Vector3.one;
 
         // Slab test in the box's local space; a ray starting inside the box doesn't hit it.
-        internal override bool Intersect(Ray ray, float maxDistance, out float distance, out Vector3 normal)
+        internal override bool Intersect(Ray ray, float maxDistance, out float distance)
         {
             distance = 0f;
-            normal = Vector3.zero;
             Transform t = transform;
             Vector3 o = t.InverseTransformPoint(ray.origin) - center;
             Vector3 d = t.InverseTransformVector(ray.direction);
             double tmin = double.NegativeInfinity, tmax = double.PositiveInfinity;
-            int axis = -1;
-            double sign = 0;
+            bool entered = false;
             for (int i = 0; i < 3; i++)
             {
                 double half = Math.Abs(size[i]) * 0.5, oi = o[i], di = d[i];
@@ -62,24 +54,21 @@ namespace UnityEngine
                     continue;
                 }
                 double t1 = (-half - oi) / di, t2 = (half - oi) / di;
-                double s = -1;
-                if (t1 > t2) { double x = t1; t1 = t2; t2 = x; s = 1; }
-                if (t1 > tmin) { tmin = t1; axis = i; sign = s; }
+                if (t1 > t2) { double x = t1; t1 = t2; t2 = x; }
+                if (t1 > tmin) { tmin = t1; entered = true; }
                 if (t2 < tmax) tmax = t2;
                 if (tmin > tmax) return false;
             }
-            if (axis < 0 || tmin < 0 || tmin > maxDistance) return false;
+            if (!entered || tmin < 0 || tmin > maxDistance) return false;
             distance = (float)tmin;
-            Vector3 n = Vector3.zero;
-            n[axis] = (float)sign;
-            normal = t.TransformDirection(n).normalized;
             return true;
         }
     }
 
     public static class Physics
     {
-        public const int DefaultRaycastLayers = ~(1 << 2);
+        // Every layer but Unity's "Ignore Raycast" (2).
+        private const int DefaultRaycastLayers = ~(1 << 2);
 
         public static bool Raycast(Ray ray, out RaycastHit hitInfo)
         {
@@ -91,22 +80,12 @@ namespace UnityEngine
             return Cast(ray, out hitInfo, maxDistance, DefaultRaycastLayers);
         }
 
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask)
-        {
-            return Cast(ray, out hitInfo, maxDistance, layerMask);
-        }
-
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance)
         {
             return Cast(new Ray(origin, direction), out hitInfo, maxDistance, DefaultRaycastLayers);
         }
 
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask)
-        {
-            return Cast(new Ray(origin, direction), out hitInfo, maxDistance, layerMask);
-        }
-
-        // The nearest enabled collider of an active object in the mask along the ray.
+        // The nearest collider of an active object in the mask along the ray.
         private static bool Cast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask)
         {
             hitInfo = new RaycastHit();
@@ -115,15 +94,13 @@ namespace UnityEngine
             foreach (Component c in Engine.SceneComponents(typeof(Collider), false))
             {
                 Collider col = (Collider)c;
-                if (!col.enabled || (layerMask & (1 << col.gameObject.layer)) == 0) continue;
+                if ((layerMask & (1 << col.gameObject.layer)) == 0) continue;
                 float dist;
-                Vector3 n;
-                if (!col.Intersect(ray, maxDistance, out dist, out n) || dist >= best) continue;
+                if (!col.Intersect(ray, maxDistance, out dist) || dist >= best) continue;
                 best = dist;
                 hitInfo.hitCollider = col;
                 hitInfo.distance = dist;
                 hitInfo.point = ray.GetPoint(dist);
-                hitInfo.normal = n;
             }
             return hitInfo.hitCollider != null;
         }

@@ -59,33 +59,26 @@ namespace UnityEngine
         public static void SetFloat(string key, float value) { Put(key, 'f', value.ToString("R", CultureInfo.InvariantCulture)); }
         public static void SetString(string key, string value) { Put(key, 's', value ?? ""); }
 
-        public static int GetInt(string key) { return GetInt(key, 0); }
-        public static int GetInt(string key, int defaultValue)
+        // A missing key, or one stored as another kind, gives 0, 0 or "".
+        public static int GetInt(string key)
         {
             string s;
-            return TryGet(key, 'i', out s) ? int.Parse(s, CultureInfo.InvariantCulture) : defaultValue;
+            return TryGet(key, 'i', out s) ? int.Parse(s, CultureInfo.InvariantCulture) : 0;
         }
 
-        public static float GetFloat(string key) { return GetFloat(key, 0f); }
-        public static float GetFloat(string key, float defaultValue)
+        public static float GetFloat(string key)
         {
             string s;
-            return TryGet(key, 'f', out s) ? float.Parse(s, CultureInfo.InvariantCulture) : defaultValue;
+            return TryGet(key, 'f', out s) ? float.Parse(s, CultureInfo.InvariantCulture) : 0f;
         }
 
-        public static string GetString(string key) { return GetString(key, ""); }
-        public static string GetString(string key, string defaultValue)
+        public static string GetString(string key)
         {
             string s;
-            return TryGet(key, 's', out s) ? s : defaultValue;
+            return TryGet(key, 's', out s) ? s : "";
         }
 
         public static bool HasKey(string key) { return key != null && Values.ContainsKey(key); }
-
-        public static void DeleteKey(string key)
-        {
-            if (key != null && Values.Remove(key)) Save();
-        }
 
         public static void DeleteAll()
         {
@@ -93,7 +86,7 @@ namespace UnityEngine
             Save();
         }
 
-        public static void Save()
+        private static void Save()
         {
             if (string.IsNullOrEmpty(filePath)) return;
             StringBuilder sb = new StringBuilder();

@@ -63,7 +63,13 @@ namespace UnityEngine
                 if (root == null) return null;
                 foreach (Pending p in pending)
                     foreach (KeyValuePair<string, string> f in p.fields)
-                        Inspector.Set(p.component, f.Key, f.Value, root.transformComp);
+                    {
+                        try { Inspector.Set(p.component, f.Key, f.Value, root.transformComp); }
+                        catch (Exception e)
+                        {
+                            Debug.LogError(file + ": " + p.component.GetType().Name + "." + f.Key + "=" + f.Value + ": " + e.Message);
+                        }
+                    }
             }
             finally
             {

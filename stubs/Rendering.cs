@@ -21,17 +21,12 @@ namespace UnityEngine
 
     public class Texture : Object
     {
-        public int width { get; set; }
-        public int height { get; set; }
     }
 
+    // A placeholder image: only its name is known.
     public class Texture2D : Texture
     {
-        public Texture2D(int width, int height)
-        {
-            this.width = width;
-            this.height = height;
-        }
+        internal Texture2D() { }
     }
 
     public class Material : Object
@@ -47,7 +42,7 @@ namespace UnityEngine
             objectName = shader == null ? "" : shader.name;
         }
 
-        public Material(Material source)
+        internal Material(Material source)
         {
             shader = source.shader;
             color = source.color;
@@ -56,37 +51,18 @@ namespace UnityEngine
             objectName = source.name;
         }
 
-        public Shader shader { get; set; }
+        private readonly Shader shader;
         public Color color { get; set; }
         public Texture mainTexture { get; set; }
 
+        // Shader properties are kept (and copied with the material); nothing renders them.
         public void SetFloat(string name, float value) { floats[name] = value; }
-        public float GetFloat(string name)
-        {
-            float v;
-            return floats.TryGetValue(name, out v) ? v : 0f;
-        }
-
-        internal override Object CloneObject()
-        {
-            Material m = new Material(this);
-            return m;
-        }
     }
 
     public class Renderer : Component
     {
         private static Material defaultMaterial;
         private Material shared;
-        private bool enabledValue = true;
-
-        public bool enabled { get { return enabledValue; } set { enabledValue = value; } }
-
-        public Material sharedMaterial
-        {
-            get { return shared; }
-            set { shared = value; }
-        }
 
         // The renderer's own copy, made on first access (as Unity's "(Instance)" material).
         public Material material
@@ -108,6 +84,7 @@ namespace UnityEngine
 
         internal Renderer()
         {
+            // As in Unity, a renderer starts with the built-in default material, shared until changed.
             if (defaultMaterial == null) defaultMaterial = new Material(Shader.Find("Standard")) { name = "Default-Material" };
             shared = defaultMaterial;
         }
@@ -115,6 +92,5 @@ namespace UnityEngine
 
     public sealed class MeshRenderer : Renderer
     {
-        public MeshRenderer() { }
     }
 }

@@ -8,7 +8,7 @@ namespace UnityEngine
     public class TextAsset : Object
     {
         private readonly string content;
-        public TextAsset(string text) { content = text ?? ""; }
+        internal TextAsset(string text) { content = text ?? ""; }
         public string text { get { return content; } }
         public override string ToString() { return content; }
     }
@@ -22,8 +22,6 @@ namespace UnityEngine
         static Resources() { Root = Path.Combine(AppContext.BaseDirectory, "Resources"); }
 
         public static Object Load(string path) { return Load(path, typeof(Object)); }
-
-        public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
 
         // The first file of path that gives an object of the type: path.prefab, path.txt, path.png.
         public static Object Load(string path, Type type)
@@ -52,7 +50,7 @@ namespace UnityEngine
             string name = Path.GetFileNameWithoutExtension(file);
             if (ext == ".prefab") o = Prefab.Parse(File.ReadAllLines(file), file);
             else if (ext == ".txt") o = new TextAsset(File.ReadAllText(file));
-            else o = new Texture2D(1, 1);
+            else o = new Texture2D();
             if (o == null) return null;
             if (!(o is GameObject)) o.name = name;
             cache[key] = o;

@@ -1,13 +1,12 @@
 // Stand-in for Unity's Transform and RectTransform (UnityEngine): TRS hierarchy, sibling order, Find by path, Space.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
     public enum Space { World = 0, Self = 1 }
 
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         internal Vector3 lp = Vector3.zero;
         internal Quaternion lr = Quaternion.identity;
@@ -34,14 +33,10 @@ namespace UnityEngine
             set { lr = Quaternion.Normalize(parentT == null ? value : Quaternion.Inverse(parentT.rotation) * value); }
         }
 
-        public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
+        public Vector3 eulerAngles { get { return rotation.eulerAngles; } }
 
         // Scale as seen from the world, ignoring skew from rotated, non-uniformly scaled parents.
         internal Vector3 LossyScale { get { return parentT == null ? ls : Vector3.Scale(parentT.LossyScale, ls); } }
-
-        public Vector3 forward { get { return rotation * Vector3.forward; } }
-        public Vector3 up { get { return rotation * Vector3.up; } }
-        public Vector3 right { get { return rotation * Vector3.right; } }
 
         public Vector3 TransformPoint(Vector3 p)
         {
@@ -58,13 +53,7 @@ namespace UnityEngine
         public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
         public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
 
-        public Vector3 TransformVector(Vector3 v)
-        {
-            Vector3 r = lr * Vector3.Scale(ls, v);
-            return parentT == null ? r : parentT.TransformVector(r);
-        }
-
-        public Vector3 InverseTransformVector(Vector3 v)
+        internal Vector3 InverseTransformVector(Vector3 v)
         {
             Vector3 r = parentT == null ? v : parentT.InverseTransformVector(v);
             return DivScale(Quaternion.Inverse(lr) * r, ls);
@@ -75,8 +64,6 @@ namespace UnityEngine
             return new Vector3(s.x == 0f ? 0f : v.x / s.x, s.y == 0f ? 0f : v.y / s.y, s.z == 0f ? 0f : v.z / s.z);
         }
 
-        public void Rotate(Vector3 eulers) { Rotate(eulers, Space.Self); }
-
         public void Rotate(Vector3 eulers, Space relativeTo)
         {
             Quaternion q = Quaternion.Euler(eulers);
@@ -84,11 +71,7 @@ namespace UnityEngine
             else rotation = q * rotation;
         }
 
-        public Transform parent
-        {
-            get { return parentT; }
-            set { SetParent(value, true); }
-        }
+        public Transform parent { get { return parentT; } }
 
         public Transform root
         {
@@ -143,8 +126,6 @@ namespace UnityEngine
             parentT = null;
         }
 
-        private List<Transform> Siblings { get { return parentT != null ? parentT.children : Engine.rootList; } }
-
         public int childCount { get { return children.Count; } }
 
         public Transform GetChild(int index)
@@ -153,18 +134,14 @@ namespace UnityEngine
             return children[index];
         }
 
-        public int GetSiblingIndex() { return Math.Max(0, Siblings.IndexOf(this)); }
-
-        public void SetSiblingIndex(int index)
+        // Moves this transform to the end of its parent's children (or of the scene roots).
+        public void SetAsLastSibling()
         {
-            List<Transform> list = Siblings;
-            if (!list.Remove(this)) return;
-            list.Insert(Mathf.Clamp(index, 0, list.Count), this);
+            List<Transform> list = parentT != null ? parentT.children : (go.isAsset ? null : Engine.rootList);
+            if (list == null || !list.Remove(this)) return;
+            list.Add(this);
             Engine.MarkOrderDirty();
         }
-
-        public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
-        public void SetAsFirstSibling() { SetSiblingIndex(0); }
 
         // A child by name, or a path of names separated by '/'; inactive children count.
         public Transform Find(string n)
@@ -183,18 +160,7 @@ namespace UnityEngine
             return t;
         }
 
-        public bool IsChildOf(Transform p)
-        {
-            for (Transform t = this; t != null; t = t.parentT) if (t == p) return true;
-            return false;
-        }
-
-        public IEnumerator GetEnumerator()
-        {
-            for (int i = 0; i < children.Count; i++) yield return children[i];
-        }
-
-        internal virtual void CopyFrom(Transform src)
+        internal void CopyFrom(Transform src)
         {
             lp = src.lp;
             lr = src.lr;
@@ -232,24 +198,15 @@ namespace UnityEngine
     {
         internal RectTransform() { }
 
-        public Vector2 sizeDelta { get; set; }
-
         // With centred anchors and pivot, as the game's views are laid out, this is the local x/y.
         public Vector2 anchoredPosition
         {
             get { return new Vector2(lp.x, lp.y); }
             set { lp = new Vector3(value.x, value.y, lp.z); }
         }
-
-        internal override void CopyFrom(Transform src)
-        {
-            base.CopyFrom(src);
-            RectTransform r = src as RectTransform;
-            if (r != null) sizeDelta = r.sizeDelta;
-        }
     }
 
-    public class UnityException : Exception
+    internal class UnityException : Exception
     {
         public UnityException(string message) : base(message) { }
     }
