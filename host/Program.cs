@@ -457,16 +457,15 @@ public static class HostProgram
     // ---- away / send -------------------------------------------------------------------------------
 
     // The app leaves the foreground for S seconds (a share sheet, the home button) and comes back: pause
-    // and focus go out, S seconds pass, pause and focus come back, then one frame runs. (A phone would
-    // suspend the frames meanwhile; the stand-in's clock has one time for game and real time, so the
-    // frames run while away, the game seeing no focus.)
+    // and focus go out, the app is suspended for S seconds (no frames run, only real time passes, as on a
+    // phone), pause and focus come back, then one frame runs.
     static void Away(string[] w)
     {
         float s;
         if (w.Length != 2 || !TryFloat(w[1], out s) || s < 0) { Fail("usage: away SECONDS"); return; }
         Engine.SendApplicationPause(true);
         Engine.SendApplicationFocus(false);
-        Engine.Run(s);
+        Engine.Suspend(s);
         Engine.SendApplicationPause(false);
         Engine.SendApplicationFocus(true);
         Engine.Step();

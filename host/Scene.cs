@@ -176,7 +176,9 @@ public static class Scene
 
         // The manager object: language, sound, pools, windows, the snap and the camera switch.
         GameObject manager = Root("GameManager");
-        manager.AddComponent<AudioSource>().clip = Clip("music", 30f);
+        AudioSource music = manager.AddComponent<AudioSource>();
+        music.clip = Clip("music", 30f);
+        music.loop = true;
         SoundController sound = manager.AddComponent<SoundController>();
         sound.mAudioClipList = new List<AudioClip> { Clip("click", 0.2f), Clip("move", 0.3f), Clip("win", 1.5f) };
         manager.AddComponent<LanguageController>();

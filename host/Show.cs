@@ -317,9 +317,18 @@ public static class Show
         string why, at = "";
         if (CellScreenPoint("1_1", out low, out why) && CellScreenPoint(n + "_" + n, out high, out why))
             at = ", cell 1_1 at screen (" + (int)Math.Round(low.x) + ", " + (int)Math.Round(low.y) + "), " + n + "_" + n + " at (" + (int)Math.Round(high.x) + ", " + (int)Math.Round(high.y) + ")";
-        Out.WriteLine("puzzle " + n + "x" + n + " front" + at + " (colour:type; N no-move, S swap, C can-move, D side-move, G gravity, O oblique; * hint from, + hint to):");
+        Out.WriteLine("puzzle " + n + "x" + n + " front" + at + (SeeThrough() ? ", see-through" : "") + " (colour:type; N no-move, S swap, C can-move, D side-move, G gravity, O oblique; * hint from, + hint to):");
         PrintGrid(grid, n);
         if (hintLine != null) Out.WriteLine(hintLine);
+    }
+
+    // The puzzle's blocks drawn see-through: ItemFeatures.onChangBeginShader turned depth writes off (_ZWrite 0).
+    static bool SeeThrough()
+    {
+        if (GameData.Instance.mBeginMaterial == null || GameData.Instance.mBeginMaterial.Count == 0) return false;
+        Dictionary<string, float> floats = PrivateField(GameData.Instance.mBeginMaterial[0], "floats") as Dictionary<string, float>;
+        float z;
+        return floats != null && floats.TryGetValue("_ZWrite", out z) && z == 0f;
     }
 
     // The front cell (x_y) of the blank marker nearest to a world point, within half a cell.

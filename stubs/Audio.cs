@@ -19,6 +19,7 @@ namespace UnityEngine
     public sealed class AudioSource : Behaviour
     {
         public AudioClip clip;
+        public bool loop;
         [System.NonSerialized] private bool playing;
         [System.NonSerialized] private double startedAt;
 
@@ -31,13 +32,13 @@ namespace UnityEngine
 
         public void Stop() { playing = false; }
 
-        // Playing until the clip's length has passed; silent while inactive.
+        // Playing until the clip's length has passed (for ever when looping); silent while inactive.
         public bool isPlaying
         {
             get
             {
                 if (!playing || clip == null || go == null || !go.LiveAndActive || !enabledFlag) return false;
-                if (Time.timeExact - startedAt >= clip.length) playing = false;
+                if (!loop && Time.timeExact - startedAt >= clip.length) playing = false;
                 return playing;
             }
         }

@@ -179,6 +179,7 @@ namespace UnityEngine
         }
 
         // Fires every call that is due, earliest first; a repeating call is rescheduled by its rate.
+        // As in Unity, calls go on while the behaviour is disabled or its object inactive; destroying it ends them.
         internal static void Step()
         {
             double now = Time.timeExact + 1e-6;

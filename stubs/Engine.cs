@@ -64,6 +64,9 @@ namespace UnityEngine
             for (int i = 0; i < frames; i++) Step();
         }
 
+        // The app is suspended in the background for that long: no frame runs, only real time passes.
+        public static void Suspend(float seconds) { Time.Suspend(seconds); }
+
         public static void SendApplicationPause(bool paused) { Broadcast("OnApplicationPause", paused); }
         public static void SendApplicationFocus(bool focus) { Broadcast("OnApplicationFocus", focus); }
 

@@ -12,18 +12,36 @@ namespace UnityEngine
         private const BindingFlags Members = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
         private static readonly Dictionary<string, Type> types = new Dictionary<string, Type>();
 
-        // A Component type by simple name in the loaded assemblies (the game's first, then the stand-ins').
+        // A Component type by simple name in the program's assemblies (the game's first, then the stand-ins').
         public static Type FindType(string name)
         {
             if (string.IsNullOrEmpty(name)) return null;
             Type found;
-            if (types.TryGetValue(name, out found) && found != null) return found;
-            Type fromStubs = null;
+            if (types.TryGetValue(name, out found)) return found;
+            found = Search(name);
+            if (found == null)
+            {
+                // An assembly the program references may not be loaded yet.
+                LoadReferenced();
+                found = Search(name);
+            }
+            if (found != null) types[name] = found;
+            return found;
+        }
+
+        private static bool IsProgramAssembly(AssemblyName n)
+        {
+            string an = n.Name;
+            return !(an.StartsWith("System") || an.StartsWith("Microsoft") || an == "mscorlib" || an == "netstandard"
+                || an.StartsWith("xunit") || an.StartsWith("testhost"));
+        }
+
+        private static Type Search(string name)
+        {
+            Type fromGame = null, fromStubs = null;
             foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
             {
-                if (a.IsDynamic) continue;
-                string an = a.GetName().Name;
-                if (an.StartsWith("System") || an.StartsWith("Microsoft") || an == "mscorlib" || an == "netstandard") continue;
+                if (a.IsDynamic || !IsProgramAssembly(a.GetName())) continue;
                 Type[] all;
                 try { all = a.GetTypes(); }
                 catch (ReflectionTypeLoadException e) { all = e.Types; }
@@ -31,12 +49,24 @@ namespace UnityEngine
                 {
                     if (t == null || t.Name != name || t.IsAbstract || !typeof(Component).IsAssignableFrom(t)) continue;
                     if (a == typeof(Inspector).Assembly) fromStubs = fromStubs ?? t;
-                    else found = found ?? t;
+                    else fromGame = fromGame ?? t;
                 }
             }
-            found = found ?? fromStubs;
-            if (found != null) types[name] = found;
-            return found;
+            return fromGame ?? fromStubs;
+        }
+
+        private static void LoadReferenced()
+        {
+            foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
+            {
+                if (a.IsDynamic || !IsProgramAssembly(a.GetName())) continue;
+                foreach (AssemblyName r in a.GetReferencedAssemblies())
+                {
+                    if (!IsProgramAssembly(r)) continue;
+                    try { Assembly.Load(r); }
+                    catch (Exception) { }
+                }
+            }
         }
 
         // Sets a field or property (public or private) of the component from its text form.

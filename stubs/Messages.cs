@@ -9,16 +9,15 @@ namespace UnityEngine
     internal static class Messages
     {
         private const BindingFlags Flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
-        private static readonly Dictionary<string, MethodInfo> noArgCache = new Dictionary<string, MethodInfo>();
+        private static readonly Dictionary<KeyValuePair<Type, string>, MethodInfo> noArgCache = new Dictionary<KeyValuePair<Type, string>, MethodInfo>();
 
         // The most derived method of that name whose parameters accept the arguments.
         internal static MethodInfo Find(Type type, string name, object[] args)
         {
             if (name == null) return null;
-            string key = null;
+            KeyValuePair<Type, string> key = new KeyValuePair<Type, string>(type, name);
             if (args.Length == 0)
             {
-                key = type.AssemblyQualifiedName + "|" + name;
                 MethodInfo cached;
                 if (noArgCache.TryGetValue(key, out cached)) return cached;
             }
@@ -41,7 +40,7 @@ namespace UnityEngine
                 }
             }
             MethodInfo result = found ?? loose;
-            if (key != null) noArgCache[key] = result;
+            if (args.Length == 0) noArgCache[key] = result;
             return result;
         }
 

@@ -5,10 +5,12 @@ namespace UnityEngine
     {
         private static long frames;
         private static float delta;
+        // Real time spent suspended (Engine.Suspend): it counts in realtimeSinceStartup only.
+        private static double suspended;
 
         public static float deltaTime { get { return delta; } }
         public static float time { get { return (float)timeExact; } }
-        public static float realtimeSinceStartup { get { return (float)timeExact; } }
+        public static float realtimeSinceStartup { get { return (float)(timeExact + suspended); } }
         public static int frameCount { get { return (int)frames; } }
 
         // Exact game time (frames / 60), so timers of whole frames don't drift.
@@ -20,10 +22,16 @@ namespace UnityEngine
             delta = dt;
         }
 
+        internal static void Suspend(double seconds)
+        {
+            suspended += seconds;
+        }
+
         internal static void Reset()
         {
             frames = 0;
             delta = 0f;
+            suspended = 0;
         }
     }
 }
