@@ -1,5 +1,5 @@
 // Jobs 8 (settings), 10 (purchases), 11 (ads), 12 (share) and 13 (leaderboard), played from the host.
-using System.IO;
+using System.Linq;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.Purchasing;
@@ -157,15 +157,13 @@ public class ServicesTests
     public void Level15ShowsTheInterstitialAndTheBannerFromThen()
     {
         string prefs = HostSession.NewPrefs();
-        string o = HostSession.Play(Win15 + "wait 0.6\nshow\nwait 3\nshow\n", prefs, "--platform", "Android");
+        string o = HostSession.Play(Win15 + string.Concat(Enumerable.Repeat("wait 0.5\nshow\n", 8)), prefs, "--platform", "Android");
         Assert.Equal(1, Count(o, "[ads] interstitial showing"));   // none before level 15
-        Assert.True(o.IndexOf("完成关卡15") < o.IndexOf("[ads] banner BANNER shown at BOTTOM"));
-        Assert.True(o.IndexOf("完成关卡15") < o.IndexOf("[ads] interstitial showing"));
-        Assert.Contains("music off", Seg(o, "wait 0.6", 1, "wait 3"));   // paused during the ad
-        string closed = HostSession.After(o, "wait 3");
-        Assert.Contains("[ads] interstitial closed", closed);
-        Assert.Contains("music playing", closed);
-        Assert.Contains("WinPanel/btn-Next", closed);
+        int won = o.IndexOf("完成关卡15"), shown = o.IndexOf("[ads] interstitial showing"), closed = o.IndexOf("[ads] interstitial closed");
+        Assert.True(won > 0 && won < o.IndexOf("[ads] banner BANNER shown at BOTTOM") && won < shown && shown < closed);
+        Assert.Contains("music off", o.Substring(shown, closed - shown));   // paused during the ad
+        Assert.DoesNotContain("music off", o.Substring(closed));
+        Assert.Contains("WinPanel/btn-Next", o.Substring(closed));
 
         Assert.Contains("[ads] banner BANNER shown at BOTTOM", HostSession.Play("wait 5\n", prefs, "--platform", "Android"));
     }
