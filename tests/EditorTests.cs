@@ -116,6 +116,165 @@ public class EditorTests
         Assert.Equal("1=R2|2=R2", record(new[] { 2, 2, 1, -1 }));
     }
 
+    // Job 16. SetEditorData's switches, GameColor's key and EiditorItem's apply, set as in the Inspector.
+    [Fact]
+    public void EditorToolsRunFromSet()
+    {
+        string prefs = HostSession.NewPrefs();
+        string output = HostSession.Play("wait 1\nset SetEditorData SetEditorData.IsOpenLevel true\nwait 0.1\n"
+            + "set SetEditorData SetEditorData.IsEXMainGame true\nwait 2\nclick btn-begin\nwait 2\nshow\n"
+            + "click btn-back\nset SetEditorData SetEditorData.isCearData true\nwait 0.1\nclick btn-begin\nwait 2\nshow\n"
+            + "set SetEditorData SetEditorData.IsRemoveAllAds true\nset SetEditorData SetEditorData.mPOS 1.26,-0.04,2.71\n"
+            + "set SetEditorData SetEditorData.IsPos true\nset SetEditorData SetEditorData.IsShowmater true\n"
+            + "set GameColor GameColor.eItemColor eRed\nset GameColor GameColor.IsOpen true\nwait 0.1\nclick btn-BeginEditor\n"
+            + "set begin/1_1_1 EiditorItem.mEItmType eSideMove\nset begin/1_1_1 EiditorItem.mColor eYellow\n"
+            + "set begin/1_1_1 EiditorItem.IsSaveColor true\nwait 0.1\nshow\n", prefs, "--editor");
+        int from = output.IndexOf("> click btn-begin");
+        string opened = output.Substring(from, output.IndexOf("> click btn-back") - from);
+        Assert.Contains("Content/2/nun \"3/3\"", opened);               // all levels open
+        Assert.DoesNotContain("Content/2/lock", opened);
+        string cleared = HostSession.After(output, "click btn-begin");
+        Assert.Contains("Content/1/nun \"1/12\"", cleared);            // data cleared: only level 1
+        Assert.Contains("Content/2/lock", cleared);
+        Assert.Contains("   1 | 2:D 0:N 0:N", HostSession.After(output, "click btn-BeginEditor")); // yellow side-move
+        string saved = File.ReadAllText(prefs);
+        Assert.Contains("ADS\t1", saved);
+        Assert.Contains("ALLADS\t1", saved);
+
+        SetEditorData tools = (SetEditorData)UnityEngine.Object.FindObjectOfType(typeof(SetEditorData));
+        Assert.Equal("(1.3, 0.0, 2.7)", tools.mPOS.ToString());
+        Assert.Same(GameData.Instance.mBeginMaterial, tools.materials);
+        Assert.NotNull(GameData.Instance.mBeginMaterial);
+        Assert.Equal("1000,433,433,1000", GameColor.Instance.mColorItem.key);
+        MeshRenderer cell = GameObject.Find("GameRoot/GameBegin/begin/1_1_1").GetComponent<MeshRenderer>();
+        Assert.NotNull(cell.material.mainTexture);
+        Assert.Equal("1000,921,15,1000", GameData.Instance.GetStrColor(cell.material.color));
+    }
+
+    // Job 17. A cube made from the host with a Go-orign child holding the 12 edge middles rolls over the
+    // nearest edge below it: right, (left ignored while rolling), up, up, left, down.
+    [Fact]
+    public void CubeRoundRollsAQuarterTurnEachWay()
+    {
+        string script = "new Roller 0 0.5 0\nnew Roller/body\nadd Roller/body MeshRenderer\nnew Roller/Go-orign\n";
+        string[] pivots = { "0 -0.5 -0.5", "0 -0.5 0.5", "0 0.5 -0.5", "0 0.5 0.5", "-0.5 0 -0.5", "-0.5 0 0.5",
+            "0.5 0 -0.5", "0.5 0 0.5", "-0.5 -0.5 0", "-0.5 0.5 0", "0.5 -0.5 0", "0.5 0.5 0" };
+        for (int i = 0; i < pivots.Length; i++) script += "new Roller/Go-orign/" + (i + 1) + " " + pivots[i] + "\n";
+        script += "add Roller CubeRound\nset Roller CubeRound.mRootCube Roller\nwait 0.1\n"
+            + "call Roller CubeRound.btnRight\ncall Roller CubeRound.btnLeft\nwait 1.2\nshow\n"
+            + "call Roller CubeRound.btnUp\nwait 1.2\ncall Roller CubeRound.btnUp\nwait 1.2\nshow\n"
+            + "call Roller CubeRound.btnLeft\nwait 1.2\ncall Roller CubeRound.btnDown\nwait 1.2\nshow\n";
+        string output = HostSession.Play(script);
+        Assert.Contains("cubes Roller: 1 (white) turned (0, 0, 270)", HostSession.After(output, "call Roller CubeRound.btnRight"));
+        Assert.Contains("cubes Roller: 1 (white) turned (0, 90, 180)", HostSession.After(output, "call Roller CubeRound.btnUp"));
+        Assert.Contains("cubes Roller: 1 (white) turned (0, 90, 270)", HostSession.After(output, "call Roller CubeRound.btnDown"));
+        Assert.Equal("(0.0, 0.5, 1.0)", GameObject.Find("Roller").transform.position.ToString());
+    }
+
+    // Job 18. TimeManager counts each second from 00:00 and prints hours once there are any; OnEndTime stops it.
+    [Fact]
+    public void TimeManagerCountsAndPrints()
+    {
+        string output = HostSession.Play("new Timer\nadd Timer TimeManager\ncall Timer TimeManager.InitTiming\n"
+            + "call Timer TimeManager.OnBeginTime\nwait 2.5\nset Timer TimeManager.second 3723\nwait 1\n"
+            + "call Timer TimeManager.OnEndTime\nwait 3\n");
+        Assert.Contains("[log] 00:00", HostSession.After(output, "call Timer TimeManager.OnBeginTime"));
+        Assert.Contains("[log] 00:01\n[log] 00:02\n> set", output.Replace("\r", ""));
+        Assert.Contains("[log] 01:02:04", output);
+        Assert.DoesNotContain("[log]", HostSession.After(output, "call Timer TimeManager.OnEndTime"));
+        Assert.Same(UnityEngine.Object.FindObjectOfType(typeof(TimeManager)), TimeManager.Instance);
+    }
+
+    // Job 19. Named pools give copies up to their limit, take them back inactive and give them again; typed
+    // pools call their hooks and report an object released twice.
+    [Fact]
+    public void PoolsGiveTakeAndLimit()
+    {
+        HostSession.Play("wait 0.1\n");
+        StringWriter log = new StringWriter();
+        TextWriter old = Console.Out;
+        Console.SetOut(log);
+        try
+        {
+            GameObject prefab = new GameObject("shot");
+            GOPool pool = PoolManager.Instance.CreatePool("shots", 1, 2, prefab);
+            Assert.Same(pool, PoolManager.Instance.GetPool("shots"));
+            GameObject a = PoolManager.Instance.Get("shots"), b = PoolManager.Instance.Get("shots");
+            Assert.True(a != null && b != null && a != b && a.activeSelf);
+            Assert.Null(PoolManager.Instance.Get("shots"));                  // past the limit of 2
+            PoolManager.Instance.Release("shots", a);
+            Assert.False(a.activeSelf);
+            Assert.Equal("Pools", a.transform.parent.name);
+            Assert.Same(a, PoolManager.Instance.Get("shots"));
+            Assert.Null(PoolManager.Instance.Get("nothing"));
+
+            List<string> hooks = new List<string>();
+            PoolManager.Instance.CreatePool<System.Text.StringBuilder>(x => hooks.Add("get " + x), x => hooks.Add("release " + x));
+            System.Text.StringBuilder sb = new System.Text.StringBuilder("s");
+            PoolManager.Instance.Release(sb);
+            PoolManager.Instance.Release(sb);
+            Assert.Same(sb, PoolManager.Instance.Get<System.Text.StringBuilder>());
+            Assert.Equal(new[] { "release s", "release s", "get s" }, hooks);
+            Assert.Null(PoolManager.Instance.Get<Uri>());
+        }
+        finally { Console.SetOut(old); }
+        string printed = log.ToString();
+        Assert.Contains("[warning] 池中没有可用的对象.: shots", printed);
+        Assert.Contains("[error] 指定了无效的池名称: nothing", printed);
+        Assert.Contains("[error] 试图销毁已经释放到池中的对象.", printed);
+    }
+
+    // Job 20. EventCenter: typed listeners and broadcasts, mismatched signatures refused, removal, and Cleanup
+    // keeping only the permanent events.
+    [Fact]
+    public void EventCenterChecksSignaturesAndCleansUp()
+    {
+        Scene.ResetGameStatics();
+        string got = "";
+        Callback<int> onInt = n => got += "int" + n + " ";
+        Callback first = () => got += "a ", second = () => got += "b ";
+        Ec("AddListener", new[] { typeof(int) }, EGameEvent.eUI_InitMainGame, onInt);
+        Ec("Broadcast", new[] { typeof(int) }, EGameEvent.eUI_InitMainGame, 3);
+        Ec("AddListener", new Type[0], EGameEvent.eUI_LoginShow, first);
+        Ec("AddListener", new Type[0], EGameEvent.eUI_LoginShow, second);
+        Ec("Broadcast", new Type[0], EGameEvent.eUI_LoginShow);
+        Ec("Broadcast", new Type[0], EGameEvent.eUI_LoginHide);                 // no listener: nothing
+        Assert.Equal("int3 a b ", got);
+
+        Assert.Equal("ListenerException", Assert.ThrowsAny<Exception>(() => Ec("AddListener", new Type[0], EGameEvent.eUI_InitMainGame, first)).GetType().Name);
+        Assert.Equal("BroadcastException", Assert.ThrowsAny<Exception>(() => Ec("Broadcast", new Type[0], EGameEvent.eUI_InitMainGame)).GetType().Name);
+        Assert.Equal("BroadcastException", Assert.ThrowsAny<Exception>(() => Ec("Broadcast", new[] { typeof(string) }, EGameEvent.eUI_InitMainGame, "x")).GetType().Name);
+        Assert.Equal("ListenerException", Assert.ThrowsAny<Exception>(() => Ec("RemoveListener", new Type[0], EGameEvent.eUI_InitMainGame, first)).GetType().Name);
+        Assert.Equal("ListenerException", Assert.ThrowsAny<Exception>(() => Ec("RemoveListener", new Type[0], EGameEvent.eUI_LoginHide, first)).GetType().Name);
+
+        IDictionary<EGameEvent, Delegate> table = (IDictionary<EGameEvent, Delegate>)EventCenterType.GetField("mEventTable").GetValue(null);
+        Ec("RemoveListener", new[] { typeof(int) }, EGameEvent.eUI_InitMainGame, onInt);
+        Assert.False(table.ContainsKey(EGameEvent.eUI_InitMainGame));           // the last one gone: the event too
+        Ec("AddListener", new[] { typeof(int) }, EGameEvent.eUI_InitMainGame, onInt);
+        Ec("MarkAsPermanent", new Type[0], EGameEvent.eUI_LoginShow);
+        Ec("Cleanup", new Type[0]);
+        Assert.Equal(new[] { EGameEvent.eUI_LoginShow }, new List<EGameEvent>(table.Keys));
+        got = "";
+        Ec("Broadcast", new Type[0], EGameEvent.eUI_LoginShow);
+        Ec("Broadcast", new[] { typeof(int) }, EGameEvent.eUI_InitMainGame, 4);
+        Assert.Equal("a b ", got);
+    }
+
+    static readonly Type EventCenterType = typeof(GameRoot).Assembly.GetType("EventCenter");
+
+    // EventCenter is internal to the game: its static methods by name, generic arity and argument count.
+    static void Ec(string name, Type[] generic, params object[] args)
+    {
+        foreach (MethodInfo m in EventCenterType.GetMethods(BindingFlags.Public | BindingFlags.Static))
+        {
+            if (m.Name != name || m.GetParameters().Length != args.Length || m.GetGenericArguments().Length != generic.Length) continue;
+            try { (generic.Length > 0 ? m.MakeGenericMethod(generic) : m).Invoke(null, args); }
+            catch (TargetInvocationException e) { throw e.InnerException; }
+            return;
+        }
+        throw new MissingMethodException(name);
+    }
+
     // KeepPos: (front at press, top at press, front at release) -> the turn. The face that ends at the front
     // tells the turn: the left face = drag right (1), the right face = -1, the bottom = drag up (10), the top =
     // -10, the same face 0, the back 2. Checked for every front/top pair against the geometry of the keep faces.
