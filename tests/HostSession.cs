@@ -1,6 +1,7 @@
 // Drives the host as a player does: a script of host commands in, the printed screen out.
 using System;
 using System.IO;
+using System.Text;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -20,6 +21,16 @@ public static class HostSession
         string text = output.ToString();
         Assert.DoesNotContain("[exception]", text);
         return text;
+    }
+
+    // A new prefs file holding the given int keys (KEY, value, KEY, value, ...).
+    public static string Prefs(params object[] pairs)
+    {
+        string path = NewPrefs();
+        StringBuilder sb = new StringBuilder();
+        for (int i = 0; i < pairs.Length; i += 2) sb.Append("i\t" + pairs[i] + "\t" + pairs[i + 1] + "\n");
+        File.WriteAllText(path, sb.ToString());
+        return path;
     }
 
     public static string NewPrefs()

@@ -8,16 +8,6 @@ using Xunit;
 
 public class MenuTests
 {
-    // A prefs file holding the given int keys (KEY, value, KEY, value, ...).
-    static string Prefs(params object[] pairs)
-    {
-        string path = HostSession.NewPrefs();
-        StringBuilder sb = new StringBuilder();
-        for (int i = 0; i < pairs.Length; i += 2) sb.Append("i\t" + pairs[i] + "\t" + pairs[i + 1] + "\n");
-        File.WriteAllText(path, sb.ToString());
-        return path;
-    }
-
     static int LoadUIChildren(string name)
     {
         Transform ui = GameObject.Find("LoadUI").transform;
@@ -29,7 +19,7 @@ public class MenuTests
     [Fact]
     public void StartFadesInSplashThenShowsHomeAndHidesSplash()
     {
-        string earned = Prefs("BEGINGBanADS", 1);
+        string earned = HostSession.Prefs("BEGINGBanADS", 1);
         string o = HostSession.Play("show\nwait 0.5\nshow\nwait 1\nshow\nwait 5\nshow\n", earned, "--platform", "Android");
         string[] shows = o.Split("> show");
         Assert.DoesNotContain("LoinWindow/00", shows[1]);                     // still transparent
@@ -55,7 +45,7 @@ public class MenuTests
     [Fact]
     public void HomeSpinsCurrentLevelAndTapHintGoesOnceToInMainIsUsed()
     {
-        string prefs = Prefs("CURRENTLEVEL", 9);
+        string prefs = HostSession.Prefs("CURRENTLEVEL", 9);
         string o = HostSession.Play("wait 6\nshow\n", prefs);
         Assert.DoesNotContain("goHand", o);                                    // not on the very first build
         Assert.Equal(9, UserData.Instance.mCurrentPlayLevel);
@@ -89,7 +79,7 @@ public class MenuTests
             pairs[4 * i] = "LEVEL" + (i + 1); pairs[4 * i + 1] = 1;
             pairs[4 * i + 2] = "TIMELEVEL" + (i + 1); pairs[4 * i + 3] = 300;
         }
-        string all = HostSession.Play("wait 6\nclick btn-begin\nwait 1\nshow\n", Prefs(pairs));
+        string all = HostSession.Play("wait 6\nclick btn-begin\nwait 1\nshow\n", HostSession.Prefs(pairs));
         Assert.Contains("Content/1/nun \"01:00:00\"", all);                   // every level open: total time
 
         string o = HostSession.Play("wait 6\nclick btn-begin\nwait 1\nshow\nclick Content/2\nwait 0.5\nshow\n"
@@ -122,7 +112,7 @@ public class MenuTests
         Assert.Contains("Content/2/nun \"1/3\"", shows[1]);
         Assert.Contains("LevelIn/Viewport/Content/13/lb-time \"Play\"", shows[2]);
         // After two share unlocks: a store review instead.
-        o = HostSession.Play("wait 6\nclick btn-begin\nwait 1\nclick Content/2\nwait 0.5\nshow\n", Prefs("SHAREPageCOUNT", 2), "--platform", "IPhonePlayer");
+        o = HostSession.Play("wait 6\nclick btn-begin\nwait 1\nclick Content/2\nwait 0.5\nshow\n", HostSession.Prefs("SHAREPageCOUNT", 2), "--platform", "IPhonePlayer");
         Assert.Contains("[ios] store review requested", o);
         Assert.DoesNotContain("[ios] share sheet", o);
         Assert.Contains("Please rate us", o);
@@ -131,7 +121,7 @@ public class MenuTests
     [Fact]
     public void LevelsOfAPageShowTimePlayLockPreviewAndStartOpenOnes()
     {
-        string prefs = Prefs("LEVEL2", 1, "TIMELEVEL1", 75);
+        string prefs = HostSession.Prefs("LEVEL2", 1, "TIMELEVEL1", 75);
         string o = HostSession.Play("wait 6\nclick btn-begin\nwait 1\nclick Content/1\nwait 1\nshow\n"
             + "click Content/3/Bg\nwait 1\nshow\nclick Content/2/Bg\nwait 5\nshow\n", prefs);
         string page = HostSession.After(o, "click Content/1");
@@ -176,7 +166,7 @@ public class MenuTests
     [Fact]
     public void ProgressSurvivesQuitAndANewStart()
     {
-        string prefs = Prefs("PROMPTNUMBER", 2);
+        string prefs = HostSession.Prefs("PROMPTNUMBER", 2);
         HostSession.Play("wait 6\nclick btn-toInMain\nwait 5\nmove 1_1 2_1\nwait 4\nclick btn-Again\nwait 1\nclick btn-prompt\nwait 1\n"
             + "click btn-menu\nwait 1\nclick Music\nclick Light\nclick Language\nwait 1\nclick LG_Chinese\nquit\n", prefs, "--language", "English");
         string o = HostSession.Play("wait 6\nshow\nclick btn-begin\nwait 1\nclick Content/1\nwait 1\nshow\nclick Content/2/Bg\nwait 5\nshow\n",

@@ -13,16 +13,6 @@ public class PlayTests
     const string Enter = "wait 5\nclick btn-toInMain\nwait 5\n";
     const string Right = "drag 340 500 700 500", Left = "drag 700 500 340 500", Up = "drag 540 200 540 560", Down = "drag 540 560 540 200";
 
-    // A prefs file holding the given int keys, e.g. "CURRENTLEVEL=10".
-    static string Prefs(params string[] keys)
-    {
-        string prefs = HostSession.NewPrefs();
-        string text = "";
-        foreach (string k in keys) text += "i\t" + k.Replace('=', '\t') + "\n";
-        File.WriteAllText(prefs, text);
-        return prefs;
-    }
-
     static string Shown(string output, int n)
     {
         string[] shows = output.Split(new[] { "> show" }, StringSplitOptions.None);
@@ -37,7 +27,7 @@ public class PlayTests
             + "move 3_2 3_1\nwait 1\nshow\n"                        // can-move: one step into the empty cell
             + "drag 540 500 790 500\nshow\nwait 1\nshow\n"         // a 62 degree turn: perspective, see-through, snaps on to the side face
             + "drag 790 500 540 500\nwait 1\nshow\n"               // back: snaps to the front again
-            + "move 2_2 2_3\nwait 4\nshow\n", Prefs("CURRENTLEVEL=10")); // swap in its column: the front matches the target
+            + "move 2_2 2_3\nwait 4\nshow\n", HostSession.Prefs("CURRENTLEVEL", 10)); // swap in its column: the front matches the target
         Assert.Contains("camera perspective", Shown(o, 1));
         Assert.Contains("camera orthographic", Shown(o, 2));
         Assert.Contains("   2 | 0:N 1:S 2:C\n   1 | 2:N 0:N .\n", Shown(o, 3).Replace("\r", ""));
@@ -57,7 +47,7 @@ public class PlayTests
     [Fact]
     public void Win_KeepsTheRecordUnlocksTheNextPageAndReports()
     {
-        string prefs = Prefs("CURRENTLEVEL=12", "TIMELEVEL12=100");
+        string prefs = HostSession.Prefs("CURRENTLEVEL", 12, "TIMELEVEL12", 100);
         string o = HostSession.Play(Enter + Down + "\nwait 1\nmove 2_2 3_2\nwait 4\nshow\n"
             + "click btn-Again\nwait 8\n" + Down + "\nwait 1\nmove 2_2 3_2\nwait 4\nshow\n"
             + "click btn-Share\nclick btn-Next\nwait 5\nshow\n", prefs, "--platform", "IPhonePlayer");
@@ -76,10 +66,10 @@ public class PlayTests
     [Fact]
     public void Win_LastLevelShowsAdsReportsTotalTimeAndLeadsHome()
     {
-        List<string> keys = new List<string> { "CURRENTLEVEL=15", "TIMELEVEL3=20" };
-        for (int i = 1; i <= 15; i++) keys.Add("LEVEL" + i + "=1");
+        List<object> keys = new List<object> { "CURRENTLEVEL", 15, "TIMELEVEL3", 20 };
+        for (int i = 1; i <= 15; i++) keys.AddRange(new object[] { "LEVEL" + i, 1 });
         string o = HostSession.Play(Enter + Left + "\nwait 1\n" + Up + "\nwait 4\nshow\nclick btn-Next\nwait 5\nshow\n",
-            Prefs(keys.ToArray()), "--platform", "IPhonePlayer");
+            HostSession.Prefs(keys.ToArray()), "--platform", "IPhonePlayer");
         string win = HostSession.After(o, "wait 4");
         Assert.Matches("score 2[1-9] reported to LevelTime", win);               // 20 s on level 3 plus this one
         Assert.Contains("[ads] banner", win);
@@ -96,7 +86,7 @@ public class PlayTests
             + "move 2_3 2_2\nwait 1\nshow\n"
             + "move 3_2 2_2\nwait 1\nshow\n"                        // step 2 wants 3_2 to 3_1
             + "click btn-Update\nwait 1\nshow\n"
-            + "move 2_2 3_2\nwait 1\nclick btn-Back\nwait 1\nshow\n", Prefs("CURRENTLEVEL=10", "PROMPTNUMBER=1"));
+            + "move 2_2 3_2\nwait 1\nclick btn-Back\nwait 1\nshow\n", HostSession.Prefs("CURRENTLEVEL", 10, "PROMPTNUMBER", 1));
         string first = Shown(o, 1);
         Assert.Contains("lb-number \"0\"", first);                            // the stored hint was spent
         Assert.Contains("   2 | 0:N  1:S+ 2:C", first);                        // the level restarted
@@ -117,12 +107,12 @@ public class PlayTests
     [Fact]
     public void Hints_RewardedVideoNoviceLevelsAndTheFiveMinuteHand()
     {
-        string o = HostSession.Play(Enter + "show\nclick btn-prompt\nwait 1\nshow\n", Prefs("CURRENTLEVEL=2"), "--platform", "Android");
+        string o = HostSession.Play(Enter + "show\nclick btn-prompt\nwait 1\nshow\n", HostSession.Prefs("CURRENTLEVEL", 2), "--platform", "Android");
         Assert.DoesNotContain("hint step", Shown(o, 1));                       // level 2 gives none by itself
         Assert.Contains("[ads] rewarded video playing", o);
         Assert.Contains("hint step 1/1: C 2_1_1-2_2_1+2_2_1", Shown(o, 2));     // given by the reward
 
-        o = HostSession.Play("wait 5\nclick btn-toInMain\nwait 3.8\nshow\nwait 297\nshow\nwait 3\nshow\n", Prefs("CURRENTLEVEL=7"));
+        o = HostSession.Play("wait 5\nclick btn-toInMain\nwait 3.8\nshow\nwait 297\nshow\nwait 3\nshow\n", HostSession.Prefs("CURRENTLEVEL", 7));
         Assert.Contains("hint step 1/1: C 3_1_1-3_2_1+3_2_1", Shown(o, 1));     // level 7 gives one itself
         Assert.DoesNotContain("btn-prompt/goHand", Shown(o, 2));
         Assert.Contains("btn-prompt/goHand", Shown(o, 3));                      // 5 minutes of play
@@ -135,7 +125,7 @@ public class PlayTests
         for (int level = 1; level <= 15; level++)
         {
             StringWriter output = new StringWriter();
-            HostProgram.Run(new[] { "--prefs", Prefs("CURRENTLEVEL=" + level) }, new HintFollower(output), output);
+            HostProgram.Run(new[] { "--prefs", HostSession.Prefs("CURRENTLEVEL", level) }, new HintFollower(output), output);
             string o = output.ToString();
             Assert.DoesNotContain("[exception]", o);
             Assert.DoesNotContain("Wrong move", o);
@@ -210,7 +200,7 @@ public class PlayTests
     [Fact]
     public void GameResults_WinNeedsEveryFrontCellInPlaceWithTheTargetColour()
     {
-        HostSession.Play(Enter, Prefs("CURRENTLEVEL=2"));
+        HostSession.Play(Enter, HostSession.Prefs("CURRENTLEVEL", 2));
         Dictionary<string, GameObject> go = new Dictionary<string, GameObject>();
         foreach (GameObject g in GameData.Instance.mDicGoGameItem.Keys) go[g.name] = g;
         Assert.False(Won());                                                     // the start: 2_1 and 2_2 swapped
@@ -232,7 +222,7 @@ public class PlayTests
     [Fact]
     public void GameData_ParsesLevelsAndStepsBackPastTheLast()
     {
-        string o = HostSession.Play(Enter + "show\n", Prefs("CURRENTLEVEL=16"));
+        string o = HostSession.Play(Enter + "show\n", HostSession.Prefs("CURRENTLEVEL", 16));
         Assert.Contains("[error] 大于光卡==16--总关卡数15", o);
         Assert.Contains("puzzle 5x5", Shown(o, 1));                              // level 15 instead
         Assert.Equal(15, GameData.Instance.mLevelCount);
@@ -269,7 +259,7 @@ public class PlayTests
     [Fact]
     public void TouchBack_SnapsTheCubeToTheNearestFace()
     {
-        HostSession.Play(Enter, Prefs("CURRENTLEVEL=2"));
+        HostSession.Play(Enter, HostSession.Prefs("CURRENTLEVEL", 2));
         Transform cube = GameObject.Find("GameRoot").transform.Find("GameBegin");
         // Turned by a drag (about world Y sideways, about world X up and down), released: the turn ends on a face.
         Action<Quaternion, bool, Quaternion> snaps = (start, sideways, face) =>

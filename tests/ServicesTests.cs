@@ -48,14 +48,6 @@ public class ServicesTests
         return end < 0 ? o.Substring(at) : o.Substring(at, end - at);
     }
 
-    static string Prefs(string key, int value)
-    {
-        string prefs = HostSession.NewPrefs();
-        PlayerPrefs.FilePath = prefs;
-        PlayerPrefs.SetInt(key, value);
-        return prefs;
-    }
-
     [Fact]
     public void SettingsMenuFliesOutClosesAndSavesItsToggles()
     {
@@ -199,7 +191,7 @@ public class ServicesTests
 
         // After two pages unlocked by sharing, a locked page asks for a review instead.
         string review = HostSession.Play("wait 5\nclick btn-begin\nwait 2\nclick Content/2\nwait 0.5\nshow\n",
-            Prefs("SHAREPageCOUNT", 2), "--platform", "IPhonePlayer");
+            HostSession.Prefs("SHAREPageCOUNT", 2), "--platform", "IPhonePlayer");
         Assert.DoesNotContain("share sheet", review);
         Assert.Contains("[ios] store review requested", review);
         Assert.Contains("Content/2/lock", HostSession.After(review, "show"));
