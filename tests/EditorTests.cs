@@ -17,13 +17,13 @@ public class EditorTests
     static readonly string Record = "1_1_1=0#1|1_1_3=0#3|2_1_1=2#4^3_1_1=0#1|1_1_1=0#3|3_1_3=2#4^1=C,2_1_1-3_1_1+3_1_1|2=R,1^1-1,3@";
 
     // Job 15. A designer makes a 3x3x3 level (red no-move 1_1_1, green no-move 1_1_3, blue can-move 2_1_1),
-    // records a move and a turn, and saves it; the editor writes it to Data/LEVELDATA under the working
+    // records a move and a turn, and saves it; the editor writes it to Data/LEVELDATA under the empty working
     // folder. Added to a copy of the level data (level 16), it is played from the editor and won by its hints.
     [Fact]
     public void EditorMakesALevelThatIsWonByItsOwnHints()
     {
         string dir = Path.Combine(Path.GetTempPath(), "cube-editor-" + Guid.NewGuid().ToString("N"));
-        Directory.CreateDirectory(Path.Combine(dir, "Data"));
+        Directory.CreateDirectory(dir);
         string cwd = Directory.GetCurrentDirectory(), root = Resources.Root;
         try
         {
