@@ -7,6 +7,7 @@ using System.IO;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.EventSystems;
+using UnityEngine.Purchasing;
 using UnityEngine.UI;
 
 public static class Program
@@ -20,6 +21,7 @@ public static class Program
 public static class HostProgram
 {
     static readonly CultureInfo Inv = CultureInfo.InvariantCulture;
+    static bool editorScene;
 
     // Runs one game: options, scene, then the commands read from input, one a line. Everything printed
     // (the game's Debug.Log too) goes to output. Tests may call it several times in one process.
@@ -31,7 +33,7 @@ public static class HostProgram
         {
             Engine.Reset();
             Scene.ResetGameStatics();
-            bool editor = ApplyOptions(args ?? new string[0]);
+            bool editor = editorScene = ApplyOptions(args ?? new string[0]);
             if (editor) Directory.CreateDirectory("Data"); // Unity's project folder holds Data/, where the editor writes
             try { Scene.Build(editor); }
             catch (Exception e) { Fail("the scene could not be built: " + e.GetType().Name + ": " + e.Message); }
@@ -349,7 +351,7 @@ public static class HostProgram
         if (go == null) return;
         int dot = w[2].IndexOf('.');
         Component c = FindComponent(go, w[2].Substring(0, dot));
-        if (c == null) return;
+        if (c == null || StoreListener(c)) return;
         string name = w[2].Substring(dot + 1);
         string[] argv = new string[w.Length - 3];
         Array.Copy(w, 3, argv, 0, argv.Length);
@@ -451,6 +453,7 @@ public static class HostProgram
         if (go == null) return;
         Type t = Inspector.FindType(w[2]);
         if (t == null) { Fail("unknown component " + w[2]); return; }
+        if (t == typeof(SetEditorData) && !editorScene) { Fail("SetEditorData is the level editor's tool: start with --editor"); return; }
         try { go.AddComponent(t); }
         catch (Exception e) { PrintException(e); }
     }
@@ -472,6 +475,13 @@ public static class HostProgram
         Engine.Step();
     }
 
+    // In the game only the store calls its listener: a purchase's reward comes from the store alone.
+    static bool StoreListener(Component c)
+    {
+        if (c is IStoreListener) Fail(c.GetType().Name + " is the store's listener: only the store calls it");
+        return c is IStoreListener;
+    }
+
     // send OBJECT METHOD [ARG]: SendMessage as a native plugin calls back (UnitySendMessage), then a frame.
     static void Send(string line, string[] w)
     {
@@ -481,6 +491,8 @@ public static class HostProgram
             foreach (GameObject g in Show.Objects(false))
                 if (g.name == w[1]) { go = g; break; }
         if (go == null) { Fail("no active object named " + w[1]); return; }
+        foreach (Component c in go.GetComponents<Component>())
+            if (Array.Exists(c.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic), m => m.Name == w[2]) && StoreListener(c)) return;
         if (w.Length > 3) go.SendMessage(w[2], Rest(line, 3));
         else go.SendMessage(w[2]);
         Engine.Step();

@@ -101,6 +101,20 @@ public class ServicesTests
         }
     }
 
+    // Only the store calls its listener, and SetEditorData lives in the editor's scene: no reward from the host.
+    [Fact]
+    public void TheHostCannotPassThePurchaseCheck()
+    {
+        string prefs = HostSession.NewPrefs();
+        string o = HostSession.Play(IntoLevel1 + "call InPurchase InPurchase.onBuySuccess com_prompt_10_ios\n"
+            + "send InPurchase onBuySuccess com_prompt_10_ios\ncall InPurchase InPurchase.onBuySuccess com_prompt_ads_ios\n"
+            + "new Dev\nadd Dev SetEditorData\nshow\n", prefs, "--platform", "IPhonePlayer");
+        Assert.Equal(3, Count(o, "! InPurchase is the store's listener"));
+        Assert.Contains("! SetEditorData is the level editor's tool", o);
+        Assert.Contains("btn-prompt/lb-number \"0\"", HostSession.After(o, "show"));
+        Assert.DoesNotContain("ADS", System.IO.File.ReadAllText(prefs));
+    }
+
     [Fact]
     public void ApprovedPurchasesGiveHintsAndRemoveAds()
     {
