@@ -375,7 +375,7 @@ public class ItemFeatures :MivoVik.Singleton<ItemFeatures>
         }
     }
 
-    public enum MaterialRenderingMode { Opaque, Cutout, Fade, Transparent }
+    public enum MaterialRenderingMode { Opaque }
 
     public void SetMaterialRenderingMode(Material material, int renderingMode)
     {

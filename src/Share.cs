@@ -71,7 +71,7 @@ public class Share
             Remind.Instance.onRemindShow("LG_007");
             UserData.Instance.mPromptNunber++;
             UserData.Instance.mPcount++;
-            LbPrompt.instance?.onChangeLb(UserData.Instance.mPromptNunber);
+            LbPrompt.instance.onChangeLb(UserData.Instance.mPromptNunber);
         }
      
     }

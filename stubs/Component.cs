@@ -1,6 +1,4 @@
-// Stand-in for Unity's Component and Behaviour (UnityEngine): owner object, name, tag, GetComponent, enabled.
-using System;
-
+// Stand-in for Unity's Component and Behaviour (UnityEngine): owner object, name, GetComponent, enabled.
 namespace UnityEngine
 {
     public class Component : Object
@@ -13,9 +11,6 @@ namespace UnityEngine
         internal override string GetObjectName() { return go == null ? objectName : go.name; }
         internal override void SetObjectName(string value) { if (go != null) go.name = value; else objectName = value; }
 
-        public string tag { get { return go.tag; } set { go.tag = value; } }
-
-        public Component GetComponent(Type type) { return go.GetComponent(type); }
         public T GetComponent<T>() { return go.GetComponent<T>(); }
     }
 

@@ -76,20 +76,6 @@ namespace UnityEngine
                 if (!mb.destroyed && mb.isActiveAndEnabled) Messages.Send(mb, message, value);
         }
 
-        // Calls a method (private too) of the component; an exception is printed as [exception] and swallowed.
-        public static object InvokeMessage(Component c, string method, params object[] args)
-        {
-            if (c == null) return null;
-            if (args == null) args = new object[0];
-            System.Reflection.MethodInfo m = Messages.Find(c.GetType(), method, args);
-            if (m == null)
-            {
-                Debug.LogError(c.GetType().Name + " has no method " + method + " taking " + args.Length + " argument(s)");
-                return null;
-            }
-            return Messages.Call(c, m, args);
-        }
-
         // Drops the whole scene and the engine's runtime state (time, input, timers, caches).
         public static void Reset()
         {

@@ -16,11 +16,6 @@ namespace UnityEngine.Events
             listeners.Add(call);
         }
 
-        public void RemoveListener(UnityAction call)
-        {
-            listeners.Remove(call);
-        }
-
         public void RemoveAllListeners()
         {
             listeners.Clear();

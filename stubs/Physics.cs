@@ -33,7 +33,6 @@ namespace UnityEngine
 
     public sealed class BoxCollider : Collider
     {
-        public Vector3 center = Vector3.zero;
         public Vector3 size = Vector3.one;
 
         // Slab test in the box's local space; a ray starting inside the box doesn't hit it.
@@ -41,7 +40,7 @@ namespace UnityEngine
         {
             distance = 0f;
             Transform t = transform;
-            Vector3 o = t.InverseTransformPoint(ray.origin) - center;
+            Vector3 o = t.InverseTransformPoint(ray.origin);
             Vector3 d = t.InverseTransformVector(ray.direction);
             double tmin = double.NegativeInfinity, tmax = double.PositiveInfinity;
             bool entered = false;

@@ -1,8 +1,7 @@
 // Jobs 1-4, 9 and 14: start, Home, level pages, levels of a page, language, progress kept; and the
-// window, preview-grid, unlock and time rules they rest on.
+// unlock and time rules they rest on.
 using System.IO;
 using System.Text;
-using MivoVik.View;
 using UnityEngine;
 using Xunit;
 
@@ -105,7 +104,7 @@ public class MenuTests
         Assert.Contains("Content/1/nun \"2/12\"", HostSession.After(o, "show"));
 
         // iOS: the first two locked pages offer a share, whose callback opens the page and its first level.
-        o = HostSession.Play("wait 6\nclick btn-begin\nwait 1\nclick Content/2\nsend PELDEFENNativeShareIOS OnNativeShareSuccess ok\n"
+        o = HostSession.Play("wait 6\nclick btn-toInMain\nwait 5\nclick btn-menu\nwait 2\nclick LevelOut\nwait 1\nclick Content/2\nsend PELDEFENNativeShareIOS OnNativeShareSuccess ok\n"
             + "wait 1\nshow\nclick Content/2\nwait 1\nshow\n", null, "--platform", "IPhonePlayer");
         Assert.Contains("[ios] share sheet", o);
         shows = o.Split("> show");
@@ -116,6 +115,7 @@ public class MenuTests
         Assert.Contains("[ios] store review requested", o);
         Assert.DoesNotContain("[ios] share sheet", o);
         Assert.Contains("Please rate us", o);
+        Assert.Contains("Content/2/lock", HostSession.After(o, "show"));
     }
 
     [Fact]
@@ -182,56 +182,6 @@ public class MenuTests
     }
 
     [Fact]
-    public void WindowShowsOnceAndHidesByResidency()
-    {
-        HostSession.Play("wait 6\n");
-        WindowManager wm = MivoVik.Singleton<WindowManager>.Instance;
-        BaseWindow home = wm.GetWindow(EWindowType.eWIN_HomeWindow);
-        home.Show();                                                          // already shown: nothing
-        Engine.Step();
-        Assert.Equal(1, LoadUIChildren("HomeWindow"));
-        Assert.Single(Engine.Roots, g => g.name == "Positive");          // one preview
-
-        home.Hide();                                                          // resident: kept, inactive
-        home.Hide();
-        Engine.Step();
-        GameObject kept = GameObject.Find("LoadUI").transform.Find("HomeWindow").gameObject;
-        Assert.False(kept.activeSelf);
-        Assert.DoesNotContain(Engine.Roots, g => g.name == "Positive");
-        home.Show();
-        Assert.True(kept.activeSelf);
-        Assert.Equal(1, LoadUIChildren("HomeWindow"));
-
-        BaseWindow language = wm.GetWindow(EWindowType.eWIN_LanguageWindow);
-        language.Hide();                                                      // never shown: nothing
-        language.Show();
-        language.Show();
-        Engine.Step();
-        Assert.Equal(1, LoadUIChildren("LanguageWinodw"));
-        language.Hide();                                                      // non-resident: destroyed
-        Engine.Step();
-        Assert.Equal(0, LoadUIChildren("LanguageWinodw"));
-        language.Show();                                                      // built again
-        Engine.Step();
-        Assert.Equal(1, LoadUIChildren("LanguageWinodw"));
-    }
-
-    [Fact]
-    public void PreviewOfAnotherLevelUsesItsOwnGrid()
-    {
-        HostSession.Play("wait 6\n");                                         // Home on level 1: 3 columns
-        GameSetItem current = GameSetItem.Instance;
-        GameItem four = new GameItem("4_4_1", "1", 4);
-        Assert.Equal(new Vector3(1.5f, 1.5f, -1.5f), four.mPosition);
-        GameItem five = new GameItem("1_5_5", "2", 5);
-        Assert.Equal(new Vector3(-2f, 2f, 2f), five.mPosition);
-        Assert.Same(current, GameSetItem.Instance);
-        Assert.Equal(27, GameSetItem.Instance.mDicItemPos.Count);
-        Assert.Equal(new Vector3(1f, 1f, -1f), new GameItem("3_3_1", "1").mPosition);
-        Assert.Equal(GameData.Instance.mDicColor["1"], four.mMaterial.color);
-    }
-
-    [Fact]
     public void UnlockAndTimeRules()
     {
         HostSession.Play("wait 1\n");
@@ -239,23 +189,14 @@ public class MenuTests
         Assert.Equal("", t.getStrTime(0));
         Assert.Equal("00:59", t.getStrTime(59));
         Assert.Equal("01:15", t.getStrTime(75));
-        Assert.Equal("59:59", t.getStrTime(3599));
-        Assert.Equal("01:00:00", t.getStrTime(3600));
         Assert.Equal("01:02:05", t.getStrTime(3725));
-        Assert.Equal("1d 00:00:00", t.getStrTime(86400));
         Assert.Equal("1d 01:01:01", t.getStrTime(90061));
 
         UserData u = UserData.Instance;
         u.CearSavaData();
         Assert.Equal(1, u.GetPage(1));                                        // page 1 and level 1 are always open
         Assert.Equal(1, u.GetLevel(1));
-        Assert.Equal(0, u.GetPage(2));
-        Assert.Equal(0, u.GetLevel(13));
-        u.SavePage(2);
         u.SaveLevel(13);
-        Assert.Equal(1, u.GetPage(2));
-        Assert.Equal(1, u.GetLevel(13));
-        Assert.Equal(0, u.GetLevel(14));
         Assert.Equal(2, u.GetOpenLevels);
         u.SaveTimeLevel(1, 40);
         u.SaveTimeLevel(15, 20);

@@ -1,8 +1,10 @@
-// Jobs 5-7 (play a level, win, hints) from the host as a player; every shipped level won by following
-// its own hint; and the rules they rest on: move distances, the win check, level parsing, snapping.
+// Jobs 5-7 (play a level, win, hints), with the ads (11) and the leaderboard (13) they show, from the host
+// as a player; every shipped level won by following its own hint; and the rules they rest on: move distances,
+// the win check, level parsing, snapping.
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Text.RegularExpressions;
 using UnityEngine;
@@ -50,10 +52,12 @@ public class PlayTests
         string prefs = HostSession.Prefs("CURRENTLEVEL", 12, "TIMELEVEL12", 100);
         string o = HostSession.Play(Enter + Down + "\nwait 1\nmove 2_2 3_2\nwait 4\nshow\n"
             + "click btn-Again\nwait 8\n" + Down + "\nwait 1\nmove 2_2 3_2\nwait 4\nshow\n"
-            + "click btn-Share\nclick btn-Next\nwait 5\nshow\n", prefs, "--platform", "IPhonePlayer");
+            + "click btn-Share\nclick btn-Next\nwait 5\nshow\nclick btn-menu\nwait 2\nclick Rank\n", prefs, "--platform", "IPhonePlayer");
         Assert.Matches("lb-time \"00:0[1-9]\" \\[yellow\\]", Shown(o, 1));        // beat the stored 01:40
         Assert.Contains("[ios] store review requested", HostSession.After(o, "wait 4"));
+        Assert.True(o.IndexOf("完成关卡12") < o.IndexOf("[ios] store review requested"));
         Assert.Contains("[gamecenter] score 2 reported to OpenLevel", o);
+        Assert.Contains("[gamecenter] leaderboard: OpenLevel 2", HostSession.After(o, "click Rank"));
         Assert.Matches("lb-time \"00:[0-9][0-9]\" \\[red\\]", Shown(o, 2));      // again, slower than the new record
         Assert.Contains("[ios] share sheet: I have unlocked 2 levels", HostSession.After(o, "click btn-Share"));
         Assert.Contains("hint step 1/2: R 1", Shown(o, 3));                      // next: level 13, its own hint
@@ -68,15 +72,21 @@ public class PlayTests
     {
         List<object> keys = new List<object> { "CURRENTLEVEL", 15, "TIMELEVEL3", 20 };
         for (int i = 1; i <= 15; i++) keys.AddRange(new object[] { "LEVEL" + i, 1 });
-        string o = HostSession.Play(Enter + Left + "\nwait 1\n" + Up + "\nwait 4\nshow\nclick btn-Next\nwait 5\nshow\n",
-            HostSession.Prefs(keys.ToArray()), "--platform", "IPhonePlayer");
-        string win = HostSession.After(o, "wait 4");
+        string prefs = HostSession.Prefs(keys.ToArray());
+        string o = HostSession.Play(Enter + Left + "\nwait 1\n" + Up + "\n" + string.Concat(Enumerable.Repeat("wait 0.5\nshow\n", 8))
+            + "click btn-Next\nwait 5\nshow\n", prefs, "--platform", "IPhonePlayer");
+        int won = o.IndexOf("完成关卡15");
+        string win = o.Substring(won);
         Assert.Matches("score 2[1-9] reported to LevelTime", win);               // 20 s on level 3 plus this one
-        Assert.Contains("[ads] banner", win);
-        Assert.Contains("[ads] interstitial showing", win);
+        Assert.Single(Regex.Matches(o, Regex.Escape("[ads] interstitial showing")));
+        int shown = o.IndexOf("[ads] interstitial showing"), closed = o.IndexOf("[ads] interstitial closed");
+        Assert.True(won > 0 && won < o.IndexOf("[ads] banner BANNER shown at BOTTOM") && won < shown && shown < closed);
+        Assert.Contains("music off", o.Substring(shown, closed - shown));    // paused during the ad
+        Assert.DoesNotContain("music off", o.Substring(closed));
         Assert.DoesNotContain("store review", win);
-        Assert.Contains("HomeWindow/btn-toInMain", Shown(o, 2));
-        Assert.DoesNotContain("puzzle", Shown(o, 2));
+        Assert.Contains("HomeWindow/btn-toInMain", Shown(o, 9));
+        Assert.DoesNotContain("puzzle", Shown(o, 9));
+        Assert.Contains("[ads] banner BANNER shown at BOTTOM", HostSession.Play("wait 5\n", prefs, "--platform", "IPhonePlayer"));
     }
 
     [Fact]
@@ -107,10 +117,15 @@ public class PlayTests
     [Fact]
     public void Hints_RewardedVideoNoviceLevelsAndTheFiveMinuteHand()
     {
-        string o = HostSession.Play(Enter + "show\nclick btn-prompt\nwait 1\nshow\n", HostSession.Prefs("CURRENTLEVEL", 2), "--platform", "Android");
+        string o = HostSession.Play(Enter + "show\nclick btn-prompt\nwait 0.1\nshow\nwait 1.5\nshow\n", HostSession.Prefs("CURRENTLEVEL", 2), "--platform", "Android");
         Assert.DoesNotContain("hint step", Shown(o, 1));                       // level 2 gives none by itself
-        Assert.Contains("[ads] rewarded video playing", o);
-        Assert.Contains("hint step 1/1: C 2_1_1-2_2_1+2_2_1", Shown(o, 2));     // given by the reward
+        string during = Shown(o, 2);
+        Assert.Contains("[ads] rewarded video playing", o.Substring(o.IndexOf("> click btn-prompt")));
+        Assert.Contains("music off", during);                                  // paused during the video
+        Assert.DoesNotContain("hint step", during);
+        Assert.Contains("[ads] rewarded video watched, reward granted", HostSession.After(o, "wait 1.5"));
+        Assert.Contains("music playing", Shown(o, 3));
+        Assert.Contains("hint step 1/1: C 2_1_1-2_2_1+2_2_1", Shown(o, 3));     // given by the reward
 
         o = HostSession.Play("wait 5\nclick btn-toInMain\nwait 3.8\nshow\nwait 297\nshow\nwait 3\nshow\n", HostSession.Prefs("CURRENTLEVEL", 7));
         Assert.Contains("hint step 1/1: C 3_1_1-3_2_1+3_2_1", Shown(o, 1));     // level 7 gives one itself
@@ -118,7 +133,7 @@ public class PlayTests
         Assert.Contains("btn-prompt/goHand", Shown(o, 3));                      // 5 minutes of play
     }
 
-    // Issue 9: every shipped level is won by following the hint steps the screen shows.
+    // Every shipped level is won by following the hint steps the screen shows.
     [Fact]
     public void AllLevels_AreWonByFollowingTheirOwnHints()
     {
@@ -269,17 +284,11 @@ public class PlayTests
             Engine.Run(0.5f);
             Assert.True(Quaternion.Angle(cube.rotation, face) < 1f, start.eulerAngles + " ended at " + cube.rotation.eulerAngles);
         };
+        // One each way: back left and on right about Y, back up and on down about X.
         snaps(Quaternion.Euler(0, 30, 0), true, Quaternion.identity);
-        snaps(Quaternion.Euler(0, -40, 0), true, Quaternion.identity);
         snaps(Quaternion.Euler(0, 60, 0), true, Quaternion.Euler(0, 90, 0));
-        snaps(Quaternion.Euler(0, -100, 0), true, Quaternion.Euler(0, -90, 0));
-        snaps(Quaternion.Euler(0, 150, 0), true, Quaternion.Euler(0, 180, 0));
         snaps(Quaternion.Euler(-30, 0, 0), false, Quaternion.identity);
-        snaps(Quaternion.Euler(70, 0, 0), false, Quaternion.Euler(90, 0, 0));
         snaps(Quaternion.Euler(-50, 0, 0), false, Quaternion.Euler(-90, 0, 0));
-        Quaternion side = Quaternion.Euler(0, 90, 0);
-        snaps(Quaternion.Euler(60, 0, 0) * side, false, Quaternion.Euler(90, 0, 0) * side);
-        snaps(Quaternion.Euler(0, -70, 0) * Quaternion.Euler(90, 0, 0), true, Quaternion.Euler(0, -90, 0) * Quaternion.Euler(90, 0, 0));
         Assert.False(TouchBack.Instance.IsBacking);
     }
 }

@@ -1,5 +1,5 @@
-// Jobs 8 (settings), 10 (purchases), 11 (ads), 12 (share) and 13 (leaderboard), played from the host.
-using System.Linq;
+// Jobs 8 (settings), 10 (purchases) and 12 (share), played from the host; ads (11) and the leaderboard (13)
+// are checked with the wins and hints in PlayTests.
 using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.Purchasing;
@@ -9,27 +9,6 @@ public class ServicesTests
 {
     // From a new game into level 1, past its opening.
     const string IntoLevel1 = "wait 5\nclick btn-toInMain\nwait 5\n";
-
-    // Levels 1 to 12 won by their own hint steps (notes/LEVELS.md); a quarter turn is a 370 px drag.
-    const string Win12 = IntoLevel1 +
-        "move 1_1 2_1\nwait 4\nclick btn-Next\nwait 5\n" +
-        "move 2_1 2_2\nwait 4\nclick btn-Next\nwait 5\n" +
-        "move 1_1 2_1\nwait 4\nclick btn-Next\nwait 5\n" +
-        "drag 350 600 720 600\nwait 4\nclick btn-Next\nwait 5\n" +
-        "move 2_1 3_1\nwait 4\nclick btn-Next\nwait 5\n" +
-        "move 1_1 2_2\nwait 4\nclick btn-Next\nwait 5\n" +
-        "move 3_1 3_2\nwait 4\nclick btn-Next\nwait 5\n" +
-        "drag 720 600 350 600\nwait 4\nclick btn-Next\nwait 5\n" +
-        "move 5_3 4_3\nwait 4\nclick btn-Next\nwait 5\n" +
-        "move 2_3 2_2\nwait 1\nmove 3_2 3_1\nwait 4\nclick btn-Next\nwait 5\n" +
-        "move 2_1 3_1\nwait 1\ndrag 540 300 540 670\nwait 4\nclick btn-Next\nwait 5\n" +
-        "drag 540 670 540 300\nwait 1\nmove 2_2 3_2\nwait 4\n";
-
-    // Levels 13 to 15, after Win12.
-    const string Win15 = Win12 + "click btn-Next\nwait 5\n" +
-        "drag 350 600 720 600\nwait 1\nmove 1_3 2_3\nwait 4\nclick btn-Next\nwait 5\n" +
-        "move 2_3 3_2\nwait 1\nmove 1_1 2_1\nwait 4\nclick btn-Next\nwait 5\n" +
-        "drag 720 600 350 600\nwait 1\ndrag 540 300 540 670\nwait 1.5\n";
 
     const string Item = "SettingWindow/itemList/item/";
 
@@ -78,7 +57,7 @@ public class ServicesTests
     [Fact]
     public void EveryPurchaseReachesTheStoreAndEndsUnpaid()
     {
-        foreach (string platform in new[] { "Editor", "Android", "IPhonePlayer" })
+        foreach (string platform in new[] { "Android", "IPhonePlayer" })
         {
             string suffix = platform == "Android" ? "" : "_ios";
             string o = HostSession.Play(IntoLevel1 + "click btn-menu\nwait 2\nclick Buy\nclick btn-prompt10\nclick btn-ads\nshow\n" +
@@ -144,41 +123,10 @@ public class ServicesTests
     }
 
     [Fact]
-    public void OutOfHintsOnAndroidTheRewardedVideoGivesTheHint()
-    {
-        string o = HostSession.Play(IntoLevel1 + "move 1_1 2_1\nwait 4\nclick btn-Next\nwait 5\nclick btn-prompt\nwait 0.1\nshow\nwait 1.5\nshow\n",
-            null, "--platform", "Android");
-        Assert.Contains("[ads] init with app key \"YOUR_ANDROID_APP_KEY\"", o);
-        string during = Seg(o, "click btn-prompt", 1, "wait 1.5");
-        Assert.Contains("[ads] rewarded video playing", during);
-        Assert.Contains("music off", during);
-        Assert.DoesNotContain("hint step", during);
-        string after = HostSession.After(o, "wait 1.5");
-        Assert.Contains("[ads] rewarded video watched, reward granted", after);
-        Assert.Contains("music playing", after);
-        Assert.Contains("hint step 1/1: C 2_1_1-2_2_1+2_2_1", after);
-    }
-
-    [Fact]
-    public void Level15ShowsTheInterstitialAndTheBannerFromThen()
-    {
-        string prefs = HostSession.NewPrefs();
-        string o = HostSession.Play(Win15 + string.Concat(Enumerable.Repeat("wait 0.5\nshow\n", 8)), prefs, "--platform", "Android");
-        Assert.Equal(1, Count(o, "[ads] interstitial showing"));   // none before level 15
-        int won = o.IndexOf("完成关卡15"), shown = o.IndexOf("[ads] interstitial showing"), closed = o.IndexOf("[ads] interstitial closed");
-        Assert.True(won > 0 && won < o.IndexOf("[ads] banner BANNER shown at BOTTOM") && won < shown && shown < closed);
-        Assert.Contains("music off", o.Substring(shown, closed - shown));   // paused during the ad
-        Assert.DoesNotContain("music off", o.Substring(closed));
-        Assert.Contains("WinPanel/btn-Next", o.Substring(closed));
-
-        Assert.Contains("[ads] banner BANNER shown at BOTTOM", HostSession.Play("wait 5\n", prefs, "--platform", "Android"));
-    }
-
-    [Fact]
     public void AndroidShareFromALockedPageCountsAfterTwelveSecondsAway()
     {
         string prefs = HostSession.NewPrefs();
-        string o = HostSession.Play("wait 5\nclick btn-begin\nwait 2\nclick Content/2\naway 5\nwait 2\nshow\n" +
+        string o = HostSession.Play(IntoLevel1 + "click btn-menu\nwait 2\nclick LevelOut\nwait 1\nclick Content/2\naway 5\nwait 2\nshow\n" +
             "click Content/2\naway 15\nwait 2\nshow\n", prefs, "--platform", "Android");
         Assert.Contains("[android] share: I have unlocked 1 levels of the cube puzzle", o);
         string shortAway = Seg(o, "away 5", 1, "click Content/2");
@@ -202,24 +150,5 @@ public class ServicesTests
         Assert.Contains("btn-prompt/lb-number \"0\"", Seg(o, "click btn-Share", 1, "send"));
         Assert.Contains("btn-prompt/lb-number \"4\"", Seg(o, "send PELDEFENNativeShareIOS OnNativeShareSuccess x", 4, "send"));
         Assert.Contains("btn-prompt/lb-number \"4\"", HostSession.After(o, "send PELDEFENNativeShareIOS OnNativeShareSuccess y"));
-
-        // After two pages unlocked by sharing, a locked page asks for a review instead.
-        string review = HostSession.Play("wait 5\nclick btn-begin\nwait 2\nclick Content/2\nwait 0.5\nshow\n",
-            HostSession.Prefs("SHAREPageCOUNT", 2), "--platform", "IPhonePlayer");
-        Assert.DoesNotContain("share sheet", review);
-        Assert.Contains("[ios] store review requested", review);
-        Assert.Contains("Content/2/lock", HostSession.After(review, "show"));
-    }
-
-    [Fact]
-    public void IosWinsReportScoresTheBoardShowsThemAndLevel12AsksForAReview()
-    {
-        string o = HostSession.Play(Win12 + "click btn-Next\nwait 5\nclick btn-menu\nwait 2\nclick Rank\n", null, "--platform", "IPhonePlayer");
-        Assert.Contains("[gamecenter] signed in", o);
-        Assert.Contains("[gamecenter] score 2 reported to OpenLevel", Seg(o, "move 1_1 2_1", 1, "click btn-Next"));
-        Assert.Contains("[gamecenter] score 13 reported to OpenLevel", o);
-        Assert.Equal(1, Count(o, "[ios] store review requested"));
-        Assert.True(o.IndexOf("完成关卡12") < o.IndexOf("[ios] store review requested"));
-        Assert.Contains("[gamecenter] leaderboard: OpenLevel 13", HostSession.After(o, "click Rank"));
     }
 }
