@@ -33,9 +33,9 @@ public static class HostProgram
         {
             Engine.Reset();
             Scene.ResetGameStatics();
-            bool editor = editorScene = ApplyOptions(args ?? new string[0]);
-            if (editor) Directory.CreateDirectory("Data"); // Unity's project folder holds Data/, where the editor writes
-            try { Scene.Build(editor); }
+            editorScene = ApplyOptions(args ?? new string[0]);
+            if (editorScene) Directory.CreateDirectory("Data"); // Unity's project folder holds Data/, where the editor writes
+            try { Scene.Build(editorScene); }
             catch (Exception e) { Fail("the scene could not be built: " + e.GetType().Name + ": " + e.Message); }
             Engine.Step();
 

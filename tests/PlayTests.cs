@@ -120,7 +120,7 @@ public class PlayTests
         string o = HostSession.Play(Enter + "show\nclick btn-prompt\nwait 0.1\nshow\nwait 1.5\nshow\n", HostSession.Prefs("CURRENTLEVEL", 2), "--platform", "Android");
         Assert.DoesNotContain("hint step", Shown(o, 1));                       // level 2 gives none by itself
         string during = Shown(o, 2);
-        Assert.Contains("[ads] rewarded video playing", o.Substring(o.IndexOf("> click btn-prompt")));
+        Assert.Contains("[ads] rewarded video playing", HostSession.After(o, "click btn-prompt"));
         Assert.Contains("music off", during);                                  // paused during the video
         Assert.DoesNotContain("hint step", during);
         Assert.Contains("[ads] rewarded video watched, reward granted", HostSession.After(o, "wait 1.5"));
