@@ -38,12 +38,12 @@ public class GameDataManager : MonoBehaviour {
         if (GamePathDataInfo.Instance.IsStreamingAssetsPath) {
             if (UserData.Instance.mEPlatform == EPlatform.eAndroid) {
                 using (var t_WWW = new WWW(path)) {
+                    while (!t_WWW.isDone) {
+                    }
+
                     if (t_WWW.error != null) {
                         Debug.LogError("error : " + path);
                         return string.Empty;
-                    }
-
-                    while (!t_WWW.isDone) {
                     }
 
                     Debug.Log("t_WWW.text=  " + t_WWW.text);

@@ -102,7 +102,7 @@ public class GamePathDataInfo
         }
         else if (UserData.Instance.mEPlatform == EPlatform.eAndroid)
         {
-            url = "file://" + Application.streamingAssetsPath + "/Data/" + name + ".txt";
+            url = Application.streamingAssetsPath + "/Data/" + name + ".txt";
         }
         else if (UserData.Instance.mEPlatform == EPlatform.eUnity)
         {

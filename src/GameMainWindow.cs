@@ -159,11 +159,12 @@ public class GameMainWindow : BaseWindow
 
     private void onBtnPrompt()
     {
-        // A stored hint is used first; with none left, a rewarded video is shown when ads are
-        // available and the platform is not eUnity, and in every other case the hint is given
-        // free.
+        // A stored hint is used first, and only while a level is running; with none left, a
+        // rewarded video is shown when ads are available and the platform is not eUnity, and in
+        // every other case the hint is given free.
         if (UserData.Instance.mPromptNunber > 0)
         {
+            if (!UserData.Instance.IsMainGameStart) return;
             PromptPlay();
             UserData.Instance.mPromptNunber--;
             lb_promptNumber.text = UserData.Instance.mPromptNunber.ToString();
@@ -303,8 +304,15 @@ public class GameMainWindow : BaseWindow
         EventCenter.RemoveListener<int>(EGameEvent.eUI_InitMainGame, InitMainGame);
         EventCenter.RemoveListener(EGameEvent.eUI_RealseMainGame, RealseMainGame);
         EventCenter.RemoveListener(EGameEvent.eUI_NextLevelGame, NextLevelGame);
+        EventCenter.RemoveListener(EGameEvent.eGame_Main_Replay,AgainLevelGame);
+        EventCenter.RemoveListener(EGameEvent.eGame_NoPrompt_Show, NoPromptShow);
+        EventCenter.RemoveListener(EGameEvent.eGame_Results_Correct, ResultsCorrect);
+        GameResults.Instance.Exit();
         DataGameInit.Instance.Eixt();
+        RayGetGo.Instance.Exit();
         GamePrompt.Instance.Eixt();
+        RewardedVideoAds.Instance.rewardedCallBack -= PromptPlay;
+        GameTime.Instance.mDeleFiremin -= onHandPrompt;
     }
     protected override void InitWidget()
     {

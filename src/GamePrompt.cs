@@ -66,6 +66,10 @@ public class GamePrompt : MivoVik.Singleton <GamePrompt>
 			if (step == mKeepDirection) {
 				currentPrompt++;
 				mKeepDirection = 0;
+				if (currentPrompt > GameData.Instance.mDicPrompt.Count) {
+					OnCompletePrompt ();
+					return false;
+				}
 				NextPrompt ();
 				return true;
 			} else if (mKeepDirection == 2) {

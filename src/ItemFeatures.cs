@@ -171,7 +171,9 @@ public class ItemFeatures :MivoVik.Singleton<ItemFeatures>
                 // at once.
                 int pageNum = getMoveXY("down", mBeginX, mBeginY, mEndX, mEndY, beginBlankName,
                     EItemType.eSideMove);
-                OnMoveSide(goBegin, Dir4, pageNum,listName);
+                // A zero step would complete at once and run gravity again on the same board.
+                if (pageNum > 0)
+                    OnMoveSide(goBegin, Dir4, pageNum,listName);
             }
             return;
         }

@@ -58,8 +58,8 @@ public class LanguageController : MonoBehaviour {
     }
 
     /// <summary>
-    /// Indices assume the language order of the Kind file. System languages not listed return
-    /// string.Empty.
+    /// Indices assume the language order of the Kind file. System languages not listed get
+    /// English, as Unknown does.
     /// </summary>
     public string getSysLanguage() {
         string mStr = string.Empty;
@@ -114,6 +114,7 @@ public class LanguageController : MonoBehaviour {
                 mStr = LGkindList[16];
                 break;
             case SystemLanguage.Unknown:
+            default:
                 mStr = LGkindList[1];
                 break;
         }
@@ -190,6 +191,10 @@ public class LanguageController : MonoBehaviour {
         string[] strKeyList = strKey.Split('@');
         for (int i = 0; i < valueList.Length; i++) {
             getValue += strKeyList[i] + valueList[i];
+        }
+        // The text after the last placeholder.
+        if (strKeyList.Length > valueList.Length) {
+            getValue += strKeyList[valueList.Length];
         }
         return getValue;
     }

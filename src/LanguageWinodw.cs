@@ -27,7 +27,7 @@ public class LanguageWinodw : BaseWindow {
 
     public override void Realse() {
         EventCenter.RemoveListener(EGameEvent.eUI_LanguageWindow_Show, Show);
-        EventCenter.RemoveListener(EGameEvent.eUI_LanguageWindow_Hide, onHide);
+        EventCenter.RemoveListener(EGameEvent.eUI_LanguageWindow_Hide, Hide);
     }
 
     protected override void InitWidget() {

@@ -116,6 +116,9 @@ public class SettingWindow : BaseWindow {
         //3、音乐
         int params2 = UserData.Instance.GetMusic() == -1 ? 0 : 1;
         btnMusic.gameObject.GetComponent<Image>().color = mSoundMusicColor[params2];
+
+        int params3 = UserData.Instance.GetLight() == -1 ? 0 : 1;
+        btnLight.gameObject.GetComponent<Image>().color = mSoundMusicColor[params3];
     }
 
     /// <summary>

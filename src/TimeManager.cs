@@ -38,13 +38,13 @@ public class TimeManager : MonoBehaviour {
     public void OnBeginTime() {
         if (!IsBegin) return;
         second++;
-        // Re-schedules itself every second. The IsBegin check is what ends the chain.
+        // Re-schedules itself every second. OnEndTime cancels the pending call and clears IsBegin.
         Invoke("OnBeginTime", 1f);
         Debug.Log(mTimeShow);
     }
 
     public void OnEndTime() {
-        StopCoroutine("OnBeginTime");
+        CancelInvoke("OnBeginTime");
         IsBegin = false;
     }
 

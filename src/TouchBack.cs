@@ -97,7 +97,7 @@ public class TouchBack : MonoBehaviour {
             }
         }
         StopCoroutine("OnTweenerCallback");
-        StartCoroutine(OnTweenerCallback());
+        StartCoroutine("OnTweenerCallback");
     }
 
     /// <summary>

@@ -19,6 +19,7 @@ namespace UnityEngine
     {
         Arabic = 1,
         Chinese = 6,
+        Dutch = 9,
         English = 10,
         French = 14,
         German = 15,

@@ -29,6 +29,7 @@ namespace UnityEngine
         internal double waitUntil;
         internal Func<bool> waitCondition;
         internal Coroutine waitCoroutine;
+        internal string methodName;
         internal Coroutine() { }
     }
 
@@ -140,6 +141,12 @@ namespace UnityEngine
         {
             foreach (Coroutine co in running.ToArray())
                 if (ReferenceEquals(co.owner, mb)) Finish(co);
+        }
+
+        internal static void StopNamed(MonoBehaviour mb, string methodName)
+        {
+            foreach (Coroutine co in running.ToArray())
+                if (ReferenceEquals(co.owner, mb) && co.methodName == methodName) Finish(co);
         }
 
         internal static void Reset() { running.Clear(); }

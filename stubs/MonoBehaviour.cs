@@ -1,6 +1,7 @@
 // Stand-in for Unity's MonoBehaviour (UnityEngine): lifecycle state, coroutines, Invoke by method name.
 using System;
 using System.Collections;
+using System.Reflection;
 
 namespace UnityEngine
 {
@@ -23,9 +24,17 @@ namespace UnityEngine
             return Coroutines.Start(this, routine);
         }
 
-        // Unity stops by name only the coroutines started by name (StartCoroutine(string)). The game
-        // starts all of its coroutines from IEnumerators, so, as in Unity, this stops none of them.
-        public void StopCoroutine(string methodName) { }
+        // Starts this behaviour's IEnumerator method of that name; only such a coroutine stops by name.
+        public Coroutine StartCoroutine(string methodName)
+        {
+            MethodInfo method = GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
+            Coroutine co = StartCoroutine((IEnumerator)method.Invoke(this, null));
+            if (co != null) co.methodName = methodName;
+            return co;
+        }
+
+        // As in Unity, stops only the coroutines started by name (StartCoroutine(string)).
+        public void StopCoroutine(string methodName) { Coroutines.StopNamed(this, methodName); }
 
         public void Invoke(string methodName, float time) { Invokes.Add(this, methodName, time, -1f); }
         public void InvokeRepeating(string methodName, float time, float repeatRate) { Invokes.Add(this, methodName, time, repeatRate); }

@@ -170,10 +170,14 @@ public class EditorTests
     {
         string output = HostSession.Play("new Timer\nadd Timer TimeManager\ncall Timer TimeManager.InitTiming\n"
             + "call Timer TimeManager.OnBeginTime\nwait 2.5\nset Timer TimeManager.second 3723\nwait 1\n"
+            + "call Timer TimeManager.OnEndTime\ncall Timer TimeManager.InitTiming\ncall Timer TimeManager.OnBeginTime\nwait 2.5\n"
             + "call Timer TimeManager.OnEndTime\nwait 3\n");
         Assert.Contains("[log] 00:00", HostSession.After(output, "call Timer TimeManager.OnBeginTime"));
         Assert.Contains("[log] 00:01\n[log] 00:02\n> set", output.Replace("\r", ""));
         Assert.Contains("[log] 01:02:04", output);
+        // begun again at once: one count, not the stopped one beside it
+        Assert.Contains("[log] 00:02", HostSession.After(output, "call Timer TimeManager.OnBeginTime"));
+        Assert.DoesNotContain("[log] 00:03", output);
         Assert.DoesNotContain("[log]", HostSession.After(output, "call Timer TimeManager.OnEndTime"));
     }
 

@@ -161,6 +161,9 @@ public class MenuTests
 
         o = HostSession.Play("wait 6\nshow\n", prefs, "--language", "Chinese");
         Assert.Contains("HomeWindow/btn-toInMain/lb \"Play\"", o);          // the saved choice wins
+
+        o = HostSession.Play("wait 6\nshow\n", null, "--language", "Dutch");   // a system language the game doesn't list
+        Assert.Contains("HomeWindow/btn-toInMain/lb \"Play\"", o);
     }
 
     [Fact]

@@ -92,13 +92,14 @@ public class PlayTests
     [Fact]
     public void Hints_SpendRestartStepAndEndOnAWrongMove()
     {
-        string o = HostSession.Play(Enter + "move 3_2 3_1\nwait 1\nclick btn-prompt\nwait 1\nshow\n"
+        string o = HostSession.Play("wait 5\nclick btn-toInMain\nwait 0.5\nclick btn-prompt\nwait 4.5\n"   // during the opening: no hint, none spent
+            + "move 3_2 3_1\nwait 1\nclick btn-prompt\nwait 1\nshow\n"
             + "move 2_3 2_2\nwait 1\nshow\n"
             + "move 3_2 2_2\nwait 1\nshow\n"                        // step 2 wants 3_2 to 3_1
             + "click btn-Update\nwait 1\nshow\n"
-            + "move 2_2 3_2\nwait 1\nclick btn-Back\nwait 1\nshow\n", HostSession.Prefs("CURRENTLEVEL", 10, "PROMPTNUMBER", 1));
+            + "move 2_2 3_2\nwait 1\nclick btn-Back\nwait 1\nshow\n", HostSession.Prefs("CURRENTLEVEL", 10, "PROMPTNUMBER", 2));
         string first = Shown(o, 1);
-        Assert.Contains("lb-number \"0\"", first);                            // the stored hint was spent
+        Assert.Contains("lb-number \"1\"", first);                            // one stored hint was spent
         Assert.Contains("   2 | 0:N  1:S+ 2:C", first);                        // the level restarted
         Assert.Contains("hint step 1/2: C 2_3_1-2_2_1+2_2_1 (drag 2_3 to 2_2)", first);
         Assert.Contains("image MainCanvas/gohand", first);
@@ -107,7 +108,7 @@ public class PlayTests
         Assert.Contains("\"Wrong move. The hint has ended\"", wrong);
         Assert.Contains("Go-Prompt/btn-Update", wrong);
         Assert.DoesNotContain("hint step", wrong);
-        string retry = Shown(o, 4);                                           // free now: editor, none stored
+        string retry = Shown(o, 4);                                           // btn-Update gives it again
         Assert.Contains("hint step 1/2", retry);
         Assert.DoesNotContain("Go-Prompt", retry);
         Assert.DoesNotContain("Go-Prompt", Shown(o, 5));
@@ -149,6 +150,8 @@ public class PlayTests
             for (int k = 1; k <= int.Parse(steps.Groups[1].Value); k++) Assert.Contains("hint step " + k + "/", o);
             Assert.True(o.Contains("完成关卡" + level), "level " + level + " not won:\n" + o);
             Assert.Matches("WinPanel/lb-time \"00:[0-9][0-9]\"\r?\n", o);           // a first clear: white
+            object prompt = typeof(MivoVik.Singleton<GamePrompt>).GetField("_instance", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+            Assert.False((bool)typeof(GamePrompt).GetField("IsStartPrompt", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(prompt), "level " + level + ": the hint never ended");
         }
     }
 

@@ -75,14 +75,14 @@ namespace MivoVik
 
         public virtual void Awake()
         {
-            // The first instance registered keeps the slot. Any later copy destroys its own
-            // GameObject.
+            // The first instance registered keeps the slot (Instance may have stored it already).
+            // Any later copy destroys its own GameObject.
             DontDestroyOnLoad(gameObject);
             if (_instance == null)
             {
                 _instance = this as T;
             }
-            else
+            else if (_instance != this)
             {
                 Destroy(gameObject);
             }
