@@ -150,8 +150,7 @@ public class PlayTests
             for (int k = 1; k <= int.Parse(steps.Groups[1].Value); k++) Assert.Contains("hint step " + k + "/", o);
             Assert.True(o.Contains("完成关卡" + level), "level " + level + " not won:\n" + o);
             Assert.Matches("WinPanel/lb-time \"00:[0-9][0-9]\"\r?\n", o);           // a first clear: white
-            object prompt = typeof(MivoVik.Singleton<GamePrompt>).GetField("_instance", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
-            Assert.False((bool)typeof(GamePrompt).GetField("IsStartPrompt", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(prompt), "level " + level + ": the hint never ended");
+            Assert.False((bool)typeof(GamePrompt).GetField("IsStartPrompt", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(GamePrompt.Instance), "level " + level + ": the hint never ended");
         }
     }
 
