@@ -328,7 +328,7 @@ public static class HostProgram
             return;
         }
         int dot = w[2].IndexOf('.');
-        if (dot <= 0) { Fail("say Component.field, e.g. EiditorItem.mEItmType"); return; }
+        if (dot <= 0) { Fail("say Component.field, e.g. EditorItem.mEItmType"); return; }
         Component c = FindComponent(go, w[2].Substring(0, dot));
         if (c == null) return;
         if (value.Length >= 2 && value.StartsWith("\"") && value.EndsWith("\"")) value = value.Substring(1, value.Length - 2);

@@ -186,7 +186,7 @@ public static class Scene
         res.goCubeItem = Resources.Load("goBeginItem") as GameObject;
         res.goRayItem = Resources.Load("Item/goBlank") as GameObject;
         res.btnSound = voice;
-        manager.AddComponent<UILoinState>();
+        manager.AddComponent<UILoginState>();
         Wire(manager.AddComponent<TouchBack>(), "trans_play", "@GameBegin", root);
         manager.AddComponent<ChangeCamera>();
 
@@ -200,7 +200,7 @@ public static class Scene
         GameObject cell = Obj("goEditorItem", prefabs.transform);
         Renderer(cell, Color.white);
         Box(cell, Vector3.one);
-        EiditorItem item = cell.AddComponent<EiditorItem>();
+        EditorItem item = cell.AddComponent<EditorItem>();
         Wire(item, "mColor", "eWhite", cell);
         item.colorItem = SerializedColorItem(((int)EItemColor.eWhite).ToString(), Color.white);
 

@@ -322,7 +322,7 @@ public static class Show
         if (hintLine != null) Out.WriteLine(hintLine);
     }
 
-    // The puzzle's blocks drawn see-through: ItemFeatures.onChangBeginShader turned depth writes off (_ZWrite 0).
+    // The puzzle's blocks drawn see-through: ItemFeatures.onChangeBeginShader turned depth writes off (_ZWrite 0).
     static bool SeeThrough()
     {
         if (GameData.Instance.mBeginMaterial == null || GameData.Instance.mBeginMaterial.Count == 0) return false;
@@ -394,11 +394,11 @@ public static class Show
     {
         Transform begin = RayRoot("GameBegin/begin");
         if (begin == null) return;
-        Dictionary<string, EiditorItem> items = new Dictionary<string, EiditorItem>();
+        Dictionary<string, EditorItem> items = new Dictionary<string, EditorItem>();
         int n = 0;
         for (int i = 0; i < begin.childCount; i++)
         {
-            EiditorItem e = begin.GetChild(i).GetComponent<EiditorItem>();
+            EditorItem e = begin.GetChild(i).GetComponent<EditorItem>();
             if (e == null) continue;
             items[e.name] = e;
             foreach (string part in e.name.Split('_')) { int v; if (int.TryParse(part, out v)) n = Math.Max(n, v); }
@@ -410,7 +410,7 @@ public static class Show
             for (int x = 1; x <= n; x++)
                 for (int y = 1; y <= n; y++)
                 {
-                    EiditorItem e;
+                    EditorItem e;
                     string token = "-";
                     if (items.TryGetValue(x + "_" + y + "_" + z, out e) && e.gameObject.activeSelf)
                         token = (e.colorItem != null ? e.colorItem.key : "?") + ":" + TypeCode(e.mEItmType);

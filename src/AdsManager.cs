@@ -71,7 +71,7 @@ public class AdsManager
     {
         
     }
-    public void onInterstitiaCallBack()
+    public void onInterstitialCallBack()
     {
 
     }

@@ -17,7 +17,7 @@ public class BannerAds
     }
     public BannerAds()
     {
-        AddBanerEvent();
+        AddBannerEvent();
     }
 
     public void Init()
@@ -30,7 +30,7 @@ public class BannerAds
         IronSource.Agent.loadBanner(IronSourceBannerSize.BANNER, IronSourceBannerPosition.BOTTOM);
     }
 
-    void AddBanerEvent()
+    void AddBannerEvent()
     {
         // Add Banner Events
         IronSourceEvents.onBannerAdLoadedEvent += BannerAdLoadedEvent;

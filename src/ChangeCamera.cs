@@ -7,7 +7,7 @@ using UnityEngine;
 /// </summary>
 public class ChangeCamera : MonoBehaviour {
     private bool changeProjection;
-    private float currenTime;
+    private float currentTime;
     public bool changing;
     /// <summary>
     /// Duration in seconds. At 60 fps a switch takes about 6 frames.
@@ -30,7 +30,7 @@ public class ChangeCamera : MonoBehaviour {
         }
         if (!IsProjection && !Camera.main.orthographic) {
             changeProjection = true;
-            ItemFeatures.Instance.onChangBeginShader(false);
+            ItemFeatures.Instance.onChangeBeginShader(false);
         }
     }
 
@@ -65,7 +65,7 @@ public class ChangeCamera : MonoBehaviour {
         // changeProjection stays set until the next Update, where the changing branch clears it.
         if (changeProjection) {
             changing = true;
-            currenTime = 0f;
+            currentTime = 0f;
         }
     }
 
@@ -110,15 +110,15 @@ public class ChangeCamera : MonoBehaviour {
         Camera.main.orthographic = isOrtho;
 
 
-        // currenTime is normalised progress. Example: with deltaTime 0.016 and a duration of 0.1,
+        // currentTime is normalised progress. Example: with deltaTime 0.016 and a duration of 0.1,
         // it adds 0.16 per frame.
-        currenTime += Time.deltaTime / projectionChangeTime;
+        currentTime += Time.deltaTime / projectionChangeTime;
 
-        if (currenTime < 1f) {
+        if (currentTime < 1f) {
             if (isOrtho) {
                 // Squared progress eases in toward perspective, and the square root eases out
                 // toward orthographic. At progress 0.5 these give 0.25 and about 0.707.
-                Camera.main.projectionMatrix = MatrixLerp(ortho, perspective, currenTime * currenTime);
+                Camera.main.projectionMatrix = MatrixLerp(ortho, perspective, currentTime * currentTime);
 
                 if (Camera.main.projectionMatrix.m00 > 1.7f) {
                     if (Camera.main.projectionMatrix.m00 < 3f) {
@@ -126,7 +126,7 @@ public class ChangeCamera : MonoBehaviour {
                     }
                 }
             } else {
-                Camera.main.projectionMatrix = MatrixLerp(perspective, ortho, Mathf.Sqrt(currenTime));
+                Camera.main.projectionMatrix = MatrixLerp(perspective, ortho, Mathf.Sqrt(currentTime));
 
                 if (Camera.main.projectionMatrix.m00 < 0.337f) {
                 }
@@ -150,7 +150,7 @@ public class ChangeCamera : MonoBehaviour {
     private System.Collections.IEnumerator waitChangeFare() {
         yield return new WaitForSeconds(0.2f);
         if (!Camera.main.orthographic) {
-            ItemFeatures.Instance.onChangBeginShader(true);
+            ItemFeatures.Instance.onChangeBeginShader(true);
         }
     }
 }

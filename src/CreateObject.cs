@@ -94,7 +94,7 @@ public static class CreateObject {
         return new Vector3(X, Y, Z);
     }
 
-    public static Vector3 getKeepZeroFire(Vector3 vec) {
+    public static Vector3 getKeepZeroFive(Vector3 vec) {
         return new Vector3(getzero(vec.x), getzero(vec.y), getzero(vec.z));
     }
 

@@ -3,14 +3,14 @@ using DG.Tweening;
 
 public class CubeRound : MonoBehaviour {
     public Transform mRootCube;
-    Transform mOrignList;
+    Transform mOriginList;
     private Tweener tweenerRotate;
     private Tweener tweenpath;
     private bool IsMove;
 
     // Use this for initialization
     void Start() {
-        mOrignList = mRootCube.Find("Go-orign");
+        mOriginList = mRootCube.Find("Go-orign");
     }
 
     public void btnUp() {
@@ -51,9 +51,9 @@ public class CubeRound : MonoBehaviour {
         tweenerRotate = mRootCube.DORotateQuaternion(quat * mRootCube.rotation, 1);
 
         //通过求离的最近的一个点的圆心，计算在这个圆中的每个点的坐标
-        Vector3 mVecOrign = getOrignPos(fx);
+        Vector3 mVecOrigin = getOriginPos(fx);
 
-        tweenpath = mRootCube.DOPath(onRound(mRootCube, mVecOrign, fx), 1, PathType.Linear, PathMode.Full3D, 10);
+        tweenpath = mRootCube.DOPath(onRound(mRootCube, mVecOrigin, fx), 1, PathType.Linear, PathMode.Full3D, 10);
         tweenpath.OnComplete(() => {
             IsMove = false;
         });
@@ -61,17 +61,17 @@ public class CubeRound : MonoBehaviour {
     }
 
     /// <summary>
-    /// Returns 11 points 9° apart: a 90° arc around orign at the cube's current radius.
+    /// Returns 11 points 9° apart: a 90° arc around origin at the cube's current radius.
     /// </summary>
-    Vector3[] onRound(Transform mRoot, Vector3 orign, int fx) {
+    Vector3[] onRound(Transform mRoot, Vector3 origin, int fx) {
         Vector3[] vec3 = new Vector3[11];
 
         float r = 1f;
         float m = 0;
 
-        r = (mRoot.position - orign).magnitude;
+        r = (mRoot.position - origin).magnitude;
 
-        Vector3 normalized = mRoot.position - orign;
+        Vector3 normalized = mRoot.position - origin;
         Vector3 fxVec3 = Vector3.zero;
         if (Mathf.Abs(fx) == 1) {
             fxVec3 = new Vector3(1, 0, 0);
@@ -97,12 +97,12 @@ public class CubeRound : MonoBehaviour {
             Vector3 mVec = Vector3.zero;
             if (Mathf.Abs(fx) == 1) {
                 // 0.017453292 is π/180, converting degrees to radians.
-                float posX = orign.x + r * Mathf.Cos(m * 0.017453292f);
-                float posY = orign.y + r * Mathf.Sin(m * 0.017453292f);
+                float posX = origin.x + r * Mathf.Cos(m * 0.017453292f);
+                float posY = origin.y + r * Mathf.Sin(m * 0.017453292f);
                 mVec = new Vector3(posX, posY, mRoot.position.z);
             } else if (Mathf.Abs(fx) == 10) {
-                float posZ = orign.z + r * Mathf.Cos(m * 0.017453292f);
-                float posY = orign.y + r * Mathf.Sin(m * 0.017453292f);
+                float posZ = origin.z + r * Mathf.Cos(m * 0.017453292f);
+                float posY = origin.y + r * Mathf.Sin(m * 0.017453292f);
                 mVec = new Vector3(mRoot.position.x, posY, posZ);
             }
             vec3[i] = mVec;
@@ -115,7 +115,7 @@ public class CubeRound : MonoBehaviour {
     /// </summary>
     /// <param name="fx"></param>
     /// <returns></returns>
-    Vector3 getOrignPos(int fx) {
+    Vector3 getOriginPos(int fx) {
 
         Vector3 returnV3 = Vector3.zero;
         Vector3 mPosCube = mRootCube.position;
@@ -124,26 +124,26 @@ public class CubeRound : MonoBehaviour {
 
         // Keeps the last child that is below the cube, in its row and on the side of travel. With
         // no match, the pivot is Vector3.zero.
-        for (int i = 0; i < mOrignList.childCount; i++) {
+        for (int i = 0; i < mOriginList.childCount; i++) {
 
-            Vector3 vecOrign = mOrignList.GetChild(i).position;
-            vecOrign = getKeepOne(vecOrign);
-            if (vecOrign.y < mPosCube.y) {
+            Vector3 vecOrigin = mOriginList.GetChild(i).position;
+            vecOrigin = getKeepOne(vecOrigin);
+            if (vecOrigin.y < mPosCube.y) {
                 if (fx == 1) {
-                    if (vecOrign.z == mPosCube.z && vecOrign.x > mPosCube.x) {
-                        returnV3 = vecOrign;
+                    if (vecOrigin.z == mPosCube.z && vecOrigin.x > mPosCube.x) {
+                        returnV3 = vecOrigin;
                     }
                 } else if (fx == -1) {
-                    if (vecOrign.z == mPosCube.z && vecOrign.x < mPosCube.x) {
-                        returnV3 = vecOrign;
+                    if (vecOrigin.z == mPosCube.z && vecOrigin.x < mPosCube.x) {
+                        returnV3 = vecOrigin;
                     }
                 } else if (fx == 10) {
-                    if (vecOrign.x == mPosCube.x && vecOrign.z > mPosCube.z) {
-                        returnV3 = vecOrign;
+                    if (vecOrigin.x == mPosCube.x && vecOrigin.z > mPosCube.z) {
+                        returnV3 = vecOrigin;
                     }
                 } else if (fx == -10) {
-                    if (vecOrign.x == mPosCube.x && vecOrign.z < mPosCube.z) {
-                        returnV3 = vecOrign;
+                    if (vecOrigin.x == mPosCube.x && vecOrigin.z < mPosCube.z) {
+                        returnV3 = vecOrigin;
                     }
                 }
             }

@@ -64,13 +64,13 @@ public class DataGameInit : MivoVik.Singleton<DataGameInit> {
 
     ///方法函数
     public void Enter() {
-        // Enter and Eixt must be paired. Calling Enter twice makes each handler run twice, and
-        // calling Eixt without Enter throws ListenerException.
+        // Enter and Exit must be paired. Calling Enter twice makes each handler run twice, and
+        // calling Exit without Enter throws ListenerException.
         EventCenter.AddListener(EGameEvent.eGame_DataGame_InitData, InitData);
         EventCenter.AddListener(EGameEvent.eGame_DataGame_ClearData, ClearData);
     }
 
-    public void Eixt() {
+    public void Exit() {
         EventCenter.RemoveListener(EGameEvent.eGame_DataGame_InitData, InitData);
         EventCenter.RemoveListener(EGameEvent.eGame_DataGame_ClearData, ClearData);
     }
@@ -80,7 +80,7 @@ public class DataGameInit : MivoVik.Singleton<DataGameInit> {
     private void InitData() {
         // The scale is set before block placement so the world positions read in Init reflect it.
         mBeginParent.transform.localScale = GameSetItem.Instance.mParentScale;
-        GameSetItem.Instance.InitDicWordPos(mBeginParent);
+        GameSetItem.Instance.InitDicWorldPos(mBeginParent);
         Init();
     }
 
@@ -114,7 +114,7 @@ public class DataGameInit : MivoVik.Singleton<DataGameInit> {
                     go.transform.localPosition = gameItem.mPosition;
                     // Read only after the parent and local position are set, so it is the final
                     // world position.
-                    gameItem.mWordPosition = go.transform.position;
+                    gameItem.mWorldPosition = go.transform.position;
                     go.transform.GetComponent<MeshRenderer>().material = gameItem.mMaterial;
                     //保存开始魔方块
                     GameData.Instance.mDicGoGameItem.Add(go, gameItem);

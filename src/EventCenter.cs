@@ -56,8 +56,8 @@ internal static class EventCenter
 
 
     //打印事件表
-    public static void PrEGameEventEventTable() {
-        Debug.Log("\t\t\t===PrEGameEventEventTable ===");
+    public static void PrintEventTable() {
+        Debug.Log("\t\t\t===PrintEventTable ===");
         using (var t_Iterator = mEventTable.GetEnumerator()) {
             while (t_Iterator.MoveNext()) {
                 Debug.Log("\t\t\t" + t_Iterator.Current.Key + "\t\t" + t_Iterator.Current.Value);

@@ -42,7 +42,7 @@ public class GameData {
     /// Reloads the source text and rebuilds both tables in the same order as the constructor, so
     /// the level count matches the new data.
     /// </summary>
-    public void onUpdataGameData() {
+    public void onUpdateGameData() {
         if (Instance != null) {
             GameDataManager.Instance.Init();
 

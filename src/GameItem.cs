@@ -10,7 +10,7 @@ public class GameItem {
     public string mColor;
     public Vector3 mScale;
     public Vector3 mPosition;
-    public Vector3 mWordPosition;
+    public Vector3 mWorldPosition;
     public Material mMaterial;
 
     /// <summary>

@@ -50,7 +50,7 @@ public class GameMainWindow : BaseWindow
         EventCenter.AddListener(EGameEvent.eUI_GameMainWindow_Show, Show);
         EventCenter.AddListener(EGameEvent.eUI_GameMainWindow_Hide, Hide);
         EventCenter.AddListener<int>(EGameEvent.eUI_InitMainGame, InitMainGame);
-        EventCenter.AddListener(EGameEvent.eUI_RealseMainGame, RealseMainGame);
+        EventCenter.AddListener(EGameEvent.eUI_RealseMainGame, ReleaseMainGame);
         EventCenter.AddListener(EGameEvent.eUI_NextLevelGame, NextLevelGame);
         EventCenter.AddListener(EGameEvent.eGame_Main_Replay,AgainLevelGame);
         EventCenter.AddListener(EGameEvent.eGame_NoPrompt_Show, NoPromptShow);
@@ -115,7 +115,7 @@ public class GameMainWindow : BaseWindow
     /// <summary>
     /// 销毁主游戏
     /// </summary>
-    public void RealseMainGame()
+    public void ReleaseMainGame()
     {
         EventCenter.Broadcast(EGameEvent.eGame_DataGame_ClearData);
         EventCenter.Broadcast(EGameEvent.eGame_RayGetGo_Clear);
@@ -135,7 +135,7 @@ public class GameMainWindow : BaseWindow
         Debug.Log("刷新游戏");
         UserData.Instance.IsMainGameStart = true;
         GameTime.Instance.OnGameTimeInit();
-        ItemFeatures.Instance.onChangBeginShader(false);
+        ItemFeatures.Instance.onChangeBeginShader(false);
     }
     private void NextLevelGame()
     {
@@ -162,12 +162,12 @@ public class GameMainWindow : BaseWindow
         // A stored hint is used first, and only while a level is running; with none left, a
         // rewarded video is shown when ads are available and the platform is not eUnity, and in
         // every other case the hint is given free.
-        if (UserData.Instance.mPromptNunber > 0)
+        if (UserData.Instance.mPromptNumber > 0)
         {
             if (!UserData.Instance.IsMainGameStart) return;
             PromptPlay();
-            UserData.Instance.mPromptNunber--;
-            lb_promptNumber.text = UserData.Instance.mPromptNunber.ToString();
+            UserData.Instance.mPromptNumber--;
+            lb_promptNumber.text = UserData.Instance.mPromptNumber.ToString();
         }else if (UserData.Instance.IsGetAllAds && UserData.Instance.mEPlatform != EPlatform.eUnity)
         {
 
@@ -197,7 +197,7 @@ public class GameMainWindow : BaseWindow
         EventCenter.Broadcast(EGameEvent.eGame_Prompt_Play);
         GameTime.Instance.OnGameTimeInit();
         UserData.Instance.IsMainGameStart = true;
-        ItemFeatures.Instance.onChangBeginShader(false);
+        ItemFeatures.Instance.onChangeBeginShader(false);
     }
     private void NoPromptShow()
     {
@@ -297,22 +297,22 @@ public class GameMainWindow : BaseWindow
     /// <summary>
     /// 销毁
     /// </summary>
-    public override void Realse()
+    public override void Release()
     {
         EventCenter.RemoveListener(EGameEvent.eUI_GameMainWindow_Show, Show);
         EventCenter.RemoveListener(EGameEvent.eUI_GameMainWindow_Hide, Hide);
         EventCenter.RemoveListener<int>(EGameEvent.eUI_InitMainGame, InitMainGame);
-        EventCenter.RemoveListener(EGameEvent.eUI_RealseMainGame, RealseMainGame);
+        EventCenter.RemoveListener(EGameEvent.eUI_RealseMainGame, ReleaseMainGame);
         EventCenter.RemoveListener(EGameEvent.eUI_NextLevelGame, NextLevelGame);
         EventCenter.RemoveListener(EGameEvent.eGame_Main_Replay,AgainLevelGame);
         EventCenter.RemoveListener(EGameEvent.eGame_NoPrompt_Show, NoPromptShow);
         EventCenter.RemoveListener(EGameEvent.eGame_Results_Correct, ResultsCorrect);
         GameResults.Instance.Exit();
-        DataGameInit.Instance.Eixt();
+        DataGameInit.Instance.Exit();
         RayGetGo.Instance.Exit();
-        GamePrompt.Instance.Eixt();
+        GamePrompt.Instance.Exit();
         RewardedVideoAds.Instance.rewardedCallBack -= PromptPlay;
-        GameTime.Instance.mDeleFiremin -= onHandPrompt;
+        GameTime.Instance.mDeleFiveMin -= onHandPrompt;
     }
     protected override void InitWidget()
     {
@@ -328,7 +328,7 @@ public class GameMainWindow : BaseWindow
         // The first child of the hint button spins continuously.
         GameTween.Instance.OnSelfLoopRotationY(btn_prompt.transform.GetChild(0),10);
 		lb_promptNumber = btn_prompt.transform.Find("lb-number").GetComponent<Text>();
-        lb_promptNumber.text = UserData.Instance.mPromptNunber.ToString();
+        lb_promptNumber.text = UserData.Instance.mPromptNumber.ToString();
         mGoPrompt = Resources.Load("Window/Items/Go-Prompt") as GameObject;
 
         //赢
@@ -350,8 +350,8 @@ public class GameMainWindow : BaseWindow
 
         DataGameInit.Instance.InitAwakeGo(mGameRoot);
         RayGetGo.Instance.InitAwake(mGameRoot);
-        // GameTime raises mDeleFiremin to show a pointing hand over the hint button.
-        GameTime.Instance.mDeleFiremin += onHandPrompt;
+        // GameTime raises mDeleFiveMin to show a pointing hand over the hint button.
+        GameTime.Instance.mDeleFiveMin += onHandPrompt;
     }
     public override void OnEnable()
     {
@@ -378,7 +378,7 @@ public class GameMainWindow : BaseWindow
     protected override void OnRemoveListener()
     {
     }
-    protected override void RealseWidget()
+    protected override void ReleaseWidget()
     {
 
     }
@@ -401,7 +401,7 @@ public class GameMainWindow : BaseWindow
     {
         GameObject obj = CreateObject.AddChild(btn_prompt.gameObject, Resources.Load("Item/goHand") as GameObject);
         obj.transform.localPosition = new Vector3(0,-50,0);
-        GameTween.Instance.onHaneHomeTween(obj.transform);
+        GameTween.Instance.onHandHomeTween(obj.transform);
         // The hand removes itself after 5 seconds.
         Object.Destroy(obj,5);
     }

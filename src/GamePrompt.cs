@@ -29,7 +29,7 @@ public class GamePrompt : MivoVik.Singleton <GamePrompt>
 		EventCenter.AddListener(EGameEvent.eGame_Prompt_Play,InitPrompt);
 		EventCenter.AddListener(EGameEvent.eGame_Prompt_Colse,ClearPrompt);
 	}
-	public void Eixt(){
+	public void Exit(){
 		EventCenter.RemoveListener(EGameEvent.eGame_Prompt_Play,InitPrompt);
 		EventCenter.RemoveListener(EGameEvent.eGame_Prompt_Colse,ClearPrompt);
 	}

@@ -86,10 +86,10 @@ public class GameResults
 		for (int i = 0; i < goBegins.Count; i++) {
 			// Positions are matched by their Vector3 string, so a block still moving between cells
 			// stops the check.
-			if (!GameSetItem.Instance.mDicWordPos.ContainsKey(goBegins[i].transform.position.ToString())) {
+			if (!GameSetItem.Instance.mDicWorldPos.ContainsKey(goBegins[i].transform.position.ToString())) {
 				return;
 			}
-			string key = GameSetItem.Instance.mDicWordPos[goBegins[i].transform.position.ToString()];
+			string key = GameSetItem.Instance.mDicWorldPos[goBegins[i].transform.position.ToString()];
 			// The key is cut to name length minus 2, so "1_2_3" keeps "1_2" to match the result
 			// keys.
 			string key1 = key.Substring(0, goBegins[i].name.Length - 2);

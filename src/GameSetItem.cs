@@ -23,7 +23,7 @@ public class GameSetItem {
 	/// <summary>
 	/// wold坐标映射 hash表
 	/// </summary>
-	public Dictionary<string,string> mDicWordPos{ get; private set;}
+	public Dictionary<string,string> mDicWorldPos{ get; private set;}
     public Transform mBeginRoot{ get; private set; }
 	/// <summary>
 	/// 列数
@@ -162,7 +162,7 @@ public class GameSetItem {
 	/// <summary>
 	/// 初始化世界坐标映射hash表
 	/// </summary>
-	Dictionary<string,string> getDicWordPos(Transform mRoot){
+	Dictionary<string,string> getDicWorldPos(Transform mRoot){
 		Dictionary<string,string> temp = new Dictionary<string, string> ();
 		foreach (var item in mDicItemPos) {
 			
@@ -216,10 +216,10 @@ public class GameSetItem {
 	/// 保存开始游戏场景根节点
 	/// </summary>
 	/// <param name="mParent">M parent.</param>
-	public void InitDicWordPos(Transform mParent){
+	public void InitDicWorldPos(Transform mParent){
 		// Must run after the root is placed, since world positions are baked in from its current
 		// transform.
-		mDicWordPos = getDicWordPos (mParent);
+		mDicWorldPos = getDicWorldPos (mParent);
 		mBeginRoot = mParent;
 	}
 }

@@ -28,7 +28,7 @@ public class GameTime : MonoBehaviour {
         }
     }
 
-    public DeleFiremin mDeleFiremin;
+    public DeleFiveMin mDeleFiveMin;
 
     int mbeginTime;
     bool IsStopTime;
@@ -110,13 +110,13 @@ public class GameTime : MonoBehaviour {
     }
 
 
-    public delegate void DeleFiremin();
+    public delegate void DeleFiveMin();
     void onStartTime() {
 
         mbeginTime++;
-        // Fires every 300 s. mDeleFiremin has no null check, so it must be set before then.
+        // Fires every 300 s. mDeleFiveMin has no null check, so it must be set before then.
         if (mbeginTime % (60 * 5) == 0) {
-            mDeleFiremin();
+            mDeleFiveMin();
         }
     }
 

@@ -125,9 +125,9 @@ public class GameTween : MonoBehaviour
     /// <summary>
     /// 主菜单移动
     /// </summary>
-    public void onMoveSettingGo(Transform itemRoot,Transform btnMenu,Dictionary<string, Vector3> dic,UnityAction action,Transform tfBrackgound)
+    public void onMoveSettingGo(Transform itemRoot,Transform btnMenu,Dictionary<string, Vector3> dic,UnityAction action,Transform tfBackground)
     {
-        tfBrackgound.GetComponent<Image>().DOFade(0.7f,1.5f);
+        tfBackground.GetComponent<Image>().DOFade(0.7f,1.5f);
         // Each call adds 90 degrees to the current Z, so opening and closing both turn the button
         // a further quarter turn.
         btnMenu.DOLocalRotate(new Vector3(0f, 0f, btnMenu.localEulerAngles.z + 90f), 1.5f, RotateMode.FastBeyond360);
@@ -140,14 +140,14 @@ public class GameTween : MonoBehaviour
         int count = 0;
         for (int i = 0; i < itemRoot.childCount; i++)
         {
-            Transform tf_Iitem = itemRoot.GetChild(i);
+            Transform tf_Item = itemRoot.GetChild(i);
             // Items start stacked on the button at zero scale, then fly out 0.1s apart to the
             // saved local positions keyed by child name; a name missing from dic throws.
-            tf_Iitem.position = btnMenu.position;
-            tf_Iitem.localScale = Vector3.zero;
-            Tween tween = tf_Iitem.DOLocalMove(dic[tf_Iitem.name], 0.7f,false);
-            tf_Iitem.DOScale(Vector3.one, 0.7f);
-            tf_Iitem.gameObject.SetActive(true);
+            tf_Item.position = btnMenu.position;
+            tf_Item.localScale = Vector3.zero;
+            Tween tween = tf_Item.DOLocalMove(dic[tf_Item.name], 0.7f,false);
+            tf_Item.DOScale(Vector3.one, 0.7f);
+            tf_Item.gameObject.SetActive(true);
             yield return new WaitForSeconds(0.1f);
             count++;
             if (count == itemRoot.childCount)
@@ -164,9 +164,9 @@ public class GameTween : MonoBehaviour
     /// Records each child's current local position by name before collapsing, so a later open can
     /// restore the layout; duplicate child names make Add throw.
     /// </summary>
-    public Dictionary<string, Vector3> onMoveSettingBack(Transform itemRoot, Transform btnMenu, UnityAction action, Transform tfBrackgound)
+    public Dictionary<string, Vector3> onMoveSettingBack(Transform itemRoot, Transform btnMenu, UnityAction action, Transform tfBackground)
     {
-        tfBrackgound.GetComponent<Image>().DOFade(0f, 1.5f);
+        tfBackground.GetComponent<Image>().DOFade(0f, 1.5f);
         btnMenu.DOLocalRotate(new Vector3(0f, 0f, btnMenu.localEulerAngles.z + 90f), 1.5f, RotateMode.FastBeyond360);
         Dictionary<string, Vector3> mDic = new Dictionary<string, Vector3>();
         for (int i = 0; i < itemRoot.childCount; i++)
@@ -182,9 +182,9 @@ public class GameTween : MonoBehaviour
         int count = 0;
         for (int i = 0; i < itemRoot.childCount; i++)
         {
-            Transform tf_Iitem = itemRoot.GetChild(i);
-            tf_Iitem.DOMove(btnMenu.position, 0.8f,false);
-            Tween twn = tf_Iitem.DOScale(Vector3.zero, 0.8f);
+            Transform tf_Item = itemRoot.GetChild(i);
+            tf_Item.DOMove(btnMenu.position, 0.8f,false);
+            Tween twn = tf_Item.DOScale(Vector3.zero, 0.8f);
             
             // Items leave 0.1s apart; the action hooks the last scale tween, which ends about 0.8s
             // after the final item starts.
@@ -200,17 +200,17 @@ public class GameTween : MonoBehaviour
         }
 
     }
-    public void onLogeAlape(CanvasGroup canvasGroup,UnityAction action, UnityAction actionEnd)
+    public void onLogoAlpha(CanvasGroup canvasGroup,UnityAction action, UnityAction actionEnd)
     {
         Transform tfBlur = canvasGroup.transform.Find("00");
         Tween fadein = tfBlur.GetComponent<CanvasGroup>().DOFade(1f, 0.8f).SetEase(Ease.Linear);
-        StartCoroutine(waitLoge(canvasGroup, action, actionEnd));
+        StartCoroutine(waitLogo(canvasGroup, action, actionEnd));
     }
     /// <summary>
     /// Timeline: the inner "00" group fades in over 0.8s, action runs, then after 1.2s more the
     /// whole group fades out over 3.5s before actionEnd.
     /// </summary>
-    IEnumerator waitLoge(CanvasGroup canvasGroup, UnityAction action, UnityAction actionEnd)
+    IEnumerator waitLogo(CanvasGroup canvasGroup, UnityAction action, UnityAction actionEnd)
     {
         yield return new WaitForSeconds(0.8f);
         action();
@@ -224,7 +224,7 @@ public class GameTween : MonoBehaviour
     {
         tf.GetComponent<CanvasGroup>().DOFade(1f,0.7f);
     }
-    public void onLangageTweenEnd(Transform tf, UnityAction action)
+    public void onLanguageTweenEnd(Transform tf, UnityAction action)
     {
         Tween fadein = tf.GetComponent<CanvasGroup>().DOFade(0f, 0.7f);
         fadein.OnComplete(()=> {
@@ -242,7 +242,7 @@ public class GameTween : MonoBehaviour
             Destroy(tf.gameObject);
         });
     }
-    public void onHaneHomeTween(Transform tf)
+    public void onHandHomeTween(Transform tf)
     {
         tf.DOScale(new Vector3(1.2f, 1.2f, 1.2f), 0.8f).SetLoops(-1,LoopType.Yoyo);
     }

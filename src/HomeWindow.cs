@@ -42,7 +42,7 @@ public class HomeWindow : BaseWindow {
         // window on.
         if (UserData.Instance.mHandHome == 1) {
             goHand = CreateObject.AddChild(mRoot.gameObject, goHandPrefab);
-            GameTween.Instance.onHaneHomeTween(goHand.transform);
+            GameTween.Instance.onHandHomeTween(goHand.transform);
         } else if (UserData.Instance.mHandHome != -1) {
             UserData.Instance.mHandHome = 1;
         }
@@ -54,14 +54,14 @@ public class HomeWindow : BaseWindow {
     /// always shows the level that is current at that moment.
     /// </summary>
     public override void OnDisable() {
-        PositiveRealse();
+        PositiveRelease();
     }
 
     public override void OnEnable() {
         PositiveHome();
     }
 
-    public override void Realse() {
+    public override void Release() {
         EventCenter.RemoveListener(EGameEvent.eUI_HomeWindow_Show, Show);
         EventCenter.RemoveListener(EGameEvent.eUI_HomeWindow_Hide, Hide);
     }
@@ -70,7 +70,7 @@ public class HomeWindow : BaseWindow {
 
     protected override void OnRemoveListener() { }
 
-    protected override void RealseWidget() { }
+    protected override void ReleaseWidget() { }
 
     #region Btn Event
 
@@ -140,7 +140,7 @@ public class HomeWindow : BaseWindow {
         goBeginKuang = CreateObject.AddChild(goPositive, Resources.Load("Beginkuang") as GameObject);
         goBeginKuang.transform.localScale = GameSetItem.Instance.mStartKuangScale;
 
-        // The preview is drawn in perspective; PositiveRealse sets the camera back to
+        // The preview is drawn in perspective; PositiveRelease sets the camera back to
         // orthographic.
         Camera.main.orthographic = false;
 
@@ -153,7 +153,7 @@ public class HomeWindow : BaseWindow {
     /// <summary>
     /// Home界面隧道对象池回收
     /// </summary>
-    private void PositiveRealse() {
+    private void PositiveRelease() {
         //子物体回收/销毁
         for (int i = tfItemList.childCount - 1; i >= 0; i--) {
             // Cubes must go back to the pool before goPositive is destroyed, or they would be

@@ -88,8 +88,8 @@ public class InPurchase : MonoBehaviour, IStoreListener
     {
         if (strKey == this.AnIosPrompt10)
         {
-            UserData.Instance.mPromptNunber += 10;
-            LbPrompt.instance.onChangeLb(UserData.Instance.mPromptNunber);
+            UserData.Instance.mPromptNumber += 10;
+            LbPrompt.instance.onChangeLb(UserData.Instance.mPromptNumber);
         }
         else if (strKey == AnIosRemoveAds)
         {
@@ -99,8 +99,8 @@ public class InPurchase : MonoBehaviour, IStoreListener
         else if (strKey == AnIosPrompt_Ads)
         {
             UserData.Instance.SaveAllAds(1);
-            UserData.Instance.mPromptNunber += GameData.Instance.mLevelCount;
-            LbPrompt.instance.onChangeLb(UserData.Instance.mPromptNunber);
+            UserData.Instance.mPromptNumber += GameData.Instance.mLevelCount;
+            LbPrompt.instance.onChangeLb(UserData.Instance.mPromptNumber);
             BannerAds.Instance.onHideBanner();
         }
         Remind.Instance.onQuanHide();

@@ -15,8 +15,8 @@ public class InterstitialAds
             return instance;
         }
     }
-    public delegate void InsterstitalCallBack();
-    public InsterstitalCallBack insterstitalCallBack;
+    public delegate void InterstitialCallBack();
+    public InterstitialCallBack interstitialCallBack;
     public void Init()
     {
         OnAddInterstitialEvent();
@@ -72,9 +72,9 @@ public class InterstitialAds
     void InterstitialAdClosedEvent()
     {
         this.OnLoadInterstitial();
-        if (insterstitalCallBack != null)
+        if (interstitialCallBack != null)
         {
-            insterstitalCallBack();
+            interstitialCallBack();
         }
         SoundController.instance.onBgSoundEndAds();
     }

@@ -4,7 +4,7 @@ using DG.Tweening;
 using UnityEngine;
 
 /// <summary>
-/// Move rules for grid pieces; cell names read "x_y_z" and mDicWordPos maps rounded world positions
+/// Move rules for grid pieces; cell names read "x_y_z" and mDicWorldPos maps rounded world positions
 /// (as strings) to those names.
 /// </summary>
 public class ItemFeatures :MivoVik.Singleton<ItemFeatures>
@@ -13,7 +13,7 @@ public class ItemFeatures :MivoVik.Singleton<ItemFeatures>
     {
         // Swap runs only when both cells share one coordinate and differ in the other, i.e. in the
         // same row or column.
-        if (IsSawpOblique(goBegin, goEnd))
+        if (IsSwapOblique(goBegin, goEnd))
         {
             OnChangeNamePos(goBegin, goEnd);
         }
@@ -22,12 +22,12 @@ public class ItemFeatures :MivoVik.Singleton<ItemFeatures>
     {
         // The inverse rule: swap only when the cells are not in the same row or column, including
         // when either position has no cell name.
-        if (!IsSawpOblique(goBegin, goEnd))
+        if (!IsSwapOblique(goBegin, goEnd))
         {
             OnChangeNamePos(goBegin, goEnd);
         }
     }
-    bool IsSawpOblique(GameObject goBegin, GameObject goEnd)
+    bool IsSwapOblique(GameObject goBegin, GameObject goEnd)
     {
         // Positions are rounded before ToString so the dictionary keys match despite float drift;
         // an unrounded position would miss its key.
@@ -36,13 +36,13 @@ public class ItemFeatures :MivoVik.Singleton<ItemFeatures>
         string name_begin = string.Empty;
         string name_end = string.Empty;
 
-        if (GameSetItem.Instance.mDicWordPos.ContainsKey(vecBegin.ToString()))
+        if (GameSetItem.Instance.mDicWorldPos.ContainsKey(vecBegin.ToString()))
         {
-            name_begin = GameSetItem.Instance.mDicWordPos[vecBegin.ToString()];
+            name_begin = GameSetItem.Instance.mDicWorldPos[vecBegin.ToString()];
         }
-        if (GameSetItem.Instance.mDicWordPos.ContainsKey(vecEnd.ToString()))
+        if (GameSetItem.Instance.mDicWorldPos.ContainsKey(vecEnd.ToString()))
         {
-            name_end = GameSetItem.Instance.mDicWordPos[vecEnd.ToString()];
+            name_end = GameSetItem.Instance.mDicWorldPos[vecEnd.ToString()];
         }
 
         if (name_begin != string.Empty && name_end != string.Empty)
@@ -114,11 +114,11 @@ public class ItemFeatures :MivoVik.Singleton<ItemFeatures>
     void OnSMove(GameObject goBegin, GameObject goEnd,EItemType eItemType)
     {
         Vector3 vecBegin = CreateObject.getKeepDecimals(goBegin.transform.position);
-        if (!GameSetItem.Instance.mDicWordPos.ContainsKey(vecBegin.ToString()))
+        if (!GameSetItem.Instance.mDicWorldPos.ContainsKey(vecBegin.ToString()))
         {
             return;
         }
-        string namePos = GameSetItem.Instance.mDicWordPos[vecBegin.ToString()];
+        string namePos = GameSetItem.Instance.mDicWorldPos[vecBegin.ToString()];
         // Converts world axes into the piece's local frame and rounds to integers, so a rotated
         // piece still slides along whole grid steps.
         Vector3 Dir1 = CreateObject.getKeepInt(goBegin.transform.InverseTransformDirection(Vector3.right));
@@ -213,16 +213,16 @@ public class ItemFeatures :MivoVik.Singleton<ItemFeatures>
         // Example: local (1,2,0), direction (0,-1,0), pageNum 2 gives (1,0,0).
         Vector3 _localPosition = new Vector3(_oLocalPos.x + mD.x * pageNum, _oLocalPos.y + mD.y * pageNum, _oLocalPos.z + mD.z * pageNum);
         _localPosition = CreateObject.getKeepDecimals(_localPosition);
-        _localPosition = CreateObject.getKeepZeroFire(_localPosition);
+        _localPosition = CreateObject.getKeepZeroFive(_localPosition);
         Tween tween = goBegin.transform.DOLocalMove(_localPosition, GameSetItem.Instance.mMoveSpeed,false);
-        tween.OnComplete(()=> {goBegin.transform.localPosition = CreateObject.getKeepZeroFire(goBegin.transform.localPosition); OnMoveComplete(); });
+        tween.OnComplete(()=> {goBegin.transform.localPosition = CreateObject.getKeepZeroFive(goBegin.transform.localPosition); OnMoveComplete(); });
         // The new name shifts the old name's coordinates by the same step, keeping name and cell
         // in step; a zero pageNum leaves the name unchanged but still plays the sound.
         string _Name = (int.Parse(beginList[0]) + mD.x * pageNum) + "_" + (int.Parse(beginList[1]) + mD.y * pageNum) + "_" + (int.Parse(beginList[2]) + mD.z * pageNum);
 
         GameData.Instance.mDicGoGameItem[goBegin].SetNamePos(_Name, _localPosition);
         
-        GameData.Instance.mDicGoGameItem[goBegin].mWordPosition = CreateObject.getKeepDecimals(goBegin.transform.parent.TransformPoint(_localPosition));
+        GameData.Instance.mDicGoGameItem[goBegin].mWorldPosition = CreateObject.getKeepDecimals(goBegin.transform.parent.TransformPoint(_localPosition));
         goBegin.name = _Name;
         SoundController.instance.onBtnAudioPlay(1);
     }
@@ -363,7 +363,7 @@ public class ItemFeatures :MivoVik.Singleton<ItemFeatures>
 
     }
 
-    public void onChangBeginShader(bool IsIFare)
+    public void onChangeBeginShader(bool IsIFare)
     {
         // Mode 3 turns off depth writes for the begin materials; any other value sets _ZWrite to a
         // small nonzero float.

@@ -31,7 +31,7 @@ public class LanguageController : MonoBehaviour {
         // saved once.
         if(UserData.Instance.GetLanguage()==string.Empty){
             LGKING = getSysLanguage();
-            UserData.Instance.SavetLanguage(LGKING);
+            UserData.Instance.SaveLanguage(LGKING);
         }
         LGKING = UserData.Instance.GetLanguage();
         mDicLanguage = languageData(LGKING);
@@ -43,7 +43,7 @@ public class LanguageController : MonoBehaviour {
             // the new text.
             mDicLanguage = languageData(str);
             LGKING = str;
-            UserData.Instance.SavetLanguage(LGKING);
+            UserData.Instance.SaveLanguage(LGKING);
         } else {
             Debug.LogError("不存在=="+str);
         }

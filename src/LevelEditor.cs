@@ -109,7 +109,7 @@ public class LevelEditor : MonoBehaviour
             goBeginKuang.SetActive(true);
 
             mainCanvas.SetActive(true);
-            OnCreadAll();//布置格子
+            OnCreateAll();//布置格子
         }
     }
     /// <summary>
@@ -120,7 +120,7 @@ public class LevelEditor : MonoBehaviour
         GameData.Instance.IsGameEditor = false;
         IsEditor = false;
         EventCenter.Broadcast(EGameEvent.eUI_RealseMainGame);
-        GameData.Instance.onUpdataGameData();
+        GameData.Instance.onUpdateGameData();
         EventCenter.Broadcast<int>(EGameEvent.eUI_InitMainGame, mInputLevel);
 
     }
@@ -145,7 +145,7 @@ public class LevelEditor : MonoBehaviour
     /// <summary>
     /// 根据列数创建对象
     /// </summary>
-    private void OnCreadAll()
+    private void OnCreateAll()
     {
         // Builds n×n×n cells named "i_j_k" counting from 1. With n = 3 that is 27 cells, 1_1_1 to
         // 3_3_3. Each name must be a key in mDicItemPos.
@@ -188,10 +188,10 @@ public class LevelEditor : MonoBehaviour
             if(mBeginRoot.GetChild(i).gameObject.activeSelf)
             {
                 GameObject goTemp = mBeginRoot.GetChild(i).gameObject;
-                EiditorItem mEditoerItem = goTemp.GetComponent<EiditorItem>();
-                string[] strTemp = new string[] { ((int)mEditoerItem.mEItmType).ToString(), mEditoerItem.colorItem.key };
+                EditorItem mEditorItem = goTemp.GetComponent<EditorItem>();
+                string[] strTemp = new string[] { ((int)mEditorItem.mEItmType).ToString(), mEditorItem.colorItem.key };
                 dicTemp.Add(goTemp.name, strTemp);
-                string str = goTemp.name + "=" + (int)mEditoerItem.mEItmType + "#" + mEditoerItem.colorItem.key+"|";
+                string str = goTemp.name + "=" + (int)mEditorItem.mEItmType + "#" + mEditorItem.colorItem.key+"|";
                 sbTemp.Append(str);
             }
         }
@@ -230,8 +230,8 @@ public class LevelEditor : MonoBehaviour
         for (int i = 0; i < mBeginRoot.childCount; i++)
         {
             // Keyed by the string of the cell's world position, so each cell must sit where
-            // InitDicWordPos recorded one, or the lookup throws KeyNotFoundException.
-            string strTempPos = GameSetItem.Instance.mDicWordPos[mBeginRoot.GetChild(i).position.ToString()];
+            // InitDicWorldPos recorded one, or the lookup throws KeyNotFoundException.
+            string strTempPos = GameSetItem.Instance.mDicWorldPos[mBeginRoot.GetChild(i).position.ToString()];
             GameItem mGameItem = GameData.Instance.mDicGoGameItem[mBeginRoot.GetChild(i).gameObject];
             strEndSave += strTempPos + "=" + (int)mGameItem.mEItemType + "#" + mGameItem.mColor + "|";
         }
@@ -276,7 +276,7 @@ public class LevelEditor : MonoBehaviour
         // The rotation is reset first so positions are registered and items placed in the
         // unrotated frame.
         mBeginRoot.parent.localRotation = Quaternion.identity;
-        GameSetItem.Instance.InitDicWordPos(mBeginRoot);
+        GameSetItem.Instance.InitDicWorldPos(mBeginRoot);
         Transform mGameRoot = GameRoot.Instance.transform;
         MivoVik.Singleton<RayGetGo>.Instance.InitAwake(mGameRoot);
         mLevelNum = GameData.Instance.mLevelCount;
@@ -300,7 +300,7 @@ public class LevelEditor : MonoBehaviour
                     goItem.transform.localPosition = mGameItem.mPosition;
                     // Read after parenting and local placement, since the world position depends
                     // on both.
-                    mGameItem.mWordPosition = goItem.transform.position;
+                    mGameItem.mWorldPosition = goItem.transform.position;
                     goItem.transform.GetComponent<MeshRenderer>().material = mGameItem.mMaterial;
                     GameData.Instance.mDicGoGameItem.Add(goItem, mGameItem);
                 }
@@ -339,7 +339,7 @@ public class LevelEditor : MonoBehaviour
                     goItem.name = mGameItem.mName;
                     goItem.transform.localScale = mGameItem.mScale;
                     goItem.transform.localPosition = mGameItem.mPosition;
-                    mGameItem.mWordPosition = goItem.transform.position;
+                    mGameItem.mWorldPosition = goItem.transform.position;
                     goItem.transform.GetComponent<MeshRenderer>().material = mGameItem.mMaterial;
                     GameData.Instance.mDicGoGameItem.Add(goItem, mGameItem);
                 }
@@ -430,14 +430,14 @@ public class LevelEditor : MonoBehaviour
         }
     }
 
-    public void SetPromptC(string mEndPromt)
+    public void SetPromptC(string mEndPrompt)
     {
-        if (mBeginName == mEndPromt)
+        if (mBeginName == mEndPrompt)
         {
             return;
         }
-        // The value reads mBeginName-mEndName+mEndPromt.
-        string[] strTemp = new string[] { "C", mBeginName + "-" + mEndName + "+" + mEndPromt };
+        // The value reads mBeginName-mEndName+mEndPrompt.
+        string[] strTemp = new string[] { "C", mBeginName + "-" + mEndName + "+" + mEndPrompt };
         dicPrompt.Add(num, strTemp);
         num++;
     }

@@ -47,7 +47,7 @@ public class LevelInWindow : BaseWindow {
         GetInInit();
     }
 
-    public override void Realse() {
+    public override void Release() {
         EventCenter.RemoveListener(EGameEvent.eUI_LevelInWindow_Show, Show);
         EventCenter.RemoveListener(EGameEvent.eUI_LevelInWindow_Hide, Hide);
         EventCenter.RemoveListener<int>(EGameEvent.eUI_LevelInWindow_InInit, InInit);
@@ -57,7 +57,7 @@ public class LevelInWindow : BaseWindow {
 
     protected override void OnRemoveListener() { }
 
-    protected override void RealseWidget() { }
+    protected override void ReleaseWidget() { }
 
     public void OnBtnBack() {
         EventCenter.Broadcast(EGameEvent.eUI_LevelOutWindow_Show);

@@ -71,7 +71,7 @@ public class LevelOutWindow : BaseWindow {
         onShowSv();
     }
 
-    public override void Realse() {
+    public override void Release() {
         EventCenter.RemoveListener(EGameEvent.eUI_LevelOutWindow_Show, Show);
         EventCenter.RemoveListener(EGameEvent.eUI_LevelOutWindow_Hide, Hide);
     }
@@ -82,7 +82,7 @@ public class LevelOutWindow : BaseWindow {
 
     protected override void OnRemoveListener() { }
 
-    protected override void RealseWidget() { }
+    protected override void ReleaseWidget() { }
 
     public void OnBtnBack() {
         EventCenter.Broadcast(EGameEvent.eUI_HomeWindow_Show);

@@ -28,7 +28,7 @@ public class LoginWindow : BaseWindow {
     }
 
     public override void OnEnable() {
-        GameTween.Instance.onLogeAlape(mCanvasGroup, onGameLoad, Hide);
+        GameTween.Instance.onLogoAlpha(mCanvasGroup, onGameLoad, Hide);
     }
 
     private void onGameLoad() {
@@ -47,7 +47,7 @@ public class LoginWindow : BaseWindow {
         InPurchase.Instance.InitPurchase();
     }
 
-    public override void Realse() {
+    public override void Release() {
         EventCenter.RemoveListener(EGameEvent.eUI_LoginShow, Show);
         EventCenter.RemoveListener(EGameEvent.eUI_LoginHide, Hide);
         
@@ -57,7 +57,7 @@ public class LoginWindow : BaseWindow {
         mCanvasGroup = mRoot.GetComponent<CanvasGroup>();
     }
 
-    protected override void RealseWidget() {
+    protected override void ReleaseWidget() {
         
     }
 

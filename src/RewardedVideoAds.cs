@@ -47,7 +47,7 @@ public class RewardedVideoAds
     /// 判断是否可以播放广告
     /// </summary>
     /// <returns></returns>
-    public bool IsGetisRewardedVideoAvailable()
+    public bool IsRewardedVideoAvailable()
     {
         return IronSource.Agent.isRewardedVideoAvailable();
     }
@@ -56,7 +56,7 @@ public class RewardedVideoAds
     /// </summary>
     public void OnShowRewardedVideo()
     {
-        if (IsGetisRewardedVideoAvailable())
+        if (IsRewardedVideoAvailable())
         {
             IronSource.Agent.showRewardedVideo();
             Remind.Instance.onRemindShow("LG_004");

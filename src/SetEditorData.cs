@@ -56,7 +56,7 @@ public class SetEditorData : MonoBehaviour {
 
         if (isCearData) {
             isCearData = false;
-            UserData.Instance.CearSavaData();
+            UserData.Instance.ClearSaveData();
         }
 
         if (IsShowmater) {

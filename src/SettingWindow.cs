@@ -13,7 +13,7 @@ public class SettingWindow : BaseWindow {
     /// </summary>
     bool IsOpen = false;
     private Transform mTfItemlist;
-    private Transform tfItiem;
+    private Transform tfItem;
     private Transform mSettingHand;
     private Button btnBack;
     private UIEventListener btnBackGround;
@@ -31,7 +31,7 @@ public class SettingWindow : BaseWindow {
     private Button btnBuyAds;
     private Button btnBuyPromptAndads;
     private Button btnRestoreBuy;
-    bool IsRomveBuy;
+    bool IsRemoveBuy;
     private Button btnRank;
     private Button btnReplay;
 
@@ -59,7 +59,7 @@ public class SettingWindow : BaseWindow {
     /// </summary>
     protected override void InitWidget() {
         mTfItemlist = mRoot.Find("itemList");
-        tfItiem = mTfItemlist.Find("item");
+        tfItem = mTfItemlist.Find("item");
         mSettingHand = mTfItemlist.Find("go-Hand");
         btnBack = mTfItemlist.Find("btn-menu").GetComponent<Button>();
         btnBackGround = mRoot.Find("bt_backGround").GetComponent<UIEventListener>();
@@ -68,29 +68,29 @@ public class SettingWindow : BaseWindow {
         btnBackGround.onPointerClick += OnCloseSetting;
 
         //  1
-        btnHome = tfItiem.Find("Home").GetComponent<Button>();
+        btnHome = tfItem.Find("Home").GetComponent<Button>();
         btnHome.onClick.AddListener(onBtnHome);
 
-        btnLevelOut = tfItiem.Find("LevelOut").GetComponent<Button>();
+        btnLevelOut = tfItem.Find("LevelOut").GetComponent<Button>();
         btnLevelOut.onClick.AddListener(onBtnLevelOut);
 
-        btnLevelIn = tfItiem.Find("Levelin").GetComponent<Button>();
+        btnLevelIn = tfItem.Find("Levelin").GetComponent<Button>();
         btnLevelIn.onClick.AddListener(onBtnLevelIn);
 
-        btnSound = tfItiem.Find("Sound").GetComponent<Button>();
+        btnSound = tfItem.Find("Sound").GetComponent<Button>();
         btnSound.onClick.AddListener(onBtnSound);
 
-        btnMusic = tfItiem.Find("Music").GetComponent<Button>();
+        btnMusic = tfItem.Find("Music").GetComponent<Button>();
         btnMusic.onClick.AddListener(onBtnMusic);
 
-        btnLight = tfItiem.Find("Light").GetComponent<Button>();
+        btnLight = tfItem.Find("Light").GetComponent<Button>();
         btnLight.onClick.AddListener(onBtnLight);
 
-        btnLanguage = tfItiem.Find("Language").GetComponent<Button>();
+        btnLanguage = tfItem.Find("Language").GetComponent<Button>();
         btnLanguage.onClick.AddListener(onBtnLanguage);
 
 
-        btnBuy = tfItiem.Find("Buy").GetComponent<Button>();
+        btnBuy = tfItem.Find("Buy").GetComponent<Button>();
         btnBuy.onClick.AddListener(onBtnBuy);
         tfBuy = btnBuy.transform.Find("buy");
         btnBuy.gameObject.GetComponent<Image>().color = mSoundMusicColor[0];
@@ -103,11 +103,11 @@ public class SettingWindow : BaseWindow {
         btnRestoreBuy = tfBuy.Find("btn-restoreBuy").GetComponent<Button>();
         btnRestoreBuy.onClick.AddListener(onBtnRestoreBuy);
 
-        btnRank = tfItiem.Find("Rank").GetComponent<Button>();
+        btnRank = tfItem.Find("Rank").GetComponent<Button>();
         btnRank.onClick.AddListener(onBtnRank);
 
-        btnReplay = tfItiem.Find("Replay").GetComponent<Button>();
-        btnReplay.onClick.AddListener(onBtnReplayMianGame);
+        btnReplay = tfItem.Find("Replay").GetComponent<Button>();
+        btnReplay.onClick.AddListener(onBtnReplayMainGame);
 
         // 2声音
         int params1 = UserData.Instance.GetSound() == -1 ? 0 : 1;
@@ -231,7 +231,7 @@ public class SettingWindow : BaseWindow {
     public void onBtnRank() {
         RankCenter.Instance.onShowRank();
     }
-    public void onBtnReplayMianGame() {
+    public void onBtnReplayMainGame() {
         // Replay acts only while the sibling GameMainWindow under the same parent is active;
         // otherwise the click does nothing.
         if (!mRoot.parent.Find("GameMainWindow").gameObject.activeSelf) {
@@ -242,7 +242,7 @@ public class SettingWindow : BaseWindow {
     }
 
     public override void Init() {
-        // Init adds and Realse removes this same listener, so the two must stay paired.
+        // Init adds and Release removes this same listener, so the two must stay paired.
         EventCenter.AddListener(EGameEvent.eUI_SettingWindow_OpenClose, OpenCloseSetting);
     }
     public void OnCloseSetting(GameObject gameObject) {
@@ -286,13 +286,13 @@ public class SettingWindow : BaseWindow {
         }
         btnBuy.gameObject.GetComponent<Image>().color = mSoundMusicColor[0];
     }
-    public override void Realse() {
+    public override void Release() {
 
         EventCenter.RemoveListener(EGameEvent.eUI_SettingWindow_OpenClose, OpenCloseSetting);
     }
     protected override void OnAddListener() { }
     protected override void OnRemoveListener() { }
-    protected override void RealseWidget() { }
+    protected override void ReleaseWidget() { }
 
     #endregion
 
@@ -310,14 +310,14 @@ public class SettingWindow : BaseWindow {
         IsMoving = true;
         if (dic == null) {
             dic = new Dictionary<string, Vector3>();
-            for (int i = 0; i < tfItiem.childCount; i++) {
-                dic.Add(tfItiem.GetChild(i).name, tfItiem.GetChild(i).localPosition);
-                tfItiem.GetChild(i).gameObject.SetActive(false);
+            for (int i = 0; i < tfItem.childCount; i++) {
+                dic.Add(tfItem.GetChild(i).name, tfItem.GetChild(i).localPosition);
+                tfItem.GetChild(i).gameObject.SetActive(false);
             }
         }
-        GameTween.Instance.onMoveSettingGo(tfItiem, btnBack.transform, dic, moveBeginFinshed, btnBackGround.transform);
+        GameTween.Instance.onMoveSettingGo(tfItem, btnBack.transform, dic, moveBeginFinished, btnBackGround.transform);
     }
-    void moveBeginFinshed() {
+    void moveBeginFinished() {
         IsMoving = false;
         IsOpen = true;
 
@@ -326,7 +326,7 @@ public class SettingWindow : BaseWindow {
     void onMoveBack() {
         if (IsBacking) return;
         IsBacking = true;
-        dic = GameTween.Instance.onMoveSettingBack(tfItiem, btnBack.transform, moveBackFinished, btnBackGround.transform);
+        dic = GameTween.Instance.onMoveSettingBack(tfItem, btnBack.transform, moveBackFinished, btnBackGround.transform);
     }
     /// <summary>
     /// Resets the buy submenu to inactive and zero scale so it starts collapsed on the next open.
@@ -346,24 +346,24 @@ public class SettingWindow : BaseWindow {
 
 public class WindowManager : Singleton<WindowManager> {
 
-    private Dictionary<EWindowType, MivoVik.View.BaseWindow> mWidowDic;
+    private Dictionary<EWindowType, MivoVik.View.BaseWindow> mWindowDic;
     /// <summary>
     /// One instance per window type, created eagerly; GetWindow returns null for any type not
     /// registered here.
     /// </summary>
     public WindowManager() {
-        mWidowDic = new Dictionary<EWindowType, MivoVik.View.BaseWindow>();
-        mWidowDic[EWindowType.eWIN_LoginWindow] = new LoginWindow();
-        mWidowDic[EWindowType.eWIN_GameMainWindow] = new GameMainWindow();
-        mWidowDic[EWindowType.eWIN_HomeWindow] = new HomeWindow();
-        mWidowDic[EWindowType.eWIN_LevelOutWindow] = new LevelOutWindow();
-        mWidowDic[EWindowType.eWIN_LevelInWindow] = new LevelInWindow();
-        mWidowDic[EWindowType.eWIN_SettingWindow] = new SettingWindow();
-        mWidowDic[EWindowType.eWIN_LanguageWindow] = new LanguageWinodw();
+        mWindowDic = new Dictionary<EWindowType, MivoVik.View.BaseWindow>();
+        mWindowDic[EWindowType.eWIN_LoginWindow] = new LoginWindow();
+        mWindowDic[EWindowType.eWIN_GameMainWindow] = new GameMainWindow();
+        mWindowDic[EWindowType.eWIN_HomeWindow] = new HomeWindow();
+        mWindowDic[EWindowType.eWIN_LevelOutWindow] = new LevelOutWindow();
+        mWindowDic[EWindowType.eWIN_LevelInWindow] = new LevelInWindow();
+        mWindowDic[EWindowType.eWIN_SettingWindow] = new SettingWindow();
+        mWindowDic[EWindowType.eWIN_LanguageWindow] = new LanguageWindow();
     }
     public MivoVik.View.BaseWindow GetWindow(EWindowType type) {
-        if (mWidowDic.ContainsKey(type)) {
-            return mWidowDic[type];
+        if (mWindowDic.ContainsKey(type)) {
+            return mWindowDic[type];
         }
         return null;
     }

@@ -69,9 +69,9 @@ public class Share
         if (UserData.Instance.mPcount <= 3)
         {
             Remind.Instance.onRemindShow("LG_007");
-            UserData.Instance.mPromptNunber++;
+            UserData.Instance.mPromptNumber++;
             UserData.Instance.mPcount++;
-            LbPrompt.instance.onChangeLb(UserData.Instance.mPromptNunber);
+            LbPrompt.instance.onChangeLb(UserData.Instance.mPromptNumber);
         }
      
     }

@@ -22,7 +22,7 @@ public class TouchBack : MonoBehaviour {
     /// <summary>
     /// 原点，或者单独设置旋转目标点
     /// </summary>
-    Vector3 mZreo;
+    Vector3 mZero;
     /// <summary>
     /// 各坐标点的距离
     /// </summary>
@@ -51,7 +51,7 @@ public class TouchBack : MonoBehaviour {
         vecList = new Vector3[tran01.childCount];
         mDcList = new float[tran01.childCount];
         // Distances are measured from the camera position taken at start.
-        mZreo = Camera.main.transform.position;
+        mZero = Camera.main.transform.position;
     }
 
     public void OnMoveBack(bool IsUpAndLeft) {
@@ -63,7 +63,7 @@ public class TouchBack : MonoBehaviour {
             vecList[i] = tran01.GetChild(i).position;
         }
         for (int n = 0; n < vecList.Length; n++) {
-            mDcList[n] = (vecList[n] - mZreo).magnitude;
+            mDcList[n] = (vecList[n] - mZero).magnitude;
             // Keyed by distance, so of several markers at an equal distance only the first is
             // kept.
             if (!dic.ContainsKey(mDcList[n])) {
@@ -113,10 +113,10 @@ public class TouchBack : MonoBehaviour {
     }
 
     public void onWaitTouchBack(UnityEngine.Events.UnityAction unityAction) {
-        StartCoroutine(waitThBack(unityAction));
+        StartCoroutine(waitTouchBack(unityAction));
     }
 
-    IEnumerator waitThBack(UnityEngine.Events.UnityAction unityAction) {
+    IEnumerator waitTouchBack(UnityEngine.Events.UnityAction unityAction) {
         // Waits just past the 0.3 s snap tween.
         yield return new WaitForSeconds(0.31f);
         unityAction();

@@ -162,12 +162,12 @@ public class UserData {
     public string GetLanguage() {
         return SaveData.GetStringData(UserInfo.LANGUAGE);
     }
-    public void SavetLanguage(string str) {
+    public void SaveLanguage(string str) {
         SaveData.SetStringData(UserInfo.LANGUAGE, str);
     }
     private int promptNumber;
     // 灯泡数量
-    public int mPromptNunber {
+    public int mPromptNumber {
         get {
             promptNumber = SaveData.GetIntData(UserInfo.PROMPTNUMBER);
             return promptNumber;
@@ -323,7 +323,7 @@ public class UserData {
         }
     }
 
-    public void CearSavaData() {
+    public void ClearSaveData() {
         // Deletes every PlayerPrefs key, not only the ones named in UserInfo.
         PlayerPrefs.DeleteAll();
     }

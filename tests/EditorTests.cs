@@ -1,5 +1,5 @@
 // The level editor and its tools (jobs 15-20): a level made in the editor, written, added to the data and
-// won by its own hints; SetEditorData, GameColor, EiditorItem, CubeRound, TimeManager, the pools and EventCenter.
+// won by its own hints; SetEditorData, GameColor, EditorItem, CubeRound, TimeManager, the pools and EventCenter.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -34,9 +34,9 @@ public class EditorTests
                 string c = (i / 9 + 1) + "_" + (i / 3 % 3 + 1) + "_" + (i % 3 + 1);
                 if (c != "1_1_1" && c != "2_1_1" && c != "1_1_3") script += "set begin/" + c + " active false\n";
             }
-            script += "set begin/1_1_1 EiditorItem.mColor eRed\nset begin/1_1_1 EiditorItem.IsSaveColor true\n"
-                + "set begin/2_1_1 EiditorItem.mEItmType eCanMove\nset begin/2_1_1 EiditorItem.mColor eBlue\nset begin/2_1_1 EiditorItem.IsSaveColor true\n"
-                + "set begin/1_1_3 EiditorItem.mColor eGreen\nset begin/1_1_3 EiditorItem.IsSaveColor true\nwait 0.1\n"
+            script += "set begin/1_1_1 EditorItem.mColor eRed\nset begin/1_1_1 EditorItem.IsSaveColor true\n"
+                + "set begin/2_1_1 EditorItem.mEItmType eCanMove\nset begin/2_1_1 EditorItem.mColor eBlue\nset begin/2_1_1 EditorItem.IsSaveColor true\n"
+                + "set begin/1_1_3 EditorItem.mColor eGreen\nset begin/1_1_3 EditorItem.IsSaveColor true\nwait 0.1\n"
                 + "click btn-SaveBegin\nwait 1\nmove 2_1 3_1\nwait 1\ndrag 540 300 900 300\nwait 1\nshow\n"
                 + "click btn-SaveEnd\nclick btn-SaveLast\nwait 0.5\n";
             string made = HostSession.Play(script, null, "--editor");
@@ -111,7 +111,7 @@ public class EditorTests
         Assert.Equal("1=R2|2=R2", record(new[] { 2, 2, 1, -1 }));
     }
 
-    // Job 16. SetEditorData's switches, GameColor's key and EiditorItem's apply, set as in the Inspector.
+    // Job 16. SetEditorData's switches, GameColor's key and EditorItem's apply, set as in the Inspector.
     [Fact]
     public void EditorToolsRunFromSet()
     {
@@ -122,8 +122,8 @@ public class EditorTests
             + "set SetEditorData SetEditorData.IsRemoveAllAds true\nset SetEditorData SetEditorData.mPOS 1.26,-0.04,2.71\n"
             + "set SetEditorData SetEditorData.IsPos true\nset SetEditorData SetEditorData.IsShowmater true\n"
             + "set GameColor GameColor.eItemColor eRed\nset GameColor GameColor.IsOpen true\nwait 0.1\nclick btn-BeginEditor\n"
-            + "set begin/1_1_1 EiditorItem.mEItmType eSideMove\nset begin/1_1_1 EiditorItem.mColor eYellow\n"
-            + "set begin/1_1_1 EiditorItem.IsSaveColor true\nwait 0.1\nshow\n", prefs, "--editor");
+            + "set begin/1_1_1 EditorItem.mEItmType eSideMove\nset begin/1_1_1 EditorItem.mColor eYellow\n"
+            + "set begin/1_1_1 EditorItem.IsSaveColor true\nwait 0.1\nshow\n", prefs, "--editor");
         int from = output.IndexOf("> click btn-begin");
         string opened = output.Substring(from, output.IndexOf("> click btn-back") - from);
         Assert.Contains("Content/2/nun \"3/3\"", opened);               // all levels open

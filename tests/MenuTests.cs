@@ -196,7 +196,7 @@ public class MenuTests
         Assert.Equal("1d 01:01:01", t.getStrTime(90061));
 
         UserData u = UserData.Instance;
-        u.CearSavaData();
+        u.ClearSaveData();
         Assert.Equal(1, u.GetPage(1));                                        // page 1 and level 1 are always open
         Assert.Equal(1, u.GetLevel(1));
         u.SaveLevel(13);

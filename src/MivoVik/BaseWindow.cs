@@ -14,11 +14,11 @@ namespace MivoVik.View
         protected string mResName;
 
         public abstract void Init();
-        public abstract void Realse();
+        public abstract void Release();
         public abstract void OnEnable();
         public abstract void OnDisable();
         protected abstract void InitWidget();
-        protected abstract void RealseWidget();
+        protected abstract void ReleaseWidget();
         protected abstract void OnAddListener();
         protected abstract void OnRemoveListener();
 
@@ -46,7 +46,7 @@ namespace MivoVik.View
             else
             {
                 OnRemoveListener();
-                RealseWidget();
+                ReleaseWidget();
                 Object.Destroy(mRoot.gameObject);
                 mRoot = null;
             }

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class EiditorItem : MonoBehaviour {
+public class EditorItem : MonoBehaviour {
     public EItemType mEItmType;
 
     public ColorItem colorItem;

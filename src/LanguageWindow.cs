@@ -5,11 +5,11 @@ using UnityEngine.UI;
 /// <summary>
 /// Modal language picker; selecting an entry switches the language at once and highlights it.
 /// </summary>
-public class LanguageWinodw : BaseWindow {
+public class LanguageWindow : BaseWindow {
     private Transform mLanguageRoot;
     private Button btnBg;
 
-    public LanguageWinodw() {
+    public LanguageWindow() {
         mResident = false;
         mResName = "Window/LanguageWinodw";
     }
@@ -25,7 +25,7 @@ public class LanguageWinodw : BaseWindow {
         GameTween.Instance.onLanguageTweenBegin(mRoot);
     }
 
-    public override void Realse() {
+    public override void Release() {
         EventCenter.RemoveListener(EGameEvent.eUI_LanguageWindow_Show, Show);
         EventCenter.RemoveListener(EGameEvent.eUI_LanguageWindow_Hide, Hide);
     }
@@ -64,7 +64,7 @@ public class LanguageWinodw : BaseWindow {
     }
 
     private void onHide() {
-        GameTween.Instance.onLangageTweenEnd(mRoot, Hide);
+        GameTween.Instance.onLanguageTweenEnd(mRoot, Hide);
     }
 
     protected override void OnAddListener() {
@@ -72,5 +72,5 @@ public class LanguageWinodw : BaseWindow {
 
     protected override void OnRemoveListener() { }
 
-    protected override void RealseWidget() { }
+    protected override void ReleaseWidget() { }
 }

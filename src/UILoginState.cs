@@ -4,7 +4,7 @@ using DG.Tweening;
 /// <summary>
 /// 游戏界面登录
 /// </summary>
-public class UILoinState : MonoBehaviour
+public class UILoginState : MonoBehaviour
 {
     void Awake()
     {
