@@ -203,14 +203,14 @@ public class GameMainWindow : BaseWindow
     {
         // Each call adds a new popup; both of its buttons destroy it.
         GameObject goPrompt = CreateObject.AddChild(mRoot.gameObject, mGoPrompt);
-        Button onBtnPrompt = goPrompt.transform.Find("btn-Update").GetComponent<Button>();
-        onBtnPrompt.onClick.AddListener(delegate ()
+        Button btnUpdate = goPrompt.transform.Find("btn-Update").GetComponent<Button>();
+        btnUpdate.onClick.AddListener(delegate ()
         {
             PromptPlay();
             Object.Destroy(goPrompt);
         });
-        Button onBtnBack = goPrompt.transform.Find("btn-Back").GetComponent<Button>();
-        onBtnBack.onClick.AddListener(delegate ()
+        Button btnBack = goPrompt.transform.Find("btn-Back").GetComponent<Button>();
+        btnBack.onClick.AddListener(delegate ()
         {
             Object.Destroy(goPrompt);
         });

@@ -141,7 +141,7 @@ public class GamePrompt : MivoVik.Singleton <GamePrompt>
 	/// </summary>
 	void NextPrompt(){
 		// Old markers are destroyed first, so only the current step's markers are ever on screen.
-		onDecPrompt ();
+		onDestroyPrompt ();
 		if (currentPrompt > GameData.Instance.mDicPrompt.Count) {
 			return;
 		}
@@ -178,7 +178,7 @@ public class GamePrompt : MivoVik.Singleton <GamePrompt>
 
 	}
 
-	void onDecPrompt(){
+	void onDestroyPrompt(){
 		if (goCurrentPosPrompt != null) {
 			Object.Destroy (goCurrentPosPrompt);
 		}
@@ -242,6 +242,6 @@ public class GamePrompt : MivoVik.Singleton <GamePrompt>
 			Object.Destroy (mEndPrompt);
 			mEndPrompt = null;
 		}
-		onDecPrompt ();
+		onDestroyPrompt ();
 	}
 }

@@ -169,11 +169,11 @@ public class ItemFeatures :MivoVik.Singleton<ItemFeatures>
             {
                 // Gravity reuses side-move distance rules, so a piece can fall several empty cells
                 // at once.
-                int pageNum = getMoveXY("down", mBeginX, mBeginY, mEndX, mEndY, beginBlankName,
+                int stepNum = getMoveXY("down", mBeginX, mBeginY, mEndX, mEndY, beginBlankName,
                     EItemType.eSideMove);
                 // A zero step would complete at once and run gravity again on the same board.
-                if (pageNum > 0)
-                    OnMoveSide(goBegin, Dir4, pageNum,listName);
+                if (stepNum > 0)
+                    OnMoveSide(goBegin, Dir4, stepNum,listName);
             }
             return;
         }
@@ -182,43 +182,43 @@ public class ItemFeatures :MivoVik.Singleton<ItemFeatures>
         {
             if (mBeginX > mEndX)
             {
-                int pageNum = getMoveXY("left", mBeginX, mBeginY, mEndX, mEndY, beginBlankName,eItemType);
-                OnMoveSide(goBegin, Dir2,pageNum, listName);
+                int stepNum = getMoveXY("left", mBeginX, mBeginY, mEndX, mEndY, beginBlankName,eItemType);
+                OnMoveSide(goBegin, Dir2,stepNum, listName);
             }
             else if (mBeginX < mEndX)
             {
-                int pageNum = getMoveXY("right", mBeginX, mBeginY, mEndX,mEndY, beginBlankName,eItemType);
-                OnMoveSide(goBegin, Dir1, pageNum,listName);     
+                int stepNum = getMoveXY("right", mBeginX, mBeginY, mEndX,mEndY, beginBlankName,eItemType);
+                OnMoveSide(goBegin, Dir1, stepNum,listName);     
             }
         }
         if (mBeginX == mEndX)
         {
             if (mBeginY > mEndY)
             {
-                int pageNum = getMoveXY("down", mBeginX, mBeginY, mEndX, mEndY, beginBlankName, eItemType);
-                OnMoveSide(goBegin,Dir4, pageNum,listName);
+                int stepNum = getMoveXY("down", mBeginX, mBeginY, mEndX, mEndY, beginBlankName, eItemType);
+                OnMoveSide(goBegin,Dir4, stepNum,listName);
             }
             else if (mBeginY < mEndY)
             {
-                int pageNum = getMoveXY("up", mBeginX, mBeginY, mEndX, mEndY, beginBlankName,eItemType);
-                OnMoveSide(goBegin, Dir3, pageNum, listName);
+                int stepNum = getMoveXY("up", mBeginX, mBeginY, mEndX, mEndY, beginBlankName,eItemType);
+                OnMoveSide(goBegin, Dir3, stepNum, listName);
             }
         }
 
     }
 
-    void OnMoveSide(GameObject goBegin, Vector3 mD,int pageNum,string[] beginList)
+    void OnMoveSide(GameObject goBegin, Vector3 mD,int stepNum,string[] beginList)
     {
         Vector3 _oLocalPos = goBegin.transform.localPosition;
-        // Example: local (1,2,0), direction (0,-1,0), pageNum 2 gives (1,0,0).
-        Vector3 _localPosition = new Vector3(_oLocalPos.x + mD.x * pageNum, _oLocalPos.y + mD.y * pageNum, _oLocalPos.z + mD.z * pageNum);
+        // Example: local (1,2,0), direction (0,-1,0), stepNum 2 gives (1,0,0).
+        Vector3 _localPosition = new Vector3(_oLocalPos.x + mD.x * stepNum, _oLocalPos.y + mD.y * stepNum, _oLocalPos.z + mD.z * stepNum);
         _localPosition = CreateObject.getKeepDecimals(_localPosition);
         _localPosition = CreateObject.getKeepZeroFive(_localPosition);
         Tween tween = goBegin.transform.DOLocalMove(_localPosition, GameSetItem.Instance.mMoveSpeed,false);
         tween.OnComplete(()=> {goBegin.transform.localPosition = CreateObject.getKeepZeroFive(goBegin.transform.localPosition); OnMoveComplete(); });
         // The new name shifts the old name's coordinates by the same step, keeping name and cell
-        // in step; a zero pageNum leaves the name unchanged but still plays the sound.
-        string _Name = (int.Parse(beginList[0]) + mD.x * pageNum) + "_" + (int.Parse(beginList[1]) + mD.y * pageNum) + "_" + (int.Parse(beginList[2]) + mD.z * pageNum);
+        // in step; a zero stepNum leaves the name unchanged but still plays the sound.
+        string _Name = (int.Parse(beginList[0]) + mD.x * stepNum) + "_" + (int.Parse(beginList[1]) + mD.y * stepNum) + "_" + (int.Parse(beginList[2]) + mD.z * stepNum);
 
         GameData.Instance.mDicGoGameItem[goBegin].SetNamePos(_Name, _localPosition);
         

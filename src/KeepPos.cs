@@ -113,7 +113,7 @@ public class KeepPos : MonoBehaviour
     /// </summary>
     private void GetResultNum()
     {
-        #region mInBegin ==mBegin
+        #region mBegin == 1
         // Each block lists only the four faces next to its start face as mUpBegin. If mUpBegin
         // equals mBegin or its partner, or any id is still 0, nothing is assigned.
         if (mBegin == 1)
@@ -231,7 +231,7 @@ public class KeepPos : MonoBehaviour
         }
         #endregion
 
-        #region mInBegin ==mBegin
+        #region mBegin == 2
         // Start face 2: its partner is 4, so mEnd 4 gives 2 under every top face.
         if (mBegin == 2)
         {
@@ -346,7 +346,7 @@ public class KeepPos : MonoBehaviour
         }
         #endregion
 
-        #region mInBegin ==mBegin
+        #region mBegin == 3
         if (mBegin == 3)
         {
             if (mUpBegin == 2)
@@ -459,7 +459,7 @@ public class KeepPos : MonoBehaviour
             }
         }
         #endregion
-        #region mInBegin ==mBegin
+        #region mBegin == 4
         // Start face 4: mEnd 2 gives 2, and the possible tops are 1, 3, 5 and 6.
         if (mBegin == 4)
         {
@@ -574,7 +574,7 @@ public class KeepPos : MonoBehaviour
         }
         #endregion
 
-        #region mInBegin ==mBegin
+        #region mBegin == 5
         // Start face 5: its partner 6 gives 2, and only faces 1 to 4 can be on top.
         if (mBegin == 5)
         {
@@ -688,7 +688,7 @@ public class KeepPos : MonoBehaviour
             }
         }
         #endregion
-        #region mInBegin ==mBegin
+        #region mBegin == 6
         if (mBegin == 6)
         {
             if (mUpBegin == 1)

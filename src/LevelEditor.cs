@@ -386,18 +386,18 @@ public class LevelEditor : MonoBehaviour
         if (dicPrompt[num - 2][0] == "R")
         {
             int minPre = int.Parse(dicPrompt[num - 2][1]);
-            int vlue = 1;
+            int value = 1;
             if (Mathf.Abs(mkeep) == 1)
             {
-                vlue = 1;
+                value = 1;
             }
             else
             {
-                vlue = 10;
+                value = 10;
             }
 
             // Only two neighbouring entries of the same size merge, both 1 or both 10.
-            if ((Mathf.Abs(minPre) == vlue) && (Mathf.Abs(mkeep) == vlue))
+            if ((Mathf.Abs(minPre) == value) && (Mathf.Abs(mkeep) == value))
             {
                 int mMinPreOver = minPre + mkeep;
                 // Opposite moves cancel: 10 then -10 removes both and winds num back by 2.
@@ -415,7 +415,7 @@ public class LevelEditor : MonoBehaviour
                     if (dicPrompt.Count >= 3 && dicPrompt[num - 3][0] == "R")
                     {
                         int minPre2 = int.Parse(dicPrompt[num - 3][1]);
-                        if (Mathf.Abs(minPre2) == vlue)
+                        if (Mathf.Abs(minPre2) == value)
                         {
                             dicPrompt.Remove(num - 1);
                             dicPrompt.Remove(num - 2);
@@ -468,30 +468,30 @@ public class LevelEditor : MonoBehaviour
             {
                 File.Delete(url);
             }
-            StreamWriter srreader = File.CreateText(url);
+            StreamWriter srWriter = File.CreateText(url);
             foreach (var item in dicTemp)
             {
-                srreader.WriteLine(item.Value.TrimEnd('@') + "@");
+                srWriter.WriteLine(item.Value.TrimEnd('@') + "@");
             }
-            srreader.Close();
-            srreader.Dispose();
+            srWriter.Close();
+            srWriter.Dispose();
         }
         else if (index > dicTemp.Count)
         {
             // Any index beyond the count appends just one line, whatever the gap. mDicOneLine is
             // not updated here.
-            StreamWriter srreader;
+            StreamWriter srWriter;
             if (File.Exists(url) == false)
             {
-                srreader = File.CreateText(url);
+                srWriter = File.CreateText(url);
             }
             else
             {
-                srreader = File.AppendText(url);
+                srWriter = File.AppendText(url);
             }
-            srreader.WriteLine(data);
-            srreader.Close();
-            srreader.Dispose();
+            srWriter.WriteLine(data);
+            srWriter.Close();
+            srWriter.Dispose();
         }
 
     }

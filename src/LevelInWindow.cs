@@ -91,7 +91,7 @@ public class LevelInWindow : BaseWindow {
             lb_Level.text = lastNum.ToString();
             lb_Time.text = GameTime.Instance.getStrTime(UserData.Instance.GetTimeLevel(lastNum));
 
-            Button dongtu = itemGo.transform.Find("Bg").GetComponent<Button>();
+            Button btnBg = itemGo.transform.Find("Bg").GetComponent<Button>();
             int clickLevel = int.Parse(itemGo.name);
             int saveLevel = UserData.Instance.GetLevel(clickLevel);
             // 0 is locked with no click handler; 1 is open and playable; any other value gets
@@ -99,7 +99,7 @@ public class LevelInWindow : BaseWindow {
             if (saveLevel == 0) {
                 lockGo.SetActive(true);
             } else if (saveLevel == 1) {
-                dongtu.onClick.AddListener(() => { LoadInMainGame(clickLevel); });
+                btnBg.onClick.AddListener(() => { LoadInMainGame(clickLevel); });
                 // An empty time means the open level has no best time yet.
                 if (lb_Time.text == string.Empty) {
                     lb_Time.text = "Play";
@@ -111,14 +111,14 @@ public class LevelInWindow : BaseWindow {
             Dictionary<EDataType, Dictionary<string, string[]>> dicDoc = GameData.Instance.GetDicResultKeyList(lastNum); //args (levelNum)
             // The second field of the level's eInfoLevel entry is its column count, passed to each
             // GameItem so the preview sits on that level's grid.
-            int mainlevel = int.Parse(dicDoc[EDataType.eInfoLevel][lastNum.ToString()][1]);
+            int columns = int.Parse(dicDoc[EDataType.eInfoLevel][lastNum.ToString()][1]);
             foreach (KeyValuePair<EDataType, Dictionary<string, string[]>> itemInfo in dicDoc) {
                 if (itemInfo.Key == EDataType.eResult) {
                     foreach (KeyValuePair<string, string[]> resultInfo in itemInfo.Value) {
                         GameObject item = PoolManager.Instance.Get("GameItemPool");
                         item.layer = LayerMask.NameToLayer("UI");
                         CreateObject.SetParent(itemList, item);
-                        var gi = new GameItem(resultInfo.Key, resultInfo.Value[1], mainlevel);
+                        var gi = new GameItem(resultInfo.Key, resultInfo.Value[1], columns);
                         item.name = gi.mName;
                         item.transform.localScale = gi.mScale;
                         item.transform.localPosition = gi.mPosition;

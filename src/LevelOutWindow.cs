@@ -137,11 +137,11 @@ public class LevelOutWindow : BaseWindow {
         if (savePage == 0) {
             lockgo.SetActive(true);
         } else {
-            int isTrue = 0;
+            int openCount = 0;
             for (int i = 1; i < page + 1; i++) {
                 int islevel = UserData.Instance.GetLevel(i + page * (index - 1));
                 if (islevel == 1) {
-                    isTrue++;
+                    openCount++;
                 }
             }
 
@@ -150,7 +150,7 @@ public class LevelOutWindow : BaseWindow {
             int showPage = page * index < levelCount ? page : (page - (page * index - levelCount));
             // The total time shows only when every level of a full page is open; otherwise the
             // count of open levels is shown, e.g. "4/6".
-            if (isTrue == page) {
+            if (openCount == page) {
                 int countTime = 0;
                 for (int i = 1; i < page + 1; i++) {
                     countTime += UserData.Instance.GetTimeLevel(i + page * (index - 1));
@@ -159,7 +159,7 @@ public class LevelOutWindow : BaseWindow {
                 time.text = GameTime.Instance.getStrTime(countTime).ToString();
             }
             else {
-                time.text = isTrue + "/" + showPage;
+                time.text = openCount + "/" + showPage;
             }
 
             lockgo.SetActive(false);

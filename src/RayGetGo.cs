@@ -149,13 +149,13 @@ public class RayGetGo : Singleton<RayGetGo> {
         List<Transform> trList = new List<Transform>();
         // The grid is count by count, so 3 columns gives 9 markers.
         int count = (int)GameData.Instance.eColumns;
-        for (int y1 = 1; y1 <= count; y1++) {
-            for (int x2 = 1; x2 <= count; x2++) {
+        for (int Row = 1; Row <= count; Row++) {
+            for (int Column = 1; Column <= count; Column++) {
                 GameObject goRay = PoolManager.Instance.Get("RayPoolName");
                 goRay.transform.SetParent(tfParent);
                 // Names follow Row_Column_1, e.g. "2_3_1", and each must exist as a key in dic or
                 // the lookup throws.
-                goRay.name = y1 + "_" + x2 + "_" + 1.ToString();
+                goRay.name = Row + "_" + Column + "_" + 1.ToString();
                 goRay.transform.localScale = Vector3.one;
                 goRay.transform.localPosition = dic[goRay.name];
                 trList.Add(goRay.transform);

@@ -34,7 +34,7 @@ public class RewardedVideoAds
         IronSourceEvents.onRewardedVideoAdClickedEvent += RewardedVideoAdClickedEvent;
     }
 
-    private void RewardedVideoAdClickedEvent(IronSourcePlacement ssp)
+    private void RewardedVideoAdClickedEvent(IronSourcePlacement placement)
     {
     }
 

@@ -110,15 +110,15 @@ public class SettingWindow : BaseWindow {
         btnReplay.onClick.AddListener(onBtnReplayMainGame);
 
         // 2声音
-        int params1 = UserData.Instance.GetSound() == -1 ? 0 : 1;
-        btnSound.gameObject.GetComponent<Image>().color = mSoundMusicColor[params1];
+        int soundState = UserData.Instance.GetSound() == -1 ? 0 : 1;
+        btnSound.gameObject.GetComponent<Image>().color = mSoundMusicColor[soundState];
 
         //3、音乐
-        int params2 = UserData.Instance.GetMusic() == -1 ? 0 : 1;
-        btnMusic.gameObject.GetComponent<Image>().color = mSoundMusicColor[params2];
+        int musicState = UserData.Instance.GetMusic() == -1 ? 0 : 1;
+        btnMusic.gameObject.GetComponent<Image>().color = mSoundMusicColor[musicState];
 
-        int params3 = UserData.Instance.GetLight() == -1 ? 0 : 1;
-        btnLight.gameObject.GetComponent<Image>().color = mSoundMusicColor[params3];
+        int lightState = UserData.Instance.GetLight() == -1 ? 0 : 1;
+        btnLight.gameObject.GetComponent<Image>().color = mSoundMusicColor[lightState];
     }
 
     /// <summary>
@@ -142,12 +142,12 @@ public class SettingWindow : BaseWindow {
     public void onBtnLevelIn() {
         // The level is read before any broadcast and turned into a page number for the
         // level-select window.
-        int params1 = UserData.Instance.mCurrentPlayLevel;
+        int level = UserData.Instance.mCurrentPlayLevel;
         EventCenter.Broadcast(EGameEvent.eUI_SettingWindow_OpenClose);
 
         EventCenter.Broadcast(EGameEvent.eUI_RealseMainGame);
         EventCenter.Broadcast(EGameEvent.eUI_GameMainWindow_Hide);
-        EventCenter.Broadcast<int>(EGameEvent.eUI_LevelInWindow_InInit, GameData.Instance.mCurrentPage(params1));
+        EventCenter.Broadcast<int>(EGameEvent.eUI_LevelInWindow_InInit, GameData.Instance.mCurrentPage(level));
         EventCenter.Broadcast(EGameEvent.eUI_LevelInWindow_Show);
     }
     /// <summary>
@@ -155,8 +155,8 @@ public class SettingWindow : BaseWindow {
     /// match.
     /// </summary>
     public void onBtnSound() {
-        int params1 = UserData.Instance.GetSound() == -1 ? 0 : 1;
-        switch (params1) {
+        int state = UserData.Instance.GetSound() == -1 ? 0 : 1;
+        switch (state) {
             case 0:
                 UserData.Instance.SaveSound(1);
                 btnSound.gameObject.GetComponent<Image>().color = mSoundMusicColor[1];
@@ -173,8 +173,8 @@ public class SettingWindow : BaseWindow {
     /// Same toggle as sound, but onMusicPlay is called only after the new value is saved.
     /// </summary>
     public void onBtnMusic() {
-        int params1 = UserData.Instance.GetMusic() == -1 ? 0 : 1;
-        switch (params1) {
+        int state = UserData.Instance.GetMusic() == -1 ? 0 : 1;
+        switch (state) {
             case 0:
                 UserData.Instance.SaveMusic(1);
                 btnMusic.gameObject.GetComponent<Image>().color = mSoundMusicColor[1];
@@ -193,8 +193,8 @@ public class SettingWindow : BaseWindow {
     /// Same toggle pattern, calling onLightPlay after the new value is saved.
     /// </summary>
     public void onBtnLight() {
-        int params1 = UserData.Instance.GetLight() == -1 ? 0 : 1;
-        switch (params1) {
+        int state = UserData.Instance.GetLight() == -1 ? 0 : 1;
+        switch (state) {
             case 0:
                 UserData.Instance.SaveLight(1);
                 btnLight.gameObject.GetComponent<Image>().color = mSoundMusicColor[1];

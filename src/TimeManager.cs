@@ -51,30 +51,30 @@ public class TimeManager : MonoBehaviour {
     public string mTimeShow {
         get {
             // 小时
-            int nMinute = second % (24 * 3600) / 3600;
+            int nHour = second % (24 * 3600) / 3600;
             // 分
-            int nSecond = second % 3600 / 60;
-            int fen = (second % 60);
+            int nMinute = second % 3600 / 60;
+            int nSecond = (second % 60);
 
             // 小时
             string shour;
-            if (nMinute < 10) shour = "0" + nMinute.ToString();
-            else shour = nMinute.ToString();
+            if (nHour < 10) shour = "0" + nHour.ToString();
+            else shour = nHour.ToString();
 
             // 如果 小时 等于0 不显示小时 否则显示
-            if (nMinute == 0) shour = string.Empty; else shour = shour + ":";
+            if (nHour == 0) shour = string.Empty; else shour = shour + ":";
 
             // 分
-            string sminite;
-            if (nSecond < 10) sminite = "0" + nSecond.ToString();
-            else sminite = nSecond.ToString();
+            string sminute;
+            if (nMinute < 10) sminute = "0" + nMinute.ToString();
+            else sminute = nMinute.ToString();
 
             // 秒
-            string sse;
-            if (fen < 10) sse = "0" + fen.ToString();
-            else sse = fen.ToString();
+            string ssecond;
+            if (nSecond < 10) ssecond = "0" + nSecond.ToString();
+            else ssecond = nSecond.ToString();
 
-            return shour + sminite + ":" + sse;
+            return shour + sminute + ":" + ssecond;
         }
     }
 }

@@ -32,7 +32,7 @@ public class TouchBack : MonoBehaviour {
     /// </summary>
     Vector3[] vecList;
     Quaternion quaternion;
-    Transform tran01;
+    Transform tranBackPos;
     Tweener tweener;
     /// <summary>
     /// 离视角最近的那条边的位置
@@ -47,9 +47,9 @@ public class TouchBack : MonoBehaviour {
     void Start() {
         // The children of this transform serve as side markers. The arrays are sized once here, so
         // children added later are not read.
-        tran01 = trans_play.Find("touchbackPos");
-        vecList = new Vector3[tran01.childCount];
-        mDcList = new float[tran01.childCount];
+        tranBackPos = trans_play.Find("touchbackPos");
+        vecList = new Vector3[tranBackPos.childCount];
+        mDcList = new float[tranBackPos.childCount];
         // Distances are measured from the camera position taken at start.
         mZero = Camera.main.transform.position;
     }
@@ -59,8 +59,8 @@ public class TouchBack : MonoBehaviour {
         Dictionary<float, Vector3> dic = new Dictionary<float, Vector3>();
         // World positions are re-read on each call because the cube has rotated since the last
         // one.
-        for (int i = 0; i < tran01.childCount; i++) {
-            vecList[i] = tran01.GetChild(i).position;
+        for (int i = 0; i < tranBackPos.childCount; i++) {
+            vecList[i] = tranBackPos.GetChild(i).position;
         }
         for (int n = 0; n < vecList.Length; n++) {
             mDcList[n] = (vecList[n] - mZero).magnitude;
@@ -75,25 +75,25 @@ public class TouchBack : MonoBehaviour {
             //与各坐标距离最大值
             float mBack = mDcList.Max();
             //最大离点位置相对与Z轴正向与Z轴的夹角
-            float mlerp = Vector3.Angle(dic[mBack], new Vector3(0, 0, 1));
+            float mAngle = Vector3.Angle(dic[mBack], new Vector3(0, 0, 1));
             // Horizontal snap turns about world Y by 45 minus the farthest marker's angle from +Z.
             // An angle of 30° gives 15°, mirrored when x is negative.
             mpos = dic[mBack];
             if (mpos.x < 0) {
-                tweener = trans_play.DORotateQuaternion(Quaternion.Euler(0, (45 - mlerp) * -1, 0) * trans_play.rotation, 0.3f);
+                tweener = trans_play.DORotateQuaternion(Quaternion.Euler(0, (45 - mAngle) * -1, 0) * trans_play.rotation, 0.3f);
             } else {
-                tweener = trans_play.DORotateQuaternion(Quaternion.Euler(0, 45 - mlerp, 0) * trans_play.rotation, 0.3f);
+                tweener = trans_play.DORotateQuaternion(Quaternion.Euler(0, 45 - mAngle, 0) * trans_play.rotation, 0.3f);
             }
         } else if (!IsUpAndLeft) {
             // Vertical snap uses the nearest marker and its angle from +Y. At 60° with y >= 0 it
             // turns 15° about X; with y < 0 it turns -(135-60) = -75°.
             float mBack = mDcList.Min();
-            float mlerp = Vector3.Angle(dic[mBack], new Vector3(0, 1, 0));
+            float mAngle = Vector3.Angle(dic[mBack], new Vector3(0, 1, 0));
             mpos = dic[mBack];
             if (mpos.y < 0) {
-                tweener = trans_play.DORotateQuaternion(Quaternion.Euler((135 - mlerp) * -1, 0, 0) * trans_play.rotation, 0.3f);
+                tweener = trans_play.DORotateQuaternion(Quaternion.Euler((135 - mAngle) * -1, 0, 0) * trans_play.rotation, 0.3f);
             } else {
-                tweener = trans_play.DORotateQuaternion(Quaternion.Euler(mlerp - 45, 0, 0) * trans_play.rotation, 0.3f);
+                tweener = trans_play.DORotateQuaternion(Quaternion.Euler(mAngle - 45, 0, 0) * trans_play.rotation, 0.3f);
             }
         }
         StopCoroutine("OnTweenerCallback");

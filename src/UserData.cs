@@ -55,29 +55,29 @@ public class UserData {
     /// </summary>
     public EPlatform mEPlatform {
         get {
-            EPlatform params1 = EPlatform.eUnity;
+            EPlatform platform = EPlatform.eUnity;
             if (Application.platform == RuntimePlatform.Android) {
-                params1 = EPlatform.eAndroid;
+                platform = EPlatform.eAndroid;
                 if (IsInGooglePlay) {
-                    params1 = EPlatform.eGooglePlay;
+                    platform = EPlatform.eGooglePlay;
                 }
             }
             else if (Application.platform == RuntimePlatform.IPhonePlayer) {
-                params1 = EPlatform.eIos;
+                platform = EPlatform.eIos;
             }
             else if (Application.platform == RuntimePlatform.OSXPlayer) {
-                params1 = EPlatform.eMac;
+                platform = EPlatform.eMac;
             }
             else if (Application.platform == RuntimePlatform.WindowsPlayer) {
-                params1 = EPlatform.eWindows;
+                platform = EPlatform.eWindows;
             }
             else if (Application.platform == RuntimePlatform.WebGLPlayer) {
-                params1 = EPlatform.eWebGL;
+                platform = EPlatform.eWebGL;
             }
             else if (Application.platform == RuntimePlatform.OSXEditor || Application.platform == RuntimePlatform.WindowsEditor) {
-                params1 = EPlatform.eUnity;
+                platform = EPlatform.eUnity;
             }
-            return params1;
+            return platform;
         }
     }
     public int mLatestOpenLevel { get; set; } // 现在开启到的最新关卡
@@ -335,8 +335,7 @@ public class UserData {
 
     public bool IsIphoneX {
         get {
-            bool params1 = Screen.height / Screen.width >= 2 ? true : false;
-            return params1;
+            return Screen.height / Screen.width >= 2;
         }
     }
     /// <summary>
