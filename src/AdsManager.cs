@@ -37,11 +37,9 @@ public class AdsManager
 
     public void AwakeInit()
     {
-        string strAppKey = this.AppKey;
-
         IronSource.Agent.setUserId("uniqueUserId");
 
-        IronSource.Agent.init(strAppKey);
+        IronSource.Agent.init(AppKey);
 
         RewardedVideoAds.Instance.Init();
         InterstitialAds.Instance.Init();

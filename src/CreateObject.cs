@@ -22,7 +22,6 @@ public static class CreateObject {
             if (prefab.GetComponent<RectTransform>() != null) {
                 RectTransform gouiRt = prefab.GetComponent<RectTransform>();
                 RectTransform keepRt = go.GetComponent<RectTransform>();
-                Vector2 anchor = keepRt.anchoredPosition;
                 keepRt.anchoredPosition = gouiRt.anchoredPosition;
             }
         }
@@ -77,10 +76,10 @@ public static class CreateObject {
 
     public static Vector3 getKeepDecimals(Vector3 vec) {
         //System.MidpointRounding 四舍五入方法
-        float X = (float)Math.Round((double)vec.x, 1, MidpointRounding.AwayFromZero);
-        float Y = (float)Math.Round((double)vec.y, 1, MidpointRounding.AwayFromZero);
-        float Z = (float)Math.Round((double)vec.z, 1, MidpointRounding.AwayFromZero);
-        return new Vector3((X) * 1, (Y) * 1, (Z) * 1);
+        float X = (float)Math.Round(vec.x, 1, MidpointRounding.AwayFromZero);
+        float Y = (float)Math.Round(vec.y, 1, MidpointRounding.AwayFromZero);
+        float Z = (float)Math.Round(vec.z, 1, MidpointRounding.AwayFromZero);
+        return new Vector3(X, Y, Z);
     }
 
     /// <summary>
@@ -88,9 +87,9 @@ public static class CreateObject {
     /// </summary>
     public static Vector3 getKeepInt(Vector3 vec) {
         // Rounds half away from zero: 2.5 gives 3 and -2.5 gives -3.
-        int X = (int)Math.Round((double)vec.x, 0, MidpointRounding.AwayFromZero);
-        int Y = (int)Math.Round((double)vec.y, 0, MidpointRounding.AwayFromZero);
-        int Z = (int)Math.Round((double)vec.z, 0, MidpointRounding.AwayFromZero);
+        int X = (int)Math.Round(vec.x, 0, MidpointRounding.AwayFromZero);
+        int Y = (int)Math.Round(vec.y, 0, MidpointRounding.AwayFromZero);
+        int Z = (int)Math.Round(vec.z, 0, MidpointRounding.AwayFromZero);
         return new Vector3(X, Y, Z);
     }
 

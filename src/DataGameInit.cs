@@ -168,8 +168,8 @@ public class DataGameInit : MivoVik.Singleton<DataGameInit> {
         mGameBegin.rotation = Quaternion.identity;
 
 
-        foreach (var VARIABLE in GameData.Instance.mBeginMaterial) {
-            MivoVik.Singleton<ItemFeatures>.Instance.SetMaterialRenderingMode(VARIABLE, (int)ItemFeatures.MaterialRenderingMode.Opaque);
+        foreach (var material in GameData.Instance.mBeginMaterial) {
+            MivoVik.Singleton<ItemFeatures>.Instance.SetMaterialRenderingMode(material, (int)ItemFeatures.MaterialRenderingMode.Opaque);
         }
 
         if (GameData.Instance.mDicGoGameItem != null) {
@@ -177,8 +177,8 @@ public class DataGameInit : MivoVik.Singleton<DataGameInit> {
             // Keys invalidates the enumerator.
             var tList = new List<GameObject>(GameData.Instance.mDicGoGameItem.Keys);
 
-            foreach (var VARIABLE in tList) {
-                GameData.Instance.mDicGoGameItem[VARIABLE] = null;
+            foreach (var go in tList) {
+                GameData.Instance.mDicGoGameItem[go] = null;
             }
             tList.Clear();
 

@@ -77,7 +77,7 @@ public class GameColor : MonoBehaviour {
             case EItemColor.eBlue:
                 // String-based entries go through GameData.GetColorFromStr, so GameData.Instance
                 // must exist before any of them is used.
-                tCo = tCo = GameData.Instance.GetColorFromStr("0,586,1000,1000");
+                tCo = GameData.Instance.GetColorFromStr("0,586,1000,1000");
                 break;
             case EItemColor.eCyan:
                 tCo = Color.cyan;

@@ -117,8 +117,7 @@ public class GameSetItem {
 	{
 		get
 		{
-			Vector3 tempScale = new Vector3 (1.05f, 1.05f, 1.05f);
-			return tempScale;
+			return new Vector3 (1.05f, 1.05f, 1.05f);
 		}
 	}
 	/// <summary>
@@ -129,8 +128,7 @@ public class GameSetItem {
 	{
 		get
 		{
-			Vector3 tempScale = new Vector3 (1f,1f,1f);
-			return tempScale;
+			return new Vector3 (1f,1f,1f);
 
 		}
 	}

@@ -78,7 +78,7 @@ public class GameTween : MonoBehaviour
         tf.localEulerAngles = new Vector3(0f, 175f, 0f);
         tf.localPosition = mBeginPos;
         Vector3 mEndPos = new Vector3(0f, 0f, 0f);
-        Tween tween = tf.DOLocalMove(mEndPos, 3.5f, false);
+        tf.DOLocalMove(mEndPos, 3.5f, false);
         // The rotation lasts 3s while the drop lasts 3.5s, so the action runs about half a second
         // before the piece lands.
         OnSelfOnceRotation(tf,3f, action);
@@ -120,7 +120,7 @@ public class GameTween : MonoBehaviour
     {
         tf.localPosition = new Vector3(begin.x, begin.y, 0f);
         // Casting to Vector2 drops end.z, keeping the hand at z 0 like its start position.
-        Tween tween = tf.DOLocalMove((Vector2)end, 1f).SetEase(Ease.Linear);
+        tf.DOLocalMove((Vector2)end, 1f).SetEase(Ease.Linear);
     }
     /// <summary>
     /// 主菜单移动
@@ -203,7 +203,7 @@ public class GameTween : MonoBehaviour
     public void onLogoAlpha(CanvasGroup canvasGroup,UnityAction action, UnityAction actionEnd)
     {
         Transform tfBlur = canvasGroup.transform.Find("00");
-        Tween fadein = tfBlur.GetComponent<CanvasGroup>().DOFade(1f, 0.8f).SetEase(Ease.Linear);
+        tfBlur.GetComponent<CanvasGroup>().DOFade(1f, 0.8f).SetEase(Ease.Linear);
         StartCoroutine(waitLogo(canvasGroup, action, actionEnd));
     }
     /// <summary>
@@ -255,7 +255,7 @@ public class GameTween : MonoBehaviour
     {
         // tf is dereferenced before this null check, so the check cannot stop a null tf from
         // throwing.
-        Tween tween = tf.DOLocalMoveY(-170f, 3f,false).SetLoops(-1, LoopType.Restart);
+        tf.DOLocalMoveY(-170f, 3f,false).SetLoops(-1, LoopType.Restart);
         if (tf != null)
         {
             StartCoroutine(waitforHand(tf.gameObject));

@@ -126,8 +126,7 @@ public class ItemFeatures :MivoVik.Singleton<ItemFeatures>
         Vector3 Dir3 = CreateObject.getKeepInt(goBegin.transform.InverseTransformDirection(Vector3.up));
         Vector3 Dir4 = CreateObject.getKeepInt(goBegin.transform.InverseTransformDirection(Vector3.down));
 
-        List<GameObject> beginBlankGo = new List<GameObject>();
-        beginBlankGo = RayGetGo.Instance.GetBeginBlankGo();
+        List<GameObject> beginBlankGo = RayGetGo.Instance.GetBeginBlankGo();
 
         List<string> beginBlankName = new List<string>();
         foreach (GameObject go in beginBlankGo)
@@ -256,7 +255,7 @@ public class ItemFeatures :MivoVik.Singleton<ItemFeatures>
             checkCenter = (eX - 2 + "" + "_" + eY);
             checkEnd = (eX - 3 + "" + "_" + eY);
             nGridMax = bX;
-            isMove = (bX - eX == 1 ? true : false);
+            isMove = bX - eX == 1;
         }
         else if (moveDirection == "right")
         {
@@ -267,7 +266,7 @@ public class ItemFeatures :MivoVik.Singleton<ItemFeatures>
             // The 6 suggests a grid indexed 0 to 6; example: bX 2 moving right gives nGridMax 4,
             // allowing at most 3 steps.
             nGridMax = 6 - bX;
-            isMove = (bX - eX == -1 ? true : false);
+            isMove = bX - eX == -1;
         }
         else if (moveDirection == "down")
         {
@@ -276,7 +275,7 @@ public class ItemFeatures :MivoVik.Singleton<ItemFeatures>
             checkCenter = (eX + "" + "_" + (eY - 2));
             checkEnd = (eX + "" + "_" + (eY - 3));
             nGridMax = bY;
-            isMove = (bY - eY == 1 ? true : false);
+            isMove = bY - eY == 1;
         }
         else if (moveDirection == "up")
         {
@@ -285,7 +284,7 @@ public class ItemFeatures :MivoVik.Singleton<ItemFeatures>
             checkCenter = (eX + "" + "_" + (eY + 2));
             checkEnd = (eX + "" + "_" + (eY + 3));
             nGridMax = 6 - bY;
-            isMove = (bY - eY == -1 ? true : false);
+            isMove = bY - eY == -1;
         }
       
 

@@ -156,7 +156,7 @@ public class LevelOutWindow : BaseWindow {
                     countTime += UserData.Instance.GetTimeLevel(i + page * (index - 1));
                 }
 
-                time.text = GameTime.Instance.getStrTime(countTime).ToString();
+                time.text = GameTime.Instance.getStrTime(countTime);
             }
             else {
                 time.text = openCount + "/" + showPage;

@@ -12,7 +12,6 @@ public class MoveSetting : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndD
 	void Start () {
         itemRoot = transform.GetChild(0);
         btnMenu = transform.Find("btn-menu");
-        Transform mTran = itemRoot.GetChild(0);
 	}
 
     public void OnBeginDrag(PointerEventData eventData) {

@@ -155,7 +155,7 @@ public class RayGetGo : Singleton<RayGetGo> {
                 goRay.transform.SetParent(tfParent);
                 // Names follow Row_Column_1, e.g. "2_3_1", and each must exist as a key in dic or
                 // the lookup throws.
-                goRay.name = Row + "_" + Column + "_" + 1.ToString();
+                goRay.name = Row + "_" + Column + "_1";
                 goRay.transform.localScale = Vector3.one;
                 goRay.transform.localPosition = dic[goRay.name];
                 trList.Add(goRay.transform);
@@ -169,12 +169,11 @@ public class RayGetGo : Singleton<RayGetGo> {
     /// </summary>
     private List<Transform> GetRayTransList(Transform tfParent, Dictionary<string, Vector3> dic) {
         List<Transform> trList = new List<Transform>();
-        GameObject goRay = this.goRay;
         int count = (int)GameData.Instance.eColumns;
         for (int Row = 1; Row <= count; Row++) {
             for (int Column = 1; Column <= count; Column++) {
                 GameObject goChild = CreateObject.AddChild(tfParent.gameObject, goRay);
-                goChild.name = Row + "_" + Column + "_" + 1.ToString();
+                goChild.name = Row + "_" + Column + "_1";
                 goChild.transform.localScale = Vector3.one;
                 goChild.transform.localPosition = dic[goChild.name];
                 trList.Add(goChild.transform);

@@ -105,9 +105,7 @@ public class RewardedVideoAds
 
     void RewardedVideoAvailabilityChangedEvent(bool available)
     {
-        bool rewardedVideoAvailability = available;
-
-        if (rewardedVideoAvailability)
+        if (available)
         {
         }
     }
