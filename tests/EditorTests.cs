@@ -1,4 +1,4 @@
-// The level editor and its tools (jobs 15-20): a level made in the editor, written, added to the data and
+// The level editor and its tools: a level made in the editor, written, added to the data and
 // won by its own hints; SetEditorData, GameColor, EditorItem, CubeRound, TimeManager, the pools and EventCenter.
 using System;
 using System.Collections.Generic;
@@ -16,7 +16,7 @@ public class EditorTests
 
     static readonly string Record = "1_1_1=0#1|1_1_3=0#3|2_1_1=2#4^3_1_1=0#1|1_1_1=0#3|3_1_3=2#4^1=C,2_1_1-3_1_1+3_1_1|2=R,1^1-1,3@";
 
-    // Job 15. A designer makes a 3x3x3 level (red no-move 1_1_1, green no-move 1_1_3, blue can-move 2_1_1),
+    // A designer makes a 3x3x3 level (red no-move 1_1_1, green no-move 1_1_3, blue can-move 2_1_1),
     // records a move and a turn, and saves it; the editor writes it to Data/LEVELDATA under the empty working
     // folder. Added to a copy of the level data (level 16), it is played from the editor and won by its hints.
     [Fact]
@@ -111,7 +111,7 @@ public class EditorTests
         Assert.Equal("1=R2|2=R2", record(new[] { 2, 2, 1, -1 }));
     }
 
-    // Job 16. SetEditorData's switches, GameColor's key and EditorItem's apply, set as in the Inspector.
+    // SetEditorData's switches, GameColor's key and EditorItem's apply, set as in the Inspector.
     [Fact]
     public void EditorToolsRunFromSet()
     {
@@ -144,7 +144,7 @@ public class EditorTests
         Assert.NotNull(cell.material.mainTexture);
     }
 
-    // Job 17. A cube made from the host with a Go-orign child holding the 12 edge middles rolls over the
+    // A cube made from the host with a Go-orign child holding the 12 edge middles rolls over the
     // nearest edge below it: right, (left ignored while rolling), up, up, left, down.
     [Fact]
     public void CubeRoundRollsAQuarterTurnEachWay()
@@ -164,7 +164,7 @@ public class EditorTests
         Assert.Equal("(0.0, 0.5, 1.0)", GameObject.Find("Roller").transform.position.ToString());
     }
 
-    // Job 18. TimeManager counts each second from 00:00 and prints hours once there are any; OnEndTime stops it.
+    // TimeManager counts each second from 00:00 and prints hours once there are any; OnEndTime stops it.
     [Fact]
     public void TimeManagerCountsAndPrints()
     {
@@ -181,7 +181,7 @@ public class EditorTests
         Assert.DoesNotContain("[log]", HostSession.After(output, "call Timer TimeManager.OnEndTime"));
     }
 
-    // Job 19. Named pools give copies up to their limit, take them back inactive and give them again; typed
+    // Named pools give copies up to their limit, take them back inactive and give them again; typed
     // pools call their hooks and report an object released twice.
     [Fact]
     public void PoolsGiveTakeAndLimit()
@@ -219,7 +219,7 @@ public class EditorTests
         Assert.Contains("[error] 试图销毁已经释放到池中的对象.", printed);
     }
 
-    // Job 20. EventCenter: typed listeners and broadcasts, mismatched signatures refused, removal, and Cleanup
+    // EventCenter: typed listeners and broadcasts, mismatched signatures refused, removal, and Cleanup
     // keeping only the permanent events.
     [Fact]
     public void EventCenterChecksSignaturesAndCleansUp()

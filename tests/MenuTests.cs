@@ -1,4 +1,4 @@
-// Jobs 1-4, 9 and 14: start, Home, level pages, levels of a page, language, progress kept; and the
+// Start, Home, level pages, levels of a page, language, progress kept; and the
 // unlock and time rules they rest on.
 using System.IO;
 using System.Text;

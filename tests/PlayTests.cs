@@ -1,4 +1,4 @@
-// Jobs 5-7 (play a level, win, hints), with the ads (11) and the leaderboard (13) they show, from the host
+// Playing a level, winning and hints, with the ads and the leaderboard they show, from the host
 // as a player; every shipped level won by following its own hint; and the rules they rest on: move distances,
 // the win check, level parsing, snapping.
 using System;

@@ -1,4 +1,4 @@
-// Jobs 8 (settings), 10 (purchases) and 12 (share), played from the host; ads (11) and the leaderboard (13)
+// Settings, purchases and share, played from the host; ads and the leaderboard
 // are checked with the wins and hints in PlayTests.
 using System.Text.RegularExpressions;
 using UnityEngine;
