@@ -215,8 +215,8 @@ public class GameTween : MonoBehaviour
         yield return new WaitForSeconds(0.8f);
         action();
         yield return new WaitForSeconds(1.2f);
-        Tween fadein = canvasGroup.DOFade(0f, 3.5f);
-        fadein.OnComplete(()=> {
+        Tween fadeout = canvasGroup.DOFade(0f, 3.5f);
+        fadeout.OnComplete(()=> {
             actionEnd();
         });
     }
@@ -226,8 +226,8 @@ public class GameTween : MonoBehaviour
     }
     public void onLanguageTweenEnd(Transform tf, UnityAction action)
     {
-        Tween fadein = tf.GetComponent<CanvasGroup>().DOFade(0f, 0.7f);
-        fadein.OnComplete(()=> {
+        Tween fadeout = tf.GetComponent<CanvasGroup>().DOFade(0f, 0.7f);
+        fadeout.OnComplete(()=> {
             action();
         });
     }

@@ -140,8 +140,8 @@ public class LanguageController : MonoBehaviour {
     /// are kept as part of the text.
     /// </summary>
     public static string GetLanguageData(string fileName) {
-        TextAsset txtAge = Resources.Load("Language/" + fileName, typeof(TextAsset)) as TextAsset;
-        string rulsText = txtAge.text;
+        TextAsset txtAsset = Resources.Load("Language/" + fileName, typeof(TextAsset)) as TextAsset;
+        string rulsText = txtAsset.text;
 
         char[] charArray = rulsText.ToCharArray();//如果是String类，先变成ToCharArray
 
@@ -163,8 +163,8 @@ public class LanguageController : MonoBehaviour {
     private List<string> getLGKind() {
         string fileName = "Language/Kind";
         mdicLGKindName = new Dictionary<string, string>();
-        TextAsset txtAge = Resources.Load(fileName, typeof(TextAsset)) as TextAsset;
-        string rulsText = txtAge.text;
+        TextAsset txtAsset = Resources.Load(fileName, typeof(TextAsset)) as TextAsset;
+        string rulsText = txtAsset.text;
 
         char[] charArray = rulsText.ToCharArray();//如果是String类，先变成ToCharArray
 

@@ -39,14 +39,14 @@ public class LanguageWindow : BaseWindow {
             onHide();
         });
 
-        string currKename = LanguageController.instance.LGKING;
+        string currKeyName = LanguageController.instance.LGKING;
         Text mCurrentLb = null;
         for (int i = 0; i < mLanguageRoot.childCount; i++) {
             var btn = mLanguageRoot.GetChild(i).GetComponent<Button>();
             // Only children whose name is a known language key become choices, and that name is
             // also the key passed on selection.
             if (LanguageController.instance.LGkindList.Contains(btn.name)) {
-                if (btn.name.Equals(currKename)) {
+                if (btn.name.Equals(currKeyName)) {
                     mCurrentLb = btn.gameObject.GetComponent<Text>(); // 初始化离开时的值
                     mCurrentLb.color = Color.yellow;
                 }
